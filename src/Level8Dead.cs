@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Removes the death effect when its animation raises its end event.
+/// </summary>
+public class Level8Dead : UnityEngine.MonoBehaviour
+{
+    public void EventCallbackDeadEnd()
+    {
+        Destroy(gameObject);
+    }
+}

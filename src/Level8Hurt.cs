@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts the smoke after the hurt animation ends.
+/// </summary>
+public class Level8Hurt : UnityEngine.MonoBehaviour
+{
+    public void EventCallbackHurtEnd()
+    {
+        Level8Controller.Instance.Smoke();
+    }
+}

@@ -1,0 +1,80 @@
+using UnityEngine;
+
+/// <summary>
+/// Mixed level: turns sub-level objects on in sequence at set frames and sums their scores.
+/// </summary>
+public class Level9Controller : LevelController 
+{
+    public static Level9Controller Instance;
+
+    [System.Serializable]
+    public class FrameEvent
+    {
+        public float frame;
+        public GameObject levelObj;
+    }
+    public int totalScore = 0;
+    [Space(20)]
+    public FrameEvent[] frameEvents;
+
+    void Awake()
+    {
+        Instance = this;
+        // isMixLevel is static, so it stays set for every LevelController, and CalculatedScore
+        // then always reads from this instance.
+        isMixLevel = true;
+    }
+
+
+	// Update is called once per frame
+	void Update () 
+    {
+        if(frameEventIndex < frameEvents.Length && IsArriveFrame(frameEvents[frameEventIndex].frame))
+        {
+            // When the next sub-level starts, the previous one's score is added and that object is
+            // hidden. The last sub-level is never added here.
+            if(frameEventIndex > 0)
+            {
+                if(frameEvents[frameEventIndex - 1].levelObj.GetComponent<LevelController>() != null)
+                {
+                    gameScore += frameEvents[frameEventIndex - 1].levelObj.GetComponent<LevelController>().gameScore;
+                    Debug.Log("score:" +  frameEvents[frameEventIndex - 1].levelObj.GetComponent<LevelController>().gameScore);
+                }            
+                frameEvents[frameEventIndex - 1].levelObj.SetActive(false);
+            }                
+            frameEvents[frameEventIndex].levelObj.SetActive(true);
+            frameEventIndex ++;
+        }
+
+
+        CheckSoundStart();
+        CheckSoundFinish();
+	}
+
+    /// <summary>
+    /// Sums every sub-level's current score directly, so it does not rely on the running gameScore.
+    /// </summary>
+    public float GetGameScore()
+    {
+        float num = 0;
+        for (int i = 0; i < frameEvents.Length; i++) 
+        {
+            if(frameEvents[i].levelObj.GetComponent<LevelController>() != null)
+            {
+                num += frameEvents[i].levelObj.GetComponent<LevelController>().gameScore ;               
+            }
+        }
+        return num;
+    }
+
+    /// <summary>
+    /// Fixed denominator for the mixed level, set in the inspector instead of counted from the disc
+    /// data.
+    /// </summary>
+    public override int GetTotalScore()
+    {
+        
+        return totalScore;
+    }
+
+}
