@@ -39,8 +39,8 @@ public class HomeBearAction : MonoBehaviour {
         {
             if (!LevelController.Instance.IsArriveFrame(frameEvents[i].frame))
             {
-                // Returns the first event not yet reached.
-                return i;
+                // Returns the last event reached, the one before the first not yet reached.
+                return i - 1;
             }
         }
         // If every remaining event has been reached, only the current one is consumed.

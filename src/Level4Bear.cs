@@ -207,7 +207,7 @@ public class Level4Bear : MonoBehaviour
     }
 
     // bear pai
-    public void Pai(bool isWood)
+    public void Pai(bool isWood = false)
     {
         // pai anim
         handAnim.Play("Pai", 0, 0f);

@@ -13,6 +13,7 @@ public class Level7FrameEvent
         X4,
         X8,
         X16,
+        Roar,
     }
 
     [Header("Event Info")]

@@ -83,7 +83,7 @@ namespace DRADELIX
         }
 
         //新建物体播放声音，在复杂逻辑的地方播放声音。并自动销毁Obj
-        public void PlaySoundByNewObj(AudioClip clip, float destroyTime)
+        public void PlaySoundByNewObj(AudioClip clip, float destroyTime = 1f)
         {
             if (clip != null && IsSoundPlay())
             {

@@ -1,0 +1,150 @@
+// What several scene set-ups repeat: objects, UI elements, blank placeholder art, silent clips,
+// animator clips with their events, the canvas with the black mask, and the objects that persist
+// across scenes. Set-ups hold what the scene file would hold; nothing here plays the game.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DRADELIX;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Kit
+{
+    public const int Hz = 44100;
+
+    static Transform T(UnityEngine.Object o) => (o as GameObject)?.transform ?? ((Component)o).transform;
+
+    public static GameObject Obj(string name, UnityEngine.Object parent = null, float x = 0, float y = 0, bool active = true)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(T(parent), false);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        go.SetActiveQuiet(active);
+        return go;
+    }
+
+    public static T Add<T>(this GameObject go, Action<T> set = null) where T : Component
+    {
+        var c = go.AddComponent<T>();
+        set?.Invoke(c);
+        return c;
+    }
+
+    static void SetActiveQuiet(this GameObject go, bool active)
+    {
+        if (!active) go.SetActive(false);
+    }
+
+    /// <summary>A UI element: a RectTransform at (x, y) from its parent's centre, w × h pixels.</summary>
+    public static GameObject UI(string name, UnityEngine.Object parent, float x = 0, float y = 0, float w = 100, float h = 100, bool active = true)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null) go.transform.SetParent(T(parent), false);
+        go.transform.localPosition = new Vector3(x, y, 0);
+        ((RectTransform)go.transform).sizeDelta = new Vector2(w, h);
+        go.SetActiveQuiet(active);
+        return go;
+    }
+
+    public static Image Img(string name, UnityEngine.Object parent, float x = 0, float y = 0, float w = 100, float h = 100, bool active = true, bool raycast = true) =>
+        UI(name, parent, x, y, w, h, active).Add<Image>(i => { i.sprite = Sprite(name); i.raycastTarget = raycast; });
+
+    public static Button Btn(string name, UnityEngine.Object parent, float x, float y, Action onClick, float w = 120, float h = 60, bool active = true)
+    {
+        var go = UI(name, parent, x, y, w, h, active);
+        go.Add<Image>(i => i.sprite = Sprite(name));
+        var b = go.Add<Button>();
+        b.onClick.AddListener(() => onClick());
+        return b;
+    }
+
+    public static Text Txt(string name, UnityEngine.Object parent, float x = 0, float y = 0, float w = 300, float h = 50, bool active = true) =>
+        UI(name, parent, x, y, w, h, active).Add<Text>(t => t.raycastTarget = false);
+
+    public static SpriteRenderer Sr(string name, UnityEngine.Object parent, float x = 0, float y = 0, bool active = true) =>
+        Obj(name, parent, x, y, active).Add<SpriteRenderer>(r => r.sprite = Sprite(name));
+
+    static Dictionary<string, Sprite> sprites = new Dictionary<string, Sprite>();
+    /// <summary>A blank placeholder sprite, 100 × 100 pixels (1 × 1 world units).</summary>
+    public static Sprite Sprite(string name, int w = 100, int h = 100)
+    {
+        if (!sprites.TryGetValue(name + w + "x" + h, out var s))
+            sprites[name + w + "x" + h] = s = UnityEngine.Sprite.Create(new Texture2D(w, h) { name = name }, new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f));
+        return s;
+    }
+    public static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => Sprite(name + i)).ToArray();
+
+    /// <summary>A silent clip of that length.</summary>
+    public static AudioClip Clip(string name, float seconds = 1, int hz = Hz) => AudioClip.Create(name, (int)Math.Round(seconds * hz), 1, hz, false);
+    public static AudioClip[] Clips(string name, int count) => Enumerable.Range(0, count).Select(i => Clip(name + i)).ToArray();
+
+    public static AudioSource Audio(this GameObject go, AudioClip clip = null, bool loop = false, bool playOnAwake = false) =>
+        go.Add<AudioSource>(a => { a.clip = clip; a.loop = loop; a.playOnAwake = playOnAwake; });
+
+    /// <summary>An animator whose states have clips: ("State", length, loop, events as (time, method) pairs).</summary>
+    public static Animator Anim(this GameObject go, params (string state, float length, bool loop, (float time, string method)[] events)[] states)
+    {
+        var a = go.Add<Animator>();
+        foreach (var s in states) a.clips[s.state] = Clip(s.state, s.length, s.loop, s.events);
+        return a;
+    }
+    public static Animator Anim(this GameObject go, Dictionary<string, AnimationClip> clips) => go.Add<Animator>(a => a.clips = clips);
+
+    public static AnimationClip Clip(string name, float length, bool loop, params (float time, string method)[] events) =>
+        new AnimationClip { name = name, length = length, loop = loop, events = events.Select(e => new AnimationEvent(e.time, e.method)).ToList() };
+
+    public static TextAsset Data(string name) => Resources.Load<TextAsset>(name) ?? throw new Exception("no resource " + name);
+
+    public static T Asset<T>(T obj) where T : UnityEngine.Object => Engine.Asset(obj);
+
+    /// <summary>DataManager, AudioController, SceneController and LocalizationManager: made once, kept across loads.</summary>
+    public static void Persistent()
+    {
+        if (DataManager.Instance != null) return;
+        Obj("DataManager").Add<DataManager>();
+        var audio = Obj("AudioController");
+        audio.Add<AudioController>(a =>
+        {
+            a.audioMixer = new AudioMixer { name = "Mixer" };
+            a.ClickBtnSound = Obj("ClickSound", audio).Audio(Clip("click", 0.2f));
+        });
+        Obj("SceneController").Add<SceneController>();
+        Obj("LocalizationManager").Add<LocalizationManager>(l => { l.enFont = new Font { name = "EnFont" }; l.cnFont = new Font { name = "CnFont" }; });
+    }
+
+    /// <summary>The scene's canvas ("Canvas", where the back key is sent) with its event system; the screen is 1334 × 750.</summary>
+    public static GameObject Canvas()
+    {
+        Persistent();
+        Obj("EventSystem").Add<EventSystem>();
+        var canvas = UI("Canvas", null, Screen.width / 2, Screen.height / 2, Screen.width, Screen.height);
+        return canvas;
+    }
+
+    /// <summary>The full-screen fade; its Show and Hide clips call back when they end. The scene starts covered.</summary>
+    public static UI_BlackMaskPanel Mask(GameObject canvas, float length = 0.3f)
+    {
+        var go = Img("BlackMask", canvas, 0, 0, Screen.width, Screen.height, raycast: false).gameObject;
+        var anim = go.Anim(("Show", length, false, new[] { (length, "ShowEventCall") }), ("Hide", length, false, new[] { (length, "HideEventCall") }));
+        return go.Add<UI_BlackMaskPanel>(m => m.anim = anim);
+    }
+
+    public static Camera MainCamera(float size = 3.75f)
+    {
+        var go = Obj("Main Camera", null, 0, 0);
+        go.transform.localPosition = new Vector3(0, 0, -10);
+        go.tag = "MainCamera";
+        return go.Add<Camera>(c => c.orthographicSize = size);
+    }
+
+    /// <summary>The quit panel that the back key opens.</summary>
+    public static UI_QuitPanel QuitPanel(GameObject canvas)
+    {
+        var panel = Img("QuitPanel", canvas, 0, 0, Screen.width, Screen.height, active: false).gameObject.Add<UI_QuitPanel>();
+        Btn("QuitOk", panel, -100, -100, panel.OnQuitClick);
+        Btn("QuitCancel", panel, 100, -100, panel.OnCancelClick);
+        return panel;
+    }
+}

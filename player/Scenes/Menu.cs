@@ -1,0 +1,226 @@
+// Scene set-ups of the scenes around the levels: Logo, Loading, Home (menu, map, about, shop, quit),
+// Final and the Android build's first scene, DownLoadObb. Each builds what the scene file would hold.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DRADELIX;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using static Kit;
+
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        Engine.scenes["Logo"] = Logo;
+        Engine.scenes["Loading"] = Loading;
+        Engine.scenes["Home"] = Home;
+        Engine.scenes["Final"] = Final;
+        Engine.scenes["DownLoadObb"] = DownLoadObb;
+        RegisterLevels();
+    }
+
+    static partial void RegisterLevels();
+
+    static void Logo()
+    {
+        var canvas = Canvas();
+        var logo = Img("Logo", canvas, 0, 0, 400, 200);
+        logo.gameObject.Add<UI_Logo>(l => l.startSceneName = "Home");
+        logo.gameObject.Anim(("Logo", 2f, false, new[] { (2f, "EventCallStartScene") })).defaultState = "Logo";
+    }
+
+    static void Loading()
+    {
+        var canvas = Canvas();
+        Img("LoadingImage", canvas, 0, 0, 300, 100);
+        canvas.Add<UI_LoadingCanvas>(l => l.backMask = Mask(canvas));
+    }
+
+    const float HomeFps = 30, HomeLengthFrames = 240;
+
+    static void Home()
+    {
+        MainCamera();
+        Persistent();
+        // The home music drives the idle actions: one looping clip on both tracks.
+        var controllerObj = Obj("HomeController");
+        var music = Clip("home", HomeLengthFrames / HomeFps);
+        var bg = controllerObj.Audio(music, true, true);
+        var fx = Obj("HomeMusicFX", controllerObj).Audio(music, true, true);
+
+        // Bear and rabbits of the menu, with their idle actions on the music frames.
+        var bear = Sr("HomeBear", null, 0, -1);
+        var rabbits = Enumerable.Range(0, 3).Select(i => Sr("MenuRabbit" + i, null, -4 + i * 4, 1, false).gameObject).ToArray();
+        var idles = new List<IdleAction>();
+        foreach (var r in new[] { "HomeRabbitLeft", "HomeRabbitRight" })
+        {
+            var sr = Sr(r, null, r.EndsWith("Left") ? -5 : 5, -2);
+            idles.Add(sr.gameObject.Add<IdleAction>(a =>
+            {
+                a.startFrame = 0; a.endFrame = HomeLengthFrames - 30; a.loopIntervalFrame = 30;
+                a.actionRenderer = sr; a.idleSprites = Sprites(r + "Idle", 4);
+                a.actionScalseTF = sr.transform; a.idleScales = new[] { new Vector3(1, 0.9f, 1), new Vector3(1, 1.1f, 1), Vector3.one };
+            }));
+        }
+        var bearAction = bear.gameObject.Add<HomeBearAction>(b =>
+        {
+            b.bearTF = bear.transform;
+            b.frameEvents = new[] { 0f, 60, 120, 180 }.Select(f => new HomeBearAction.FrameEvent { frame = f }).ToArray();
+            b.rotates = new[] { 5f, -5f };
+        });
+        controllerObj.Add<HomeController>(h =>
+        {
+            h.discBGMSound = bg; h.discEffectSound = fx;
+            h.discHz = Hz; h.discLengthFrames = HomeLengthFrames; h.fps = (int)HomeFps;
+            h.isTeachingScene = true;
+            h.actions = idles.ToArray(); h.bearAction = bearAction;
+        });
+
+        var canvas = Canvas();
+        var home = canvas.Add<UI_HomeCanvas>();
+
+        // Menu
+        var menuObj = UI("MenuPanel", canvas, 0, 0, Screen.width, Screen.height);
+        var eyeObj = Img("BearEye", menuObj, 0, 150, 120, 60, raycast: false).gameObject;
+        var eyeAnim = eyeObj.Anim(("Start", 3f, false, new[] { (1f, "EventBearOpenEyeCallback"), (2.5f, "EventBearCloseEyeCallback") }), ("Idle", 1f, true, new (float, string)[0]));
+        eyeObj.Add<BearEayEvent>();
+        var bearAnim = bear.gameObject.Anim(("Start", 1f, true, new (float, string)[0]), ("Idle", 1f, true, new (float, string)[0]));
+        var menu = menuObj.Add<UI_MenuPanel>(m =>
+        {
+            m.rabbitObjs = rabbits; m.bearTF = bear.transform; m.bearAnim = bearAnim; m.bearEyeAnim = eyeAnim;
+            m.bearEyeSprites = Sprites("BearEye", 3); m.bearEyeImg = eyeObj.GetComponent<Image>();
+            m.bearOpenEye = Img("BearOpenEye", menuObj, 0, 150, 120, 60, false, false).gameObject;
+            m.audioSource = menuObj.Audio(); m.bearClip = Clip("bear");
+        });
+        Btn("MapButton", menuObj, -300, -250, home.OnOpenMapClick);
+        Btn("AboutButton", menuObj, -100, -250, home.OnOpenAboutusClick);
+        var shopBtn = Btn("ShopButton", menuObj, 100, -250, home.OnOpenShopClick);
+        Btn("AchievementButton", menuObj, 300, -250, home.OnOpenAchievementClick);
+        Btn("MusicButton", menuObj, 500, 300, () => AudioController.Instance.SetMusicState(!AudioController.Instance.IsMusicPlay()));
+        Btn("SoundButton", menuObj, 600, 300, () => AudioController.Instance.SetSoundState(!AudioController.Instance.IsSoundPlay()));
+        Localized(menuObj, "Title", 0, 300);
+
+        var map = Map(canvas, home);
+
+        var about = Img("AboutPanel", canvas, 0, 0, Screen.width, Screen.height, false).gameObject;
+        var aboutPanel = about.Add<UI_AboutusPanel>();
+        Btn("AboutFinal", about, 0, 0, aboutPanel.OnAboutClick);
+        Btn("AboutClose", about, 600, 320, () => home.OnClosePanelClick(about));
+
+        var shop = Img("ShopPanel", canvas, 0, 0, Screen.width, Screen.height, false).gameObject;
+        var shopPanel = shop.Add<UI_ShopPanel>(s =>
+        {
+            s.audioSource = shop.Audio(); s.buySuccessClip = Clip("buySuccess");
+            s.buyFinishObj = Img("ShopBuyFinish", shop, 0, 150, 300, 80, false, false).gameObject;
+            s.buyPromptObj = Img("ShopBuyPrompt", shop, 0, 150, 300, 80, raycast: false).gameObject;
+            s.pruchaseToUnlockObj = Img("ShopPurchaseToUnlock", shop, 0, 60, 300, 80, raycast: false).gameObject;
+        });
+        Btn("ShopBuy", shop, -150, -150, shopPanel.OnIAPUnlock4To9Click);
+        Btn("ShopRestore", shop, 150, -150, shopPanel.OnIAPRestoreClick);
+        Btn("ShopClose", shop, 600, 320, () => home.OnClosePanelClick(shop));
+
+        home.backMask = Mask(canvas);
+        home.menuPanel = menu; home.shopPanel = shopPanel; home.shopBtnObj = shopBtn.gameObject;
+        home.aboutusPanel = about; home.mapPanel = map;
+        home.quitPanel = QuitPanel(canvas);
+    }
+
+    /// <summary>A text in each language, switched by LocalizedObject, under a LocalizedFont.</summary>
+    static void Localized(GameObject parent, string name, float x, float y)
+    {
+        var group = UI(name, parent, x, y, 400, 60);
+        group.Add<LocalizedFont>();
+        var en = Txt(name + "EN", group);
+        var cn = Txt(name + "CN", group);
+        en.text = "Bear and Rabbits";
+        cn.text = "熊和兔子";
+        group.Add<LocalizedObject>(l => { l.enObject = en.gameObject; l.cnObject = cn.gameObject; });
+    }
+
+    public const float MapItemSpacing = 700;
+
+    /// <summary>The map: one item per level 0–9 on a scrolled content; press and release on the scroll area drag it.</summary>
+    static UI_MapPanel Map(GameObject canvas, UI_HomeCanvas home)
+    {
+        var mapObj = UI("MapPanel", canvas, 0, 0, Screen.width, Screen.height, false);
+        var scroll = Img("MapScroll", mapObj, 0, 0, Screen.width, Screen.height);
+        var content = UI("MapContent", scroll, 0, 0, 8 * MapItemSpacing + Screen.width, Screen.height);
+        var scrollRect = scroll.gameObject.Add<ScrollRect>(s => s.content = (RectTransform)content.transform);
+        var items = new UI_MapItem[10];
+        for (int i = 0; i < 10; i++)
+        {
+            int index = i;
+            var itemObj = UI("MapItem" + i, content, i * MapItemSpacing - 4 * MapItemSpacing, 0, 600, 500);
+            var item = itemObj.Add<UI_MapItem>();
+            Img("MapItemBG" + i, itemObj, 0, 0, 600, 500, raycast: false);
+            Image LockImg(string name, float x, float y) => Img(name, itemObj, x, y, 60, 60, raycast: false);
+            var lockEasy = Btn("LockEasy" + i, itemObj, -150, -150, item.OnLockEasyLevelClick);
+            var lockHard = Btn("LockHard" + i, itemObj, 150, -150, item.OnLockHardLevelClick);
+            item.mapIndex = i;
+            item.unlockEasyBtnObj = Btn("Easy" + i, itemObj, -150, -150, item.OnEasyLevelClick, active: false).gameObject;
+            item.unlockHardBtnObj = Btn("Hard" + i, itemObj, 150, -150, item.OnHardLevelClick, active: false).gameObject;
+            item.lockEasyImgEN = LockImg("LockEasyEN" + i, -150, -150); item.lockEasyImgCN = LockImg("LockEasyCN" + i, -150, -150);
+            item.lockHardImgEN = LockImg("LockHardEN" + i, 150, -150); item.lockHardImgCN = LockImg("LockHardCN" + i, 150, -150);
+            item.flagEasyNewObj = Img("NewEasy" + i, itemObj, -150, -80, 80, 40, false, false).gameObject;
+            item.flagHardNewObj = Img("NewHard" + i, itemObj, 150, -80, 80, 40, false, false).gameObject;
+            item.scoreEasyImg = Img("GradeEasy" + i, itemObj, -150, 0, 80, 80, raycast: false);
+            item.scoreHardImg = Img("GradeHard" + i, itemObj, 150, 0, 80, 80, raycast: false);
+            item.scoreSprites = new[] { "S", "A", "B", "C" }.Select(g => Sprite("Grade" + g)).ToArray();
+            item.lockShowObj = Img("LevelLock" + i, itemObj, 0, 100, 200, 200, raycast: false).gameObject;
+            item.levelLockImg = item.lockShowObj.GetComponent<Image>();
+            item.noInputObj = Img("NoInput" + i, itemObj, 0, 0, 600, 500, false).gameObject;
+            item.isHardHaveTeach = false;
+            items[i] = item;
+        }
+        var trigger = scroll.gameObject.Add<EventTrigger>();
+        var map = mapObj.Add<UI_MapPanel>(m =>
+        {
+            m.audioSound = mapObj.Audio();
+            m.newClip = Clip("new"); m.disableClip = Clip("disable"); m.unlockClip = Clip("unlock"); m.gradeClip = Clip("grade");
+            m.scrollRect = scrollRect;
+            m.backMoveAnimCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(0.7f, 1.05f), new Keyframe(1, 1));
+            m.mapItems = items;
+            m.noMovePanel = Img("NoMovePanel", mapObj, 0, 0, Screen.width, Screen.height, false).gameObject;
+            m.lockPromptObj = Img("LockPrompt", mapObj, 0, 250, 500, 100, false, false).gameObject;
+            m.lockPromptImg = m.lockPromptObj.GetComponent<Image>();
+            m.lockEasyPromptObj = Img("LockEasyPrompt", m.lockPromptObj, 0, 0, 400, 80, false, false).gameObject;
+            m.lockHardPromptObj = Img("LockHardPrompt", m.lockPromptObj, 0, 0, 400, 80, false, false).gameObject;
+        });
+        trigger.pointerDown = map.StartDrag;
+        trigger.pointerUp = map.EndDrap;
+        Btn("MapClose", mapObj, 600, 320, () => home.OnClosePanelClick(mapObj));
+        Btn("MapShop", mapObj, 600, -320, home.OnGoToShopClick);
+        home.buyPromptObj = Img("MapBuyPrompt", mapObj, 0, 320, 300, 60, raycast: false).gameObject;
+        home.pruchaseToUnlockObj = Img("MapPurchaseToUnlock", mapObj, 0, -320, 300, 60, raycast: false).gameObject;
+        return map;
+    }
+
+    static void Final()
+    {
+        MainCamera();
+        var canvas = Canvas();
+        var final = canvas.Add<UI_FinalCanvas>();
+        var music = Obj("FinalMusic").Audio(Clip("final", 20), false, true);
+        var shots = Enumerable.Range(0, 4).Select(i => Sr("FinalShot" + i, null, 0, 0, false).gameObject).ToArray();
+        Obj("FinalAction").Add<FinalAction>(f =>
+        {
+            f.finalAudioSource = music; f.discHz = Hz; f.fps = 30;
+            f.frameEvents = shots.Select((s, i) => new FinalAction.FinalFrameEvent { frame = 30 + i * 120, finalObj = s }).ToArray();
+        });
+        var end = Obj("FinalEnd");
+        end.Add<FinalActionEventCallback>();
+        end.Anim(("End", 20f, false, new[] { (20f, "EventCallbackFinalEnd") })).defaultState = "End";
+        final.backObj = Btn("FinalBack", canvas, 600, 320, final.OnBackClick).gameObject;
+        final.blackPanel = Mask(canvas);
+        final.quitPanel = QuitPanel(canvas);
+    }
+
+    static void DownLoadObb()
+    {
+        var canvas = Canvas();
+        var obb = canvas.Add<global::DownLoadObb>(d => d.sceneName = "Home");
+        Btn("DownloadButton", canvas, 0, 0, obb.DownLoad);
+    }
+}
