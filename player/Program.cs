@@ -1,4 +1,4 @@
-// The engine's part as a console program: loads "Logo", runs the frame loop and feeds input from a
+// The engine's part as a console program: loads "Logo" (or the scene named after the script), runs the frame loop and feeds input from a
 // script (one command a line: wait <s>, tap [x y], press [x y], release [x y], click <name>, back,
 // quit). What the game shows is printed as log lines.
 using System;
@@ -16,7 +16,7 @@ public static class Player
     public static int Main(string[] args)
     {
         Engine.echo = true;
-        Run(args.Length > 0 ? File.ReadAllLines(args[0]) : null);
+        Run(args.Length > 0 ? File.ReadAllLines(args[0]) : null, args.Length > 1 ? args[1] : "Logo");
         return 0;
     }
 

@@ -24,6 +24,38 @@ public static class Play
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", file);
     }
 
+    /// <summary>Runs frames until the level's music reaches the frame, then presses, or releases,
+    /// so that the level's Update of that frame sees it. Taps go to the screen centre.</summary>
+    public static void At(float frame, bool down, float x = 667, float y = 375)
+    {
+        Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame - 1), 300);
+        Engine.Pointer(new Vector2(x, y), down);
+        Engine.Step();
+    }
+    public static void TapAt(float frame) { At(frame, true); At(frame + 1, false); }
+
+    /// <summary>Steps until the condition holds; fails after that many seconds of game time.</summary>
+    public static void Until(Func<bool> condition, float seconds)
+    {
+        float end = Time.realtimeSinceStartup + seconds;
+        while (!condition())
+        {
+            Assert.True(Time.realtimeSinceStartup < end, "timed out");
+            Engine.Step();
+        }
+    }
+
+    /// <summary>Plays on until the result panel has saved the scene's score, and returns it.</summary>
+    public static float Result(string scene)
+    {
+        Until(() => PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1) >= 0, 300);
+        return PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1);
+    }
+
+    /// <summary>The disc data lines of a scene: (frame, type).</summary>
+    public static (float frame, int type)[] Disc(string scene) =>
+        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',')).Select(p => (float.Parse(p[0]), int.Parse(p[1]))).ToArray();
+
     public static bool Has(this string[] log, string text) => log.Any(l => l.Contains(text));
     public static int Count(this string[] log, string text) => log.Count(l => l.Contains(text));
     public static int Index(this string[] log, string text) => Array.FindIndex(log, l => l.Contains(text));

@@ -44,7 +44,7 @@ namespace UnityEngine
         public void Stop() { playing = false; position = 0; }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Engine.Log("PlayOneShot " + oneShot?.name + " (" + name + ")");
 
-        internal void Advance(float seconds)
+        internal void Advance(double seconds)
         {
             if (!playing || clip == null || !enabled) return;
             position += seconds * clip.frequency;

@@ -275,7 +275,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of 1/targetFrameRate seconds.</summary>
         public static void Step()
         {
-            float dt = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            double frame = 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            float dt = (float)frame;
             Time.frameCount++;
             Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
@@ -283,7 +284,7 @@ namespace UnityEngine
             Time.timeAsDouble += Time.deltaTime;
 
             foreach (var source in AllObjects(false).SelectMany(g => g.components.OfType<AudioSource>()).ToList())
-                source.Advance(dt);
+                source.Advance(frame);
 
             ProcessPointer();
 
@@ -379,7 +380,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once: its objects replace the last scene's, except DontDestroyOnLoad ones.</summary>
         public static void LoadNow(string name)
         {
-            foreach (var r in roots.Where(r => !r.dontDestroy && !r.isAsset).ToList()) DestroyNow(r);
+            foreach (var r in roots.Where(r => !r.dontDestroy).ToList()) DestroyNow(r);
             destroyQueue.RemoveAll(d => d.obj.destroyed);
             if (!scenes.TryGetValue(name, out var setUp))
             {
