@@ -26,7 +26,14 @@ public static class Player
         Scenes.Register();
         Engine.Pointer(new Vector2(Screen.width / 2, Screen.height / 2), null);
         Engine.LoadNow(firstScene);
-        foreach (var raw in script ?? new[] { "wait " + timeLimit })
+        Script(script ?? new[] { "wait " + timeLimit });
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>Plays script lines on the running game.</summary>
+    public static void Script(IEnumerable<string> script)
+    {
+        foreach (var raw in script)
         {
             var line = raw.Split('#')[0].Trim();
             if (line.Length == 0) continue;
@@ -34,7 +41,6 @@ public static class Player
             Engine.Log("> " + line);
             if (!Command(words[0], words.Skip(1).ToArray()) || Engine.quit || Time.realtimeSinceStartup >= timeLimit) break;
         }
-        PlayerPrefs.Save();
     }
 
     static bool Command(string verb, string[] args)

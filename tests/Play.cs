@@ -13,6 +13,7 @@ public static class Play
     public static string[] Run(string script, string firstScene = "Logo", bool keepPrefs = false)
     {
         if (!keepPrefs) NewPrefs();
+        else PlayerPrefs.Save();
         Engine.Reset();
         Player.Run(script.Split('\n'), firstScene);
         return Engine.log.ToArray();
