@@ -115,9 +115,9 @@ public static partial class Scenes
             s.audioSource = shop.Audio(); s.buySuccessClip = Clip("buySuccess");
             s.buyFinishObj = Img("ShopBuyFinish", shop, 0, 150, 300, 80, false, false).gameObject;
             s.buyPromptObj = Img("ShopBuyPrompt", shop, 0, 150, 300, 80, raycast: false).gameObject;
-            s.pruchaseToUnlockObj = Img("ShopPurchaseToUnlock", shop, 0, 60, 300, 80, raycast: false).gameObject;
+            // "Purchase to unlock" is the buy button: it goes once the levels are bought.
+            s.pruchaseToUnlockObj = Btn("ShopBuy", shop, -150, -150, s.OnIAPUnlock4To9Click).gameObject;
         });
-        Btn("ShopBuy", shop, -150, -150, shopPanel.OnIAPUnlock4To9Click);
         Btn("ShopRestore", shop, 150, -150, shopPanel.OnIAPRestoreClick);
         Btn("ShopClose", shop, 600, 320, () => home.OnClosePanelClick(shop));
 
@@ -140,29 +140,32 @@ public static partial class Scenes
     }
 
     public const float MapItemSpacing = 700;
+    // UI_MapPanel scrolls to item i at the normalized position (0.125 - 0.0011959877) × i: the content's range is laid out to match.
+    const float MapScrollRange = MapItemSpacing / (0.125f - 0.0011959877f);
 
     /// <summary>The map: one item per level 0–9 on a scrolled content; press and release on the scroll area drag it.</summary>
     static UI_MapPanel Map(GameObject canvas, UI_HomeCanvas home)
     {
         var mapObj = UI("MapPanel", canvas, 0, 0, Screen.width, Screen.height, false);
         var scroll = Img("MapScroll", mapObj, 0, 0, Screen.width, Screen.height);
-        var content = UI("MapContent", scroll, 0, 0, 8 * MapItemSpacing + Screen.width, Screen.height);
+        var content = UI("MapContent", scroll, 0, 0, MapScrollRange + Screen.width, Screen.height);
         var scrollRect = scroll.gameObject.Add<ScrollRect>(s => s.content = (RectTransform)content.transform);
         var items = new UI_MapItem[10];
         for (int i = 0; i < 10; i++)
         {
             int index = i;
-            var itemObj = UI("MapItem" + i, content, i * MapItemSpacing - 4 * MapItemSpacing, 0, 600, 500);
+            var itemObj = UI("MapItem" + i, content, i * MapItemSpacing - MapScrollRange / 2, 0, 600, 500);
             var item = itemObj.Add<UI_MapItem>();
             Img("MapItemBG" + i, itemObj, 0, 0, 600, 500, raycast: false);
-            Image LockImg(string name, float x, float y) => Img(name, itemObj, x, y, 60, 60, raycast: false);
+            // The locks are drawn on the locked buttons, under the unlocked ones.
             var lockEasy = Btn("LockEasy" + i, itemObj, -150, -150, item.OnLockEasyLevelClick);
             var lockHard = Btn("LockHard" + i, itemObj, 150, -150, item.OnLockHardLevelClick);
+            Image LockImg(string name, Button on) => Img(name, on, 0, 0, 60, 60, raycast: false);
             item.mapIndex = i;
             item.unlockEasyBtnObj = Btn("Easy" + i, itemObj, -150, -150, item.OnEasyLevelClick, active: false).gameObject;
             item.unlockHardBtnObj = Btn("Hard" + i, itemObj, 150, -150, item.OnHardLevelClick, active: false).gameObject;
-            item.lockEasyImgEN = LockImg("LockEasyEN" + i, -150, -150); item.lockEasyImgCN = LockImg("LockEasyCN" + i, -150, -150);
-            item.lockHardImgEN = LockImg("LockHardEN" + i, 150, -150); item.lockHardImgCN = LockImg("LockHardCN" + i, 150, -150);
+            item.lockEasyImgEN = LockImg("LockEasyEN" + i, lockEasy); item.lockEasyImgCN = LockImg("LockEasyCN" + i, lockEasy);
+            item.lockHardImgEN = LockImg("LockHardEN" + i, lockHard); item.lockHardImgCN = LockImg("LockHardCN" + i, lockHard);
             item.flagEasyNewObj = Img("NewEasy" + i, itemObj, -150, -80, 80, 40, false, false).gameObject;
             item.flagHardNewObj = Img("NewHard" + i, itemObj, 150, -80, 80, 40, false, false).gameObject;
             item.scoreEasyImg = Img("GradeEasy" + i, itemObj, -150, 0, 80, 80, raycast: false);
@@ -191,9 +194,10 @@ public static partial class Scenes
         trigger.pointerDown = map.StartDrag;
         trigger.pointerUp = map.EndDrap;
         Btn("MapClose", mapObj, 600, 320, () => home.OnClosePanelClick(mapObj));
-        Btn("MapShop", mapObj, 600, -320, home.OnGoToShopClick);
-        home.buyPromptObj = Img("MapBuyPrompt", mapObj, 0, 320, 300, 60, raycast: false).gameObject;
-        home.pruchaseToUnlockObj = Img("MapPurchaseToUnlock", mapObj, 0, -320, 300, 60, raycast: false).gameObject;
+        // Buy to unlock: the prompt covers levels 4–9 (the product unlock_level4to9) and takes their presses (they drag
+        // the map); the purchase button goes to the shop. The home canvas hides both once the levels are bought.
+        home.buyPromptObj = Img("MapBuyPrompt", content, 6.5f * MapItemSpacing - MapScrollRange / 2, 0, 5 * MapItemSpacing + 600, 500).gameObject;
+        home.pruchaseToUnlockObj = Btn("MapShop", mapObj, 600, -320, home.OnGoToShopClick).gameObject;
         return map;
     }
 
