@@ -1,6 +1,6 @@
 // The engine's part as a console program: loads "Logo" (or the scene named after the script), runs the frame loop and feeds input from a
-// script (one command a line: wait <s>, tap [x y], press [x y], release [x y], click <name>, back,
-// quit). What the game shows is printed as log lines.
+// script (one command a line: wait <s>, tap [x y], press [x y], release [x y], move x y, click <name>,
+// show <name>, back, quit). What the game shows is printed as log lines.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +60,12 @@ public static class Player
             case "release":
                 Pointer(args, false);
                 return true;
+            case "move":
+                Pointer(args, null);
+                return true;
+            case "show":
+                Show(string.Join(" ", args));
+                return true;
             case "click":
                 var target = GameObject.Find(string.Join(" ", args));
                 if (target == null || !(target.transform is RectTransform rt)) { Engine.Log("click: no active UI object " + string.Join(" ", args)); return true; }
@@ -81,11 +87,21 @@ public static class Player
     }
 
     // Without a position the pointer stays where it was (the centre of the screen at first).
-    static void Pointer(string[] args, bool down)
+    static void Pointer(string[] args, bool? down)
     {
         Vector2 at = args.Length >= 2 ? new Vector2(float.Parse(args[0]), float.Parse(args[1])) : (Vector2)Input.mousePosition;
         Engine.Pointer(at, down);
         Engine.Step();
+    }
+
+    // What the screen shows of one object: where it is, its turn, and for a camera its size, aspect and background.
+    static void Show(string name)
+    {
+        var go = GameObject.Find(name);
+        var cam = go?.GetComponent<Camera>();
+        Engine.Log(go == null ? "show: no active object " + name : "Show " + name + ": position " + go.transform.position
+            + ", angle " + go.transform.eulerAngles.z.ToString("F1") + (cam == null ? "" : ", size " + cam.orthographicSize.ToString("F2")
+            + ", aspect " + cam.aspect.ToString("F3") + ", background " + cam.backgroundColor));
     }
 
     public static void Wait(float seconds)

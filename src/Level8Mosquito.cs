@@ -142,9 +142,8 @@ public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
             {
                 if (!isHide)
                 {
-                    // inputErrorHideFrame is compared with IsArriveFrame but holds time samples
-                    // after a wrong press, so this early hide uses whatever that comparison means
-                    // for samples.
+                    // inputErrorHideFrame holds stopInputFrame, or the frame of a wrong press, so
+                    // a wrongly pressed insect leaves 4 frames after the press.
                     if (LevelController.Instance.IsArriveFrame(startShowFrame + hideFrame) || LevelController.Instance.IsArriveFrame(inputErrorHideFrame + 4))
                     {
                         isHide = true;
@@ -189,7 +188,7 @@ public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
             case State.Early:
                 LevelController.Instance.mouse.MouseDownWrong();
                 // A press in the Early or Late stage sets up the early hide check in Update.
-                inputErrorHideFrame = LevelController.Instance.GetCurrentTimeSamples();
+                inputErrorHideFrame = LevelController.Instance.GetCurrentTimeSamples() / LevelController.Instance.discTimeSamplesFps;
                 break;
             case State.LPai:
                 LevelController.Instance.mouse.MouseDownNormal();
@@ -205,7 +204,7 @@ public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
                 break;
             case State.Late:
                 LevelController.Instance.mouse.MouseDownWrong();
-                inputErrorHideFrame = LevelController.Instance.GetCurrentTimeSamples();
+                inputErrorHideFrame = LevelController.Instance.GetCurrentTimeSamples() / LevelController.Instance.discTimeSamplesFps;
                 break;
             case State.Past:
                 break;

@@ -20,10 +20,12 @@ public class Level9Controller : LevelController
     void Awake()
     {
         Instance = this;
-        // isMixLevel is static, so it stays set for every LevelController, and CalculatedScore
-        // then always reads from this instance.
+        // isMixLevel is static, so every LevelController, the sub-levels' too, scores through this
+        // instance until it is destroyed.
         isMixLevel = true;
     }
+
+    void OnDestroy() { isMixLevel = false; }
 
 
 	// Update is called once per frame

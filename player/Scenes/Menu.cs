@@ -18,6 +18,7 @@ public static partial class Scenes
         Engine.scenes["Home"] = Home;
         Engine.scenes["Final"] = Final;
         Engine.scenes["DownLoadObb"] = DownLoadObb;
+        Engine.scenes["Dradelix"] = Dradelix;
         RegisterLevels();
     }
 
@@ -175,6 +176,7 @@ public static partial class Scenes
             item.levelLockImg = item.lockShowObj.GetComponent<Image>();
             item.noInputObj = Img("NoInput" + i, itemObj, 0, 0, 600, 500, false).gameObject;
             item.isHardHaveTeach = false;
+            if (i == 9) item.isEasyHaveTeach = false;   // level 9, the mix, has no tutorial scene
             items[i] = item;
         }
         var trigger = scroll.gameObject.Add<EventTrigger>();

@@ -12,7 +12,7 @@ namespace DRADELIX
             // excluded.
             if (Camera.main.orthographic || dirVector.z > 0)
             {
-                if (dirVector.x > 0 && dirVector.x < 1 && dirVector.y > 0 && dirVector.y < 1)
+                if (!(dirVector.x > 0 && dirVector.x < 1 && dirVector.y > 0 && dirVector.y < 1))
                 {
                     Destroy(this.gameObject);
                 }

@@ -26,17 +26,21 @@ namespace UnityEngine
         public float volume = 1;
         [NonSerialized] bool playing;
         [NonSerialized] double position;
+        [NonSerialized] bool seeked;
 
         public bool isPlaying => playing;
-        public int timeSamples { get => (int)position; set => position = value; }
+        public int timeSamples { get => (int)position; set { position = value; seeked = true; } }
         public float time
         {
             get => clip == null ? 0 : (float)(position / clip.frequency);
-            set => position = clip == null ? 0 : value * (double)clip.frequency;
+            set { position = clip == null ? 0 : value * (double)clip.frequency; seeked = true; }
         }
 
+        /// <summary>Resumes a paused source; restarts a playing one from the start, or from a time set just before.</summary>
         public void Play()
         {
+            if (playing && !seeked) position = 0;
+            seeked = false;
             playing = true;
             Engine.Log("Play " + clip?.name + " (" + name + ")");
         }
@@ -150,6 +154,7 @@ namespace UnityEngine
         public Material material = new Material();
         public int sortingOrder;
         public string sortingLayerName = "Default";
+        [NonSerialized] internal bool visible;
     }
 
     public class SpriteRenderer : Renderer
@@ -181,6 +186,13 @@ namespace UnityEngine
         {
             var v = WorldToViewportPoint(p);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+        }
+        // Whether the bounds overlap the orthographic view.
+        internal bool Sees(Bounds b)
+        {
+            var c = transform.position;
+            float h = orthographicSize, w = h * aspect;
+            return b.max.x > c.x - w && b.min.x < c.x + w && b.max.y > c.y - h && b.min.y < c.y + h;
         }
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

@@ -130,6 +130,7 @@ namespace UnityEngine
 
         static void Kill(Component c)
         {
+            if (c is MonoBehaviour woken && woken.awoken && !c.destroyed) Call(woken, "OnDestroy", null);
             c.destroyed = true;
             if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); invokes.RemoveAll(i => i.target == mb); }
         }
@@ -208,6 +209,12 @@ namespace UnityEngine
                 var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++) na.SetValue(CloneValue(a.GetValue(i), map), i);
                 return na;
+            }
+            if (v is IDictionary dict && v.GetType().IsGenericType)
+            {
+                var nd = (IDictionary)Activator.CreateInstance(v.GetType());
+                foreach (DictionaryEntry e in dict) nd[CloneValue(e.Key, map)] = CloneValue(e.Value, map);
+                return nd;
             }
             if (v is IList list && v.GetType().IsGenericType)
             {
@@ -321,6 +328,7 @@ namespace UnityEngine
             lateFrame?.Invoke();
 
             Send("LateUpdate");
+            Cull();
 
             foreach (var d in destroyQueue.Where(d => Time.timeAsDouble >= d.at - 1e-6).ToList())
             {
@@ -340,6 +348,8 @@ namespace UnityEngine
 
         static void ProcessPointer()
         {
+            if (Input.down) MouseDown();
+            if (pressed is ScrollRect dragged && !dragged.destroyed && Input.held && !Input.down) dragged.Drag(Input.mousePosition, false);
             var es = EventSystem.current;
             if (es == null || (!Input.down && !Input.up)) return;
             var hits = new List<RaycastResult>();
@@ -349,10 +359,12 @@ namespace UnityEngine
             {
                 pressed = receiver;
                 (pressed as EventTrigger)?.pointerDown?.Invoke();
+                (pressed as ScrollRect)?.BeginDrag(Input.mousePosition);
             }
             if (Input.up)
             {
                 if (pressed != null && !pressed.destroyed) pressed.GetComponent<EventTrigger>()?.pointerUp?.Invoke();
+                if (pressed is ScrollRect released && !released.destroyed) released.Drag(Input.mousePosition, true);
                 if (receiver is Button button && receiver == pressed && button.interactable && button.isActiveAndEnabled)
                 {
                     Log("Click " + button.name);
@@ -362,13 +374,38 @@ namespace UnityEngine
             }
         }
 
+        // OnMouseDown (a coroutine when it returns one) to the object whose BoxCollider2D holds the press's world point,
+        // the last made when several do; UI over it does not block it.
+        static void MouseDown()
+        {
+            var cam = Camera.main;
+            if (cam == null) return;
+            var p = cam.ScreenToWorldPoint(Input.mousePosition);
+            var hit = AllObjects(false).SelectMany(g => g.components.OfType<BoxCollider2D>()).LastOrDefault(c =>
+                c.enabled && p.x >= c.bounds.min.x && p.x <= c.bounds.max.x && p.y >= c.bounds.min.y && p.y <= c.bounds.max.y);
+            if (hit != null) foreach (var mb in hit.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnMouseDown", null);
+        }
+
+        // Rendering: a sprite renderer whose bounds leave the main camera's view gets OnBecameInvisible, once.
+        static void Cull()
+        {
+            var cam = Camera.main;
+            if (cam == null) return;
+            foreach (var r in AllObjects(false).SelectMany(g => g.components.OfType<SpriteRenderer>()).ToList())
+            {
+                bool visible = r.enabled && cam.Sees(r.bounds);
+                if (r.visible && !visible) foreach (var mb in r.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnBecameInvisible", null);
+                r.visible = visible;
+            }
+        }
+
         // The press goes up the parents to the first object that handles it, as the event system bubbles.
         static Component Receiver(GameObject go)
         {
             for (var t = go?.transform; t != null; t = t.parentValue)
             {
                 Component c = t.gameObject.GetComponent<Selectable>();
-                if (c != null || (c = t.gameObject.GetComponent<EventTrigger>()) != null) return c;
+                if (c != null || (c = t.gameObject.GetComponent<EventTrigger>()) != null || (c = t.gameObject.GetComponent<ScrollRect>()) != null) return c;
             }
             return null;
         }

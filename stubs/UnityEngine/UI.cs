@@ -1,6 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI graphics, Button, ScrollRect), its event system
 // (UnityEngine.EventSystems) and UnityEvent: a press or release goes to the topmost raycast
-// target under the pointer, as Engine.Step routes it.
+// target under the pointer (a ScrollRect that takes the press is dragged), as Engine.Step routes it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,6 +68,29 @@ namespace UnityEngine.UI
                 float range = content.sizeDelta.x - ((RectTransform)transform).sizeDelta.x;
                 content.localPosition = new Vector3(range / 2 - value * range, content.localPosition.y, 0);
             }
+        }
+
+        // Dragged (when the press lands on it first) with the default Elastic movement: the content follows the pointer
+        // from where the press began, held by a rubber band past the place where it fills the view, and goes back
+        // there on release (at once here, not eased). Each move sends onValueChanged (listeners with a set argument).
+        public Events.UnityEvent onValueChanged = new Events.UnityEvent();
+        [NonSerialized] Vector2 pointerStart;
+        [NonSerialized] Vector3 contentStart;
+        internal void BeginDrag(Vector2 at) { pointerStart = at; contentStart = content.localPosition; }
+        internal void Drag(Vector2 at, bool end)
+        {
+            var to = end ? content.localPosition : contentStart + (Vector3)(at - pointerStart);
+            var view = ((RectTransform)transform).sizeDelta;
+            to = new Vector3(Elastic(to.x, content.sizeDelta.x, view.x, !end), Elastic(to.y, content.sizeDelta.y, view.y, !end), to.z);
+            if (to == content.localPosition) return;
+            content.localPosition = to;
+            onValueChanged.Invoke();
+        }
+        // Content and view centred: it fills the view while its centre lies within the slack of its extra size.
+        static float Elastic(float pos, float size, float view, bool rubber)
+        {
+            float slack = Math.Max(size - view, 0) / 2, edge = Mathf.Clamp(pos, -slack, slack), over = pos - edge;
+            return edge + (rubber && over != 0 ? (1 - 1 / (Math.Abs(over) * 0.55f / view + 1)) * view * Math.Sign(over) : 0);
         }
     }
 }

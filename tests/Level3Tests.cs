@@ -1,0 +1,96 @@
+// Job 7: level 3, a bucket passed along a row of rabbits; its tutorial.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Level3Tests
+{
+    // The rabbits' (frame, type, wait) lines; the first one only throws.
+    static int[][] Rabbits(string scene) => Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n')
+        .Select(l => l.Split(',').Select(int.Parse).ToArray()).Where(e => e[1] >= 2 && e[1] <= 6).ToArray();
+    // A catch is Best from a frame before the beat to one after; the old rabbit's release 25–27 frames after it.
+    static void Catch(int x, int type, int release = 26) { Play.At(x, true); Play.At(type == 6 ? x + release : x + 1, false); }
+    static float X(string name) => GameObject.Find(name).transform.position.x;
+
+    [Theory]
+    [InlineData("Level_3_E")]
+    [InlineData("Level_3_H")]
+    public void EveryBucketCaughtScoresOneAndNoTapZero(string scene)
+    {
+        var rabbits = Rabbits(scene);
+        // Each rabbit throws 7.5 frames before its beat plus its throw: 14 frames, 14 more a wait step, 42 the old rabbit.
+        var throws = rabbits.Select((e, i) => (e[0] - 7 + (e[1] == 6 ? 42 : 14 + (e.Length > 2 ? e[2] - 1 : 0) * 14),
+            i == rabbits.Length - 1 ? "BucketLast(Clone)" : e[1] == 3 || e[1] == 5 ? "BucketBig(Clone)" : "Bucket(Clone)"));
+        var seen = new List<(int, string)>();
+        var known = new HashSet<Level3Bucket>();
+        Action watch = () =>
+        {
+            foreach (var b in UnityEngine.Object.FindObjectsOfType<Level3Bucket>())
+                if (known.Add(b)) seen.Add(((int)Math.Round(LevelController.Instance.GetCurrentTimeSamples() / 1470), b.name));
+        };
+        Engine.lateFrame += watch;
+        try
+        {
+            Play.Run("", scene);
+            foreach (var e in rabbits.Skip(1)) Catch(e[0], e[1]);
+            Play.Until(() => LevelController.Instance.IsArriveFrame(240), 5);
+            Assert.Equal(-20f, X("Items"), 3);
+            Assert.Equal(-20f, X("BackgroundNear"), 3);
+            Assert.Equal(-10f, X("BackgroundFar"), 3);
+            Assert.True(X("BackgroundNear0") > -4);     // the tiles that scrolled off were put behind the others
+            Assert.Equal(1f, Play.Result(scene), 3);
+        }
+        finally { Engine.lateFrame -= watch; }
+        Assert.Equal(throws, seen);
+        Assert.True(Engine.log.ToArray().Has("SetActive EndMissed false"));
+
+        var log = Play.Run("wait 13", scene);
+        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
+        Assert.True(log.Has("SetActive EndCaught false"));
+        Assert.Equal(rabbits.Length - 2, log.Count("Play newBucket"));
+    }
+
+    [Fact]
+    public void TapsAndTheOldRabbitsReleaseAreJudgedByWindow()
+    {
+        Play.Run("", "Level_3_E");
+        Play.TapAt(42);          // 0.85
+        Play.TapAt(53);          // early: the bucket drops at Past, a new one comes
+        Play.TapAt(89);          // 0.85
+        Play.TapAt(128);         // 1
+        Catch(170, 6, 5);        // old rabbit: 1, let go too soon, so the bucket flies off
+        Play.Until(() => LevelController.Instance.IsArriveFrame(210), 10);
+        var log = Engine.log.ToArray();
+        Assert.Equal(3.7f, LevelController.Instance.gameScore, 3);
+        Assert.Equal(new[] { "Normal", "Wrong", "Normal", "Best", "Best", "Wrong" }, log.Where(l => l.Contains("MouseClickEffect(Clone): ")).Select(l => l.Split(' ').Last()));
+        Assert.True(log.Has("SetActive FlyBucket"));
+        Assert.Equal(3, log.Count("Play newBucket"));
+
+        Play.Run("", "Level_3_H");
+        Catch(62, 6, 29);        // old rabbit: 1, released a step late: 0.85
+        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 10);
+        Assert.Equal(1.85f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
+    public void TutorialAddsARowEachLoopAndEndsInTheGame()
+    {
+        Play.Run("", "Level_3_ET");
+        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
+        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+        for (int loop = 0; loop < 3; loop++)
+        {
+            Play.Until(() => !LevelController.Instance.IsArriveFrame(25), 10);
+            if (loop > 0) { Catch(44, 2); Catch(58, 2); }
+            Play.Until(() => LevelController.Instance.IsArriveFrame(90), 10);
+        }
+        Assert.Equal(-12f, X("Items"), 3);
+        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
+        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
+        var log = Engine.log.ToArray();
+        Assert.True(log.Has("Error:1,Correct:0") && log.Has("Error:1,Correct:2"));
+        Assert.Equal("Level_3_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+    }
+}

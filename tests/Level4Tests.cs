@@ -1,0 +1,77 @@
+// Job 8: level 4, mushrooms tapped on the beat while the bear walks across; wood is spared.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Level4Tests
+{
+    const float Best = 50;   // a tap this many frames after the mushroom's frame is judged in its Best window (49..51)
+
+    static (float frame, int type, int point)[] Disc(string scene) =>
+        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',').Select(float.Parse).ToArray())
+            .Select(p => (p[0], (int)p[1], (int)p[2])).ToArray();
+
+    // A big mushroom (point ≥ 9) takes a second tap two 3-frame steps after Best - 1, read from the
+    // clock's samples (which run a frame ahead of the frames TapAt waits for).
+    static float[] TapFrames(string scene) =>
+        Disc(scene).Where(e => e.type == 0).SelectMany(e => e.point < 9 ? new[] { e.frame + Best } : new[] { e.frame + Best, e.frame + Best + 4 }).ToArray();
+
+    [Theory]
+    [InlineData("Level_4_E")]
+    [InlineData("Level_4_H")]
+    public void EveryMushroomTappedBestScoresOneAndNoTapsZero(string scene)
+    {
+        Play.Run("", scene);
+        var disc = Disc(scene);
+        foreach (var f in TapFrames(scene)) Play.TapAt(f);
+        Assert.Equal(1f, Play.Result(scene), 3);
+        var log = Engine.log.ToArray();
+        Assert.Equal(disc.Count(e => e.type < 2), log.Count("(Clone): Show"));
+        Assert.Equal(disc.Count(e => e.type == 2), log.Count("Animator.Play Bear: Jump"));
+        Assert.Equal(0, log.Count("Animator.Play BearBody: Tremble"));
+
+        log = Play.Run("wait 20", scene);
+        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
+        Assert.Equal(0, log.Count("Animator.Play Hand: Pai"));
+    }
+
+    [Fact]
+    public void EarlyEmptyNormalAndWoodTapsAreJudgedAndTheBearWalksItsSection()
+    {
+        Play.Run("", "Level_4_E");
+        var bear = Play.Find<Level4Bear>("Bear");
+        Play.TapAt(2 + Best - 4);      // early on the first mushroom: wrong, and it leaves the check list
+        Play.TapAt(2 + Best);          // nothing left: the bear taps the air
+        Play.TapAt(14 + Best - 2);     // normal: 0.85, the mushroom flies to the basket
+        Play.TapAt(26 + Best);         // wood in its window: wrong, the bear trembles
+        Play.TapAt(38 + Best);         // ignored while the bear trembles
+        Play.Until(() => LevelController.Instance.IsArriveFrame(97), 5);
+        Assert.Equal(4f, bear.transform.position.x, 3);                   // walked 49 frames to the right jump point
+        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 5);
+        var log = Engine.log.ToArray();
+        Assert.Equal(0.85f, LevelController.Instance.gameScore, 3);
+        Assert.Equal(2, log.Count("MouseClickEffect(Clone): Wrong"));
+        Assert.Equal(3, log.Count("Play nullPai (NullPai)"));
+        Assert.Equal(4, log.Count("Animator.Play Hand: Pai"));
+        Assert.True(log.Index("BearBody: Tremble") < log.Index("SetActive WrongBear true"));
+        Assert.True(log.Index("SetActive WrongBear true") < log.Index("SetActive WrongBear false"));   // the section's stop ends it
+        Assert.True(log.Has("Animator.Play BearBody: Idle"));
+    }
+
+    [Fact]
+    public void TutorialLoopsEndInTheGame()
+    {
+        Play.Run("", "Level_4_ET");
+        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
+        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+        for (int loop = 0; loop < 2; loop++)
+        {
+            Play.Until(() => !LevelController.Instance.IsArriveFrame(140), 15);
+            foreach (var f in TapFrames("Level_4_ET")) Play.TapAt(f);
+        }
+        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
+        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
+        Assert.True(Engine.log.ToArray().Has("Error:0,Correct:2"));
+        Assert.Equal("Level_4_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+    }
+}

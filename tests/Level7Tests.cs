@@ -1,0 +1,78 @@
+// Job 11: level 7, the wolves howl a call and the player's bear answers with presses and holds.
+using System.Linq;
+using DRADELIX;
+using UnityEngine;
+using Xunit;
+
+public class Level7Tests
+{
+    // Disc rows (frame, target, type); targets 4 and 5 are the bear's cues.
+    static float[][] Rows(string scene) =>
+        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',').Select(float.Parse).ToArray()).ToArray();
+    static float[][] Cues(string scene) => Rows(scene).Where(r => r[1] >= 4).ToArray();
+
+    // Best press one frame after the cue; best release one frame before the hold ends (X2 8, X4 18,
+    // X8 36, X16 72 frames); the X1 double howl is answered with two presses.
+    static void Answer(float[] cue)
+    {
+        float x = cue[0];
+        if (cue[2] == 0) { Play.At(x + 1, true); Play.At(x + 2, false); Play.At(x + 4, true); Play.At(x + 5, false); }
+        else { Play.At(x + 1, true); Play.At(x + new[] { 0, 8, 18, 36, 72 }[(int)cue[2]] - 1, false); }
+    }
+
+    static float MaskRadiusAt(float frame)
+    {
+        Play.Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame), 30);
+        return Object.FindObjectsOfType<BlackMask>()[0].maskRadius;
+    }
+
+    [Theory]
+    [InlineData("Level_7_E", 10, 515)]
+    [InlineData("Level_7_H", 5, 435)]
+    public void WolvesCallTheBearAnswersPressesAndReleasesAreScored(string scene, float maskShow, float maskHide)
+    {
+        var rows = Rows(scene);
+        Play.Run("", scene);
+        // The black mask opens around the moon from its show frame and closes from its hide frame.
+        Assert.Equal(1, MaskRadiusAt(maskShow - 1));
+        Assert.Equal(9, MaskRadiusAt(maskShow + 25));
+        foreach (var cue in Cues(scene)) Answer(cue);
+        Assert.Equal(0, MaskRadiusAt(maskHide + 20));
+        float score = Play.Result(scene);
+        var log = Engine.log.ToArray();
+        Assert.Equal(rows.Count(r => r[1] == 2) + rows.Count(r => r[1] == 2 && r[2] == 0), log.Count("Animator.Play WolfLeft: Roar"));   // X1 howls twice
+        Assert.Equal(rows.Count(r => r[1] == 0), log.Count("Animator.Play Moon: "));
+        Assert.Equal(rows.Count(r => r[1] == 1), log.Count("Animator.Play Rabbit") - log.Count("Animator.Play Rabbits"));
+        Assert.Equal(Cues(scene).Length, log.Count("down score:1"));
+        Assert.Equal(Cues(scene).Count(c => c[2] > 0), log.Count("up score index:2"));
+        Assert.True(log.Has("Animator.Play Bear: Rabbit"));          // the moon cue's good release wakes the rabbit
+        Assert.True(log.Has("Animator.Play Bear: HappyLoop"));       // the last cue cheers in a loop
+        Assert.Equal("Default", Play.Find<SpriteRenderer>("BearHappy").sortingLayerName);
+        // Each cue counts 2, but an X1 is cleaned up on its first release, so its second press finds
+        // nothing (the wolves show Wrong) and it gives 1 of its 2 points (see the report).
+        int x1 = Cues(scene).Count(c => c[2] == 0);
+        Assert.Equal(1, log.Count("Animator.Play WolfLeft: Wrong"));
+        Assert.Equal(1f - x1 / (2f * Cues(scene).Length), score, 3);
+
+        log = Play.Run("", scene);
+        Assert.Equal(0f, Play.Result(scene));
+        Assert.Equal(Cues(scene).Length, Engine.log.Count(l => l.EndsWith("Animator.Play Bear: Wrong") || l.EndsWith("Bear: WrongLoop")));
+    }
+
+    [Fact]
+    public void TutorialLoopsEndInTheGame()
+    {
+        Play.Run("", "Level_7_ET");
+        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
+        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+        for (int loop = 0; loop < 2; loop++)
+        {
+            Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
+            foreach (var cue in Cues("Level_7_ET")) Answer(cue);
+        }
+        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
+        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
+        Assert.True(Engine.log.ToArray().Has("Error:0,Correct:2"));
+        Assert.Equal("Level_7_E", SceneController.Instance.GetCurrentSceneName());
+    }
+}
