@@ -68,18 +68,13 @@ public class Level1Tests
     [Fact]
     public void TutorialLoopsEndInTheGame()
     {
-        Play.Run("", "Level_1_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+        Play.StartTutorial("Level_1_ET");
         for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
-            foreach (var e in Play.Disc("Level_1_ET").Where(e => Slapped(e.type))) Play.TapAt(e.frame + 15);
-            Assert.Null(GameObject.Find("TeachRabbit"));
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has("Error:0,Correct:2"));
-        Assert.Equal("Level_1_E", SceneController.Instance.GetCurrentSceneName());
+            Play.Loop(50, () =>
+            {
+                foreach (var e in Play.Disc("Level_1_ET").Where(e => Slapped(e.type))) Play.TapAt(e.frame + 15);
+                Assert.Null(GameObject.Find("TeachRabbit"));
+            });
+        Play.FinishTutorial("Level_1_ET", "Error:0,Correct:2");
     }
 }

@@ -51,19 +51,10 @@ public class Level2Tests
     [Fact]
     public void TutorialCountsItsLoopsAndEndsInTheGame()
     {
-        Play.Run("", "Level_2_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 3; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(40), 10);
-            if (loop > 0) { Blow(45); Blow(60, 15); }
-            Play.Until(() => LevelController.Instance.IsArriveFrame(110), 10);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        var log = Engine.log.ToArray();
-        Assert.True(log.Has("Error:1,Correct:0") && log.Has("Error:1,Correct:2"));
-        Assert.Equal("Level_2_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+        Play.StartTutorial("Level_2_ET");
+        Play.Loop(40);
+        for (int loop = 0; loop < 2; loop++) Play.Loop(40, () => { Blow(45); Blow(60, 15); });
+        Assert.True(Engine.log.ToArray().Has("Error:1,Correct:0"));
+        Play.FinishTutorial("Level_2_ET", "Error:1,Correct:2");
     }
 }

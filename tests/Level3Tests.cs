@@ -77,20 +77,12 @@ public class Level3Tests
     [Fact]
     public void TutorialAddsARowEachLoopAndEndsInTheGame()
     {
-        Play.Run("", "Level_3_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 3; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(25), 10);
-            if (loop > 0) { Catch(44, 2); Catch(58, 2); }
-            Play.Until(() => LevelController.Instance.IsArriveFrame(90), 10);
-        }
+        Play.StartTutorial("Level_3_ET");
+        Play.Loop(25);
+        for (int loop = 0; loop < 2; loop++) Play.Loop(25, () => { Catch(44, 2); Catch(58, 2); });
+        Play.Until(() => LevelController.Instance.IsArriveFrame(90), 10);
         Assert.Equal(-12f, X("Items"), 3);
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        var log = Engine.log.ToArray();
-        Assert.True(log.Has("Error:1,Correct:0") && log.Has("Error:1,Correct:2"));
-        Assert.Equal("Level_3_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+        Assert.True(Engine.log.ToArray().Has("Error:1,Correct:0"));
+        Play.FinishTutorial("Level_3_ET", "Error:1,Correct:2");
     }
 }

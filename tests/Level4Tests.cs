@@ -61,17 +61,8 @@ public class Level4Tests
     [Fact]
     public void TutorialLoopsEndInTheGame()
     {
-        Play.Run("", "Level_4_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(140), 15);
-            foreach (var f in TapFrames("Level_4_ET")) Play.TapAt(f);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has("Error:0,Correct:2"));
-        Assert.Equal("Level_4_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+        Play.StartTutorial("Level_4_ET");
+        for (int loop = 0; loop < 2; loop++) Play.Loop(140, () => { foreach (var f in TapFrames("Level_4_ET")) Play.TapAt(f); });
+        Play.FinishTutorial("Level_4_ET", "Error:0,Correct:2");
     }
 }

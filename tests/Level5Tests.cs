@@ -53,19 +53,10 @@ public class Level5Tests
     [Fact]
     public void TutorialDeathPromptsThenLoopsEndInTheGame()
     {
-        Play.Run("", "Level_5_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+        Play.StartTutorial("Level_5_ET");
         Play.Until(() => Engine.log.Any(l => l.Contains("Supplementary Prompt")), 20);   // no taps: the mouse kills the bear
         Player.Script(new[] { "wait 0.5", "tap" });
-        for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(60), 15);
-            foreach (var e in Play.Disc("Level_5_ET")) Play.TapAt(e.frame + Best);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has("Error:1,Correct:2"));
-        Assert.Equal("Level_5_E", DRADELIX.SceneController.Instance.GetCurrentSceneName());
+        for (int loop = 0; loop < 2; loop++) Play.Loop(60, () => { foreach (var e in Play.Disc("Level_5_ET")) Play.TapAt(e.frame + Best); });
+        Play.FinishTutorial("Level_5_ET", "Error:1,Correct:2");
     }
 }

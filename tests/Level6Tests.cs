@@ -34,18 +34,8 @@ public class Level6Tests
     [Fact]
     public void TutorialLoopsEndInTheGame()
     {
-        Play.Run("", "Level_6_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
-            foreach (var f in Beats("Level_6_ET")) Play.TapAt(f + 1);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        var log = Engine.log.ToArray();
-        Assert.True(log.Has("Error:0,Correct:2"));
-        Assert.Equal("Level_6_E", SceneController.Instance.GetCurrentSceneName());
+        Play.StartTutorial("Level_6_ET");
+        for (int loop = 0; loop < 2; loop++) Play.Loop(50, () => { foreach (var f in Beats("Level_6_ET")) Play.TapAt(f + 1); });
+        Play.FinishTutorial("Level_6_ET", "Error:0,Correct:2");
     }
 }

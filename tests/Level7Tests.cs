@@ -62,17 +62,8 @@ public class Level7Tests
     [Fact]
     public void TutorialLoopsEndInTheGame()
     {
-        Play.Run("", "Level_7_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
-            foreach (var cue in Cues("Level_7_ET")) Answer(cue);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has("Error:0,Correct:2"));
-        Assert.Equal("Level_7_E", SceneController.Instance.GetCurrentSceneName());
+        Play.StartTutorial("Level_7_ET");
+        for (int loop = 0; loop < 2; loop++) Play.Loop(50, () => { foreach (var cue in Cues("Level_7_ET")) Answer(cue); });
+        Play.FinishTutorial("Level_7_ET", "Error:0,Correct:2");
     }
 }

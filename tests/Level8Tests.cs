@@ -76,18 +76,9 @@ public class Level8Tests
     [Fact]
     public void TutorialLoopsEndInTheGame()
     {
-        Play.Run("", "Level_8_ET");
-        Play.Until(() => GameObject.Find("Dialog0") != null, 5);
-        Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        for (int loop = 0; loop < 2; loop++)
-        {
-            Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
-            foreach (var e in Insects("Level_8_ET")) Play.TapAt(e.frame + 16);
-        }
-        Play.Until(() => GameObject.Find("Dialog1") != null, 10);
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        var log = Engine.log.ToArray();
-        Assert.True(log.Has("SetActive TeachPrompt false") && log.Has("Error:0,Correct:2"));
-        Assert.Equal("Level_8_E", SceneController.Instance.GetCurrentSceneName());
+        Play.StartTutorial("Level_8_ET");
+        for (int loop = 0; loop < 2; loop++) Play.Loop(50, () => { foreach (var e in Insects("Level_8_ET")) Play.TapAt(e.frame + 16); });
+        Assert.True(Engine.log.ToArray().Has("SetActive TeachPrompt false"));
+        Play.FinishTutorial("Level_8_ET", "Error:0,Correct:2");
     }
 }

@@ -11,12 +11,7 @@ public class PanelTests
     static string Text(string name) => Play.Find<Text>(name).text;
 
     // One tutorial loop of Level_0_ET: the music restarts past the prelude; taps eat both fruits.
-    static void TutorialLoop(bool tap)
-    {
-        Play.Until(() => !LevelController.Instance.IsArriveFrame(50), 10);
-        if (tap) { Play.TapAt(76); Play.TapAt(116); }
-        Play.Until(() => LevelController.Instance.IsArriveFrame(140), 10);
-    }
+    static void TutorialLoop(bool tap) => Play.Loop(50, tap ? () => { Play.TapAt(76); Play.TapAt(116); } : null);
 
     [Fact]
     public void TutorialCountsLoopsPromptsAfterErrorsAndEndsInTheGame()

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,6 +45,31 @@ public static class Play
             Assert.True(Time.realtimeSinceStartup < end, "timed out");
             Engine.Step();
         }
+    }
+
+    /// <summary>Starts a tutorial scene and taps through its opening dialogs.</summary>
+    public static void StartTutorial(string scene)
+    {
+        Run("", scene);
+        Until(() => GameObject.Find("Dialog0") != null, 5);
+        Player.Script(new[] { "tap", "wait 0.5", "tap" });
+    }
+
+    /// <summary>One tutorial loop: waits for the music to come round before restartFrame, plays, and lets it pass that frame.</summary>
+    public static void Loop(float restartFrame, Action play = null)
+    {
+        Until(() => !LevelController.Instance.IsArriveFrame(restartFrame), 15);
+        play?.Invoke();
+        Until(() => LevelController.Instance.IsArriveFrame(restartFrame), 15);
+    }
+
+    /// <summary>Taps through the pass and finish dialogs; the log holds the last loop count and the game scene is loaded.</summary>
+    public static void FinishTutorial(string scene, string counts)
+    {
+        Until(() => GameObject.Find("Dialog1") != null, 10);
+        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
+        Assert.True(Engine.log.ToArray().Has(counts));
+        Assert.Equal(scene.TrimEnd('T'), SceneManager.GetActiveScene().name);
     }
 
     /// <summary>Plays on until the result panel has saved the scene's score, and returns it.</summary>
