@@ -60,43 +60,7 @@ public static partial class Scenes
     /// <summary>Level 0 with one rabbit and bear: fruits kicked to the bear.</summary>
     static void Level9Part0(Level0Controller c, GameObject part, float from, float to)
     {
-        var fruits = new[] { "Cherry", "Orange", "Lemon" }.Select(name =>
-        {
-            var fruit = Asset(Sr(name, null));
-            fruit.gameObject.tag = "Clear";
-            fruit.gameObject.Add<Level0Fruits>(f =>
-            {
-                f.stateBumpStartValue = 8; f.stateLEatStartValue = 12; f.stateBestStartValue = 15; f.stateREatlStartValue = 18;
-                f.stateLateStartValue = 20; f.statePastStartValue = 23; f.stateFinalStartValue = 30;
-                f.sequenceFrames = Sprites(name, 6);
-            });
-            return fruit.gameObject;
-        }).ToArray();
-        var process = Obj("Process0", part);
-        var rabbit = Sr("Rabbit0", process, -3, 0);
-        var bear = Sr("Bear0", process, 2, 0);
-        IdleAction Idle(SpriteRenderer r) => r.gameObject.Add<IdleAction>(a =>
-        {
-            a.startFrame = from; a.endFrame = to; a.loopIntervalFrame = 15; a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
-        });
-        c.processes = new[] { process.Add<Level0Process>(p =>
-        {
-            p.rabbit = rabbit.gameObject.Add<Level0Rabbit>(r =>
-            {
-                r.rabbitAnim = rabbit.gameObject.Anim(L8State("Take"), L8State("Kick_0"), L8State("Kick_1", 0.5f));
-                r.fruitPrefabs = fruits;
-            });
-            p.rabbitAction = Idle(rabbit);
-            p.bear = bear.gameObject.Add<Level0Bear>(b =>
-            {
-                b.bearAnim = bear.gameObject.Anim(L8State("Eat"), L8State("EatWrong"), L8State("Late", 0.5f), L8State("Bump", 0.5f));
-                b.eatClip = Clip("eat"); b.wrongClip = Clip("eatWrong"); b.lateClip = Clip("late"); b.bumpClip = Clip("bump");
-            });
-            p.bearAction = Idle(bear);
-            p.newFruitPoint = Obj("NewFruitPoint0", process, -3, 1).transform;
-            p.targetFruitPoint = Obj("TargetFruitPoint0", process, 1.5f, 0.5f).transform;
-            p.fruitsOrderInLayer = 1;
-        }) };
+        c.processes = new[] { Level0Process(part, 0, Level0Fruits(), from, to) };
         c.changeProcessFrames = new[] { from, to };
         c.cameraActions = new Level0Controller.CameraAction[0];
         c.useCamera = Object.FindObjectsOfType<Camera>()[0];
