@@ -78,29 +78,40 @@ public static class Kit
 
     /// <summary>A silent clip of that length.</summary>
     public static AudioClip Clip(string name, float seconds = 1, int hz = Hz) => AudioClip.Create(name, (int)Math.Round(seconds * hz), 1, hz, false);
-    public static AudioClip[] Clips(string name, int count) => Enumerable.Range(0, count).Select(i => Clip(name + i)).ToArray();
 
     public static AudioSource Audio(this GameObject go, AudioClip clip = null, bool loop = false, bool playOnAwake = false) =>
         go.Add<AudioSource>(a => { a.clip = clip; a.loop = loop; a.playOnAwake = playOnAwake; });
 
-    /// <summary>An animator whose states have clips: ("State", length, loop, events as (time, method) pairs).</summary>
+    /// <summary>An animator state: its clip's length in seconds and its clip events as (time, method) pairs.</summary>
+    public static (string state, float length, bool loop, (float time, string method)[] events) State(string name, float length = 0.5f, params (float, string)[] events) =>
+        (name, length, false, events);
+    /// <summary>A state whose clip loops, sending its events again each time round.</summary>
+    public static (string state, float length, bool loop, (float time, string method)[] events) Looping(string name, float length, params (float, string)[] events) =>
+        (name, length, true, events);
+    public static (string, float, bool, (float, string)[])[] States(params string[] names) => names.Select(n => State(n)).ToArray();
+
+    /// <summary>An animator with those states.</summary>
     public static Animator Anim(this GameObject go, params (string state, float length, bool loop, (float time, string method)[] events)[] states)
     {
         var a = go.Add<Animator>();
-        foreach (var s in states) a.clips[s.state] = Clip(s.state, s.length, s.loop, s.events);
+        foreach (var s in states)
+            a.clips[s.state] = new AnimationClip { name = s.state, length = s.length, loop = s.loop, events = s.events.Select(e => new AnimationEvent(e.time, e.method)).ToList() };
         return a;
     }
-    public static Animator Anim(this GameObject go, Dictionary<string, AnimationClip> clips) => go.Add<Animator>(a => a.clips = clips);
 
-    public static AnimationClip Clip(string name, float length, bool loop, params (float time, string method)[] events) =>
-        new AnimationClip { name = name, length = length, loop = loop, events = events.Select(e => new AnimationEvent(e.time, e.method)).ToList() };
+    /// <summary>An animator that plays its one state on waking and calls back at the state's end.</summary>
+    public static Animator OneShot(this GameObject go, string state, float length, string callback)
+    {
+        var a = go.Anim(State(state, length, (length, callback)));
+        a.defaultState = state;
+        return a;
+    }
 
     public static TextAsset Data(string name) => Resources.Load<TextAsset>(name) ?? throw new Exception("no resource " + name);
 
-    public static T Asset<T>(T obj) where T : UnityEngine.Object => Engine.Asset(obj);
 
     /// <summary>DataManager, AudioController, SceneController and LocalizationManager: made once, kept across loads.</summary>
-    public static void Persistent()
+    static void Persistent()
     {
         if (DataManager.Instance != null) return;
         Obj("DataManager").Add<DataManager>();
@@ -127,7 +138,7 @@ public static class Kit
     public static UI_BlackMaskPanel Mask(GameObject canvas, float length = 0.3f)
     {
         var go = Img("BlackMask", canvas, 0, 0, Screen.width, Screen.height, raycast: false).gameObject;
-        var anim = go.Anim(("Show", length, false, new[] { (length, "ShowEventCall") }), ("Hide", length, false, new[] { (length, "HideEventCall") }));
+        var anim = go.Anim(State("Show", length, (length, "ShowEventCall")), State("Hide", length, (length, "HideEventCall")));
         return go.Add<UI_BlackMaskPanel>(m => m.anim = anim);
     }
 

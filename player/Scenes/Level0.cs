@@ -22,7 +22,7 @@ public static partial class Scenes
     /// <summary>The fruit prefabs; offsets in frames from the kick: bump 8, early 12, best 15, late eat 18, late 20.</summary>
     static GameObject[] Level0Fruits() => new[] { "Cherry", "Orange", "Lemon" }.Select((name, i) =>
     {
-        var fruit = Asset(Sr(name, null));
+        var fruit = Engine.Asset(Sr(name, null));
         fruit.gameObject.tag = "Clear";
         fruit.gameObject.Add<Level0Fruits>(f =>
         {
@@ -49,13 +49,13 @@ public static partial class Scenes
         {
             pr.rabbit = rabbit.gameObject.Add<Level0Rabbit>(r =>
             {
-                r.rabbitAnim = rabbit.gameObject.Anim(("Take", 0.3f, false, new (float, string)[0]), ("Kick_0", 0.3f, false, new (float, string)[0]), ("Kick_1", 0.5f, false, new (float, string)[0]));
+                r.rabbitAnim = rabbit.gameObject.Anim(State("Take", 0.3f), State("Kick_0", 0.3f), State("Kick_1", 0.5f));
                 r.fruitPrefabs = fruits;
             });
             pr.rabbitAction = Idle(rabbit);
             pr.bear = bear.gameObject.Add<Level0Bear>(b =>
             {
-                b.bearAnim = bear.gameObject.Anim(("Eat", 0.3f, false, new (float, string)[0]), ("EatWrong", 0.3f, false, new (float, string)[0]), ("Late", 0.5f, false, new (float, string)[0]), ("Bump", 0.5f, false, new (float, string)[0]));
+                b.bearAnim = bear.gameObject.Anim(State("Eat", 0.3f), State("EatWrong", 0.3f), State("Late", 0.5f), State("Bump", 0.5f));
                 b.eatClip = Clip("eat"); b.wrongClip = Clip("eatWrong"); b.lateClip = Clip("late"); b.bumpClip = Clip("bump");
             });
             pr.bearAction = Idle(bear);

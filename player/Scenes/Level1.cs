@@ -12,7 +12,7 @@ public static partial class Scenes
     {
         GameObject Fly(string name, bool correct)
         {
-            var fly = Asset(Sr(name, null));
+            var fly = Engine.Asset(Sr(name, null));
             fly.gameObject.Add<Level1Fly>(f => { f.sequenceFrames = Sprites(name, 4); f.isCorrectFly = correct; });
             return fly.gameObject;
         }
@@ -20,7 +20,7 @@ public static partial class Scenes
         var slappable = new[] { "Fish4", "Frog2", "Rabbit" };
         var slaps = Enum.GetNames(typeof(Level1FrameEvent.EventType)).Select(type =>
         {
-            var slap = Asset(Sr(type, null));
+            var slap = Engine.Asset(Sr(type, null));
             slap.gameObject.tag = "Clear";
             slap.gameObject.Add<Level1Slap>(s =>
             {
@@ -50,7 +50,7 @@ public static partial class Scenes
             var bear = Sr("Bear", null, 4, 0);
             c.bear = bear.gameObject.Add<Level1Bear>(b =>
             {
-                b.bearAnim = bear.gameObject.Anim(("Pai", 0.3f, false, new (float, string)[0]), ("Happy", 0.5f, false, new (float, string)[0]), ("Idle", 0.5f, true, new (float, string)[0]));
+                b.bearAnim = bear.gameObject.Anim(State("Pai", 0.3f), State("Happy", 0.5f), State("Idle", 0.5f));
                 b.spriteRenderer = Sr("BearPai", bear);
                 b.paiSequenceFrames = Sprites("BearPai", 4);
                 b.paiClip = Clip("pai"); b.paiNormalClip = Clip("paiNormal"); b.wrongClip = Clip("paiWrong"); b.paiRabbitClip = Clip("paiRabbit");

@@ -9,11 +9,9 @@ public static partial class Scenes
 {
     static void Level2(LevelSpec spec)
     {
-        static (string, float, bool, (float, string)[])[] States(params string[] names) =>
-            names.Select(n => (n, 0.5f, false, new (float, string)[0])).ToArray();
         var moves = new[] { "MoveLeft_Short", "MoveRight_Short", "MoveLeft_Long", "MoveRight_Long" };
 
-        var blowObj = Asset(Sr("BlowInput", null, -5, 2)).gameObject;
+        var blowObj = Engine.Asset(Sr("BlowInput", null, -5, 2)).gameObject;
         blowObj.tag = "Clear";
         blowObj.Add<Level2InputObj>(o =>
         {

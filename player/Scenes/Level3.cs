@@ -10,11 +10,9 @@ public static partial class Scenes
 {
     static void Level3(LevelSpec spec, float processEndFrame)
     {
-        static (string, float, bool, (float, string)[]) State(string name, float length = 0.5f, string ends = null) =>
-            (name, length, false, ends == null ? new (float, string)[0] : new[] { (length, ends) });
         static Level3Bucket Bucket(string name, int frames)
         {
-            var b = Asset(Sr(name, null)).gameObject;
+            var b = Engine.Asset(Sr(name, null)).gameObject;
             b.tag = "Clear";
             return b.Add<Level3Bucket>(x => x.sequenceFrames = Sprites(name, frames));
         }
@@ -24,7 +22,7 @@ public static partial class Scenes
         var lastBucket = Bucket("BucketLast", 10);
         var newBucket = Bucket("BucketNew", 6);
         newBucket.gameObject.Audio(Clip("newBucket", 0.3f));
-        var fly = Asset(Obj("BucketFly"));
+        var fly = Engine.Asset(Obj("BucketFly"));
         fly.tag = "Clear";
         fly.Add<Level3BucketFly>(f => f.bucketObjs = Enumerable.Range(0, 36).Select(i =>
         {
@@ -36,7 +34,7 @@ public static partial class Scenes
         // Throw sequence: `frames` sprites before the wait, as many after it; Final is their sum.
         GameObject Rabbit(string name, int half, Level3Bucket thrown, bool moveBucket = false)
         {
-            var go = Asset(Obj(name));
+            var go = Engine.Asset(Obj(name));
             var head = Sr("Head", go, 0, 0.6f);
             head.gameObject.Add<IdleAction>(a =>
             {
@@ -64,14 +62,14 @@ public static partial class Scenes
             });
             return go;
         }
-        var obstacle = Asset(Sr("Obstacle", null)).gameObject;
+        var obstacle = Engine.Asset(Sr("Obstacle", null)).gameObject;
         obstacle.Add<Level3Obstacle>(o => o.randomSprites = Sprites("Obstacle", 3));
         var items = new[]
         {
             Rabbit("Rabbit", 7, bucket), Rabbit("RabbitBig", 7, bigBucket), Rabbit("RabbitWait", 7, bucket),
             Rabbit("RabbitWaitBig", 7, bigBucket), Rabbit("OldRabbit", 21, bucket), obstacle,
             null,                                   // type 8 is no row item
-            Asset(Sr("RowEnd", null)).gameObject,
+            Engine.Asset(Sr("RowEnd", null)).gameObject,
         };
         var firstRabbit = Rabbit("FirstRabbit", 7, bucket, true);
 
@@ -91,7 +89,7 @@ public static partial class Scenes
             var processObj = Obj("Process");
             var process = c.process = processObj.Add<Level3Process>();
             var start = Sr("StartProcess", processObj).gameObject;
-            start.Anim(State("Start", 0.5f, "StartActionFinishCallback")).defaultState = "Start";
+            start.OneShot("Start", 0.5f, "StartActionFinishCallback");
             start.Add<Level3ProcessEvent>(e => e.process = process);
             var game = Obj("GameProcess", processObj, active: false);
             Level3Background Layer(string name, float factor)

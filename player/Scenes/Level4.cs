@@ -10,19 +10,18 @@ public static partial class Scenes
 {
     static void Level4(LevelSpec spec, float openEyeFrame)
     {
-        static (string, float, bool, (float, string)[]) St(string name, float length, params (float, string)[] events) => (name, length, false, events);
 
-        var fly = Asset(Sr("FlyMushroom", null));
+        var fly = Engine.Asset(Sr("FlyMushroom", null));
         fly.gameObject.tag = "Clear";
         fly.gameObject.Add<Level4FlyMushroom>();
 
         GameObject Item(string name, bool big = false)
         {
-            var sr = Asset(Sr(name, null));
+            var sr = Engine.Asset(Sr(name, null));
             var go = sr.gameObject;
             go.tag = "Clear";
-            var anim = go.Anim(St("Show", 0.3f), St("ShowBig", 0.3f),
-                St("Hide", 0.2f, (0.2f, "EventCallbackHideEnd")), St("HideBig", 0.2f, (0.2f, "EventCallbackHideEnd")));
+            var anim = go.Anim(State("Show", 0.3f), State("ShowBig", 0.3f),
+                State("Hide", 0.2f, (0.2f, "EventCallbackHideEnd")), State("HideBig", 0.2f, (0.2f, "EventCallbackHideEnd")));
             go.Add<Level4Mushroom>(m =>
             {
                 m.anim = anim; m.flyMushroomObj = fly.gameObject; m.spriteRenderer = sr;
@@ -41,9 +40,9 @@ public static partial class Scenes
 
         LevelKit.Level<Level4Controller>(spec, c =>
         {
-            var background = Sr("Background", null).gameObject.Anim(St("Jump", 0.3f));
+            var background = Sr("Background", null).gameObject.Anim(State("Jump", 0.3f));
             var field = Obj("Field", null);
-            var fieldAnim = field.Anim(St("Jump", 0.3f));
+            var fieldAnim = field.Anim(State("Jump", 0.3f));
             c.pointTFs = Enumerable.Range(0, 9).Select(i => Obj("Point" + i, field, -4 + i, -2).transform).ToArray();
             c.mushroomObjs = mushrooms; c.mushroomBigObj = bigMushroom; c.woodObjs = woods;
             c.nullPaiSource = Obj("NullPai", c).Audio(Clip("nullPai"));
@@ -55,8 +54,8 @@ public static partial class Scenes
             hand.gameObject.Add<Level4AnimEvent>();
             c.bear = bear.Add<Level4Bear>(b =>
             {
-                b.bearAnim = bear.Anim(St("JumpLeft", 0.5f), St("JumpRight", 0.5f));
-                b.handAnim = hand.gameObject.Anim(St("Pai", 0.2f, (0.2f, "EventCallbackPaiFinish")));
+                b.bearAnim = bear.Anim(State("JumpLeft", 0.5f), State("JumpRight", 0.5f));
+                b.handAnim = hand.gameObject.Anim(State("Pai", 0.2f, (0.2f, "EventCallbackPaiFinish")));
                 b.handAction = hand.gameObject.Add<IdleAction>(a =>
                 {
                     a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 25;
@@ -67,7 +66,7 @@ public static partial class Scenes
                 b.leftToRightEyeVecs = Enumerable.Range(0, 6).Select(i => new Vector3(0.05f * i, 0.3f, 0)).ToArray();
                 b.rightToleftEyeVecs = Enumerable.Range(0, 6).Select(i => new Vector3(-0.05f * i, 0.3f, 0)).ToArray();
                 b.endBearOpenEyeVec = new Vector3(0, 0.35f, 0);
-                b.trembleAnim = body.gameObject.Anim(("Tremble", 0.2f, true, new (float, string)[0]), St("Idle", 0.5f));
+                b.trembleAnim = body.gameObject.Anim(State("Tremble", 0.2f), State("Idle", 0.5f));
                 b.bearBodySpriteRenderer = body; b.bearBodyTF = body.transform;
                 b.wrongBearObj = Sr("WrongBear", bear, 0, 0, false).gameObject;
                 b.leftJumpPoint = new Vector3(-4, 0, 0); b.rightJumpPoint = new Vector3(4, 0, 0);

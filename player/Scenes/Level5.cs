@@ -9,20 +9,19 @@ public static partial class Scenes
 {
     static void Level5(LevelSpec spec)
     {
-        static (string, float, bool, (float, string)[]) St(string name, float length, params (float, string)[] events) => (name, length, false, events);
         bool game = !spec.Teaching;
         float itemX = -3 + 0.14822222f * 35;     // where an item starts so that it meets the bear at its best frame
 
-        var mushroom = Asset(Sr("MushroomUp", null, itemX, 1.7f)).gameObject;
+        var mushroom = Engine.Asset(Sr("MushroomUp", null, itemX, 1.7f)).gameObject;
         mushroom.tag = "Clear";
         mushroom.Add<Level5Mushroom>(m =>
         {
-            m.anim = mushroom.Anim(St("Move_0", 0.3f), St("Move_1", 0.5f), St("Move_2", 1f, (1f, "EventCallbackMoveEnd")));
+            m.anim = mushroom.Anim(State("Move_0", 0.3f), State("Move_1", 0.5f), State("Move_2", 1f, (1f, "EventCallbackMoveEnd")));
             m.frameEvents = new[] { 0f, 20, 40 };
         });
         GameObject Item(string name, float y, int sprites, int hideSprites)
         {
-            var go = Asset(Sr(name, null, itemX, y)).gameObject;
+            var go = Engine.Asset(Sr(name, null, itemX, y)).gameObject;
             go.tag = "Clear";
             go.Add<Level5Item>(i =>
             {
@@ -56,9 +55,9 @@ public static partial class Scenes
 
         LevelKit.Level<Level5Controller>(spec, c =>
         {
-            if (game) c.backgroundAnim = Sr("Sky", null).gameObject.Anim(("Move", 2f, true, new (float, string)[0]));
+            if (game) c.backgroundAnim = Sr("Sky", null).gameObject.Anim(State("Move", 2f));
             c.ground = Scroll("Ground", -2.5f, 0, false);
-            c.ground.smallGround = Asset(Sr("SmallGround", null, 0, -2.5f)).gameObject;
+            c.ground.smallGround = Engine.Asset(Sr("SmallGround", null, 0, -2.5f)).gameObject;
             var tree = Scroll("Tree", 0.5f, -0.07f, game);
             c.itemMove = Obj("Items").Add<Level5ItemsMove>();
             c.itemParent = c.itemMove.transform;
@@ -66,10 +65,10 @@ public static partial class Scenes
             c.audioSource = c.gameObject.Audio(Clip("gameover", 2));
 
             var bear = Sr("Bear", null, -3, -1);
-            var states = new[] { St("IdleBig", 1), St("IdleSmall", 1), ("RunBig", 0.5f, true, new (float, string)[0]), ("RunSmall", 0.5f, true, new (float, string)[0]),
-                St("JumpBig", 0.4f), St("JumpSmall", 0.4f), St("JumpMushroom", 0.4f), St("Dead", 1f, (0.8f, "EventCallbackDead")),
-                St("DropBig", 0.5f), St("DropSmall", 0.5f) };
-            var finalJumps = Enumerable.Range(0, 4).SelectMany(i => new[] { St("FinalJumpBig_" + i, 0.4f), St("FinalJumpSmall_" + i, 0.4f) });
+            var states = new[] { State("IdleBig", 1), State("IdleSmall", 1), State("RunBig", 0.5f), State("RunSmall", 0.5f),
+                State("JumpBig", 0.4f), State("JumpSmall", 0.4f), State("JumpMushroom", 0.4f), State("Dead", 1f, (0.8f, "EventCallbackDead")),
+                State("DropBig", 0.5f), State("DropSmall", 0.5f) };
+            var finalJumps = Enumerable.Range(0, 4).SelectMany(i => new[] { State("FinalJumpBig_" + i, 0.4f), State("FinalJumpSmall_" + i, 0.4f) });
             c.bear = bear.gameObject.Add<Level5Bear>(b =>
             {
                 b.bearAnim = bear.gameObject.Anim(states.Concat(finalJumps).ToArray());
@@ -82,7 +81,7 @@ public static partial class Scenes
             tree.castle = castle; tree.checkCastleFrame = 480;
             var end = Obj("EndAction", castle, 0, 1, false);
             end.Add<Level5AnimEvent>();
-            end.Anim(St("End", 0.8f, (0.8f, "EventCallbackFinish"))).defaultState = "End";
+            end.OneShot("End", 0.8f, "EventCallbackFinish");
             castle.Add<Level5FinalAction>(f =>
             {
                 f.startMoveFrame = 450; f.stopMoveFrame = 530; f.moveEndVec = new Vector3(3, -1, 0);

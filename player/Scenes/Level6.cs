@@ -9,8 +9,6 @@ public static partial class Scenes
 {
     static void Level6(LevelSpec spec)
     {
-        static (string, float, bool, (float, string)[])[] States(params string[] names) =>
-            names.Select(n => (n, 0.5f, false, new (float, string)[0])).ToArray();
         IdleAction Idle(SpriteRenderer r) => r.gameObject.Add<IdleAction>(a =>
         {
             a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
@@ -19,7 +17,7 @@ public static partial class Scenes
 
         var inputs = Enum.GetNames(typeof(Level6FrameEvent.EventType)).Select(type =>
         {
-            var obj = Asset(Obj("Input" + type, null, -4, -2));
+            var obj = Engine.Asset(Obj("Input" + type, null, -4, -2));
             obj.tag = "Clear";
             obj.Add<Level6InputObj>(i =>
             {

@@ -9,8 +9,6 @@ public static partial class Scenes
 {
     static void Level7(LevelSpec spec, float lastBearFrame, float maskShowFrame, float maskHideFrame)
     {
-        static (string, float, bool, (float, string)[])[] States(params string[] names) =>
-            names.Select(n => (n, 0.5f, false, new (float, string)[0])).ToArray();
         IdleAction[] Idle(SpriteRenderer r) => new[] { r.gameObject.Add<IdleAction>(a =>
         {
             a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
@@ -20,7 +18,7 @@ public static partial class Scenes
         // One prefab per hold length X1 … X16; the X1 double howl is answered with two presses.
         var inputs = new[] { "X1", "X2", "X4", "X8", "X16" }.Select(type =>
         {
-            var obj = Asset(Obj("Input" + type));
+            var obj = Engine.Asset(Obj("Input" + type));
             obj.tag = "Clear";
             obj.Add<Level7InputObj>(i =>
             {
@@ -47,8 +45,8 @@ public static partial class Scenes
             c.bear = bearR.gameObject.Add<Level7Bear>(b =>
             {
                 b.anim = bearR.gameObject.Anim(States("Roar", "Idle", "Wrong", "WrongLoop").Concat(new[] {
-                    ("Happy", 0.6f, false, happy), ("Rabbit", 0.6f, false, happy),
-                    ("HappyLoop", 0.6f, true, happy.Take(1).ToArray()), ("RabbitLoop", 0.6f, true, happy.Take(1).ToArray()) }).ToArray());
+                    State("Happy", 0.6f, happy), State("Rabbit", 0.6f, happy),
+                    Looping("HappyLoop", 0.6f, happy.Take(1).ToArray()), Looping("RabbitLoop", 0.6f, happy.Take(1).ToArray()) }).ToArray());
                 b.idleActions = Idle(bearR);
                 b.happySR = Sr("BearHappy", bearR, 0, 1);
                 b.happySR.sortingLayerName = "Background"; b.happySR.sortingOrder = -2;

@@ -15,28 +15,18 @@ public static partial class Scenes
     static void Level8(LevelSpec spec, bool rightRabbit, Level8Frames f) =>
         LevelKit.Level<Level8Controller>(spec, c => Level8Objects(c, null, spec.lengthFrames, rightRabbit, f));
 
-    static (string, float, bool, (float, string)[]) L8State(string name, float length = 0.3f, params (float, string)[] events) => (name, length, false, events);
-
-    /// <summary>An animator that plays its one state on waking and calls back at the state's end.</summary>
-    static Animator L8OneShot(GameObject go, string state, float length, string callback)
-    {
-        var a = go.Anim(L8State(state, length, (length, callback)));
-        a.defaultState = state;
-        return a;
-    }
-
     /// <summary>The level's own objects under root (null: the scene's root), set into the controller; level 9 reuses it.</summary>
     static void Level8Objects(Level8Controller c, GameObject root, float lengthFrames, bool rightRabbit, Level8Frames f)
     {
-        var dead = Asset(Sr("MosquitoDead", null)).gameObject;
+        var dead = Engine.Asset(Sr("MosquitoDead", null)).gameObject;
         dead.tag = "Clear";
         dead.Add<Level8Dead>();
-        L8OneShot(dead, "Dead", 0.3f, "EventCallbackDeadEnd");
+        dead.OneShot("Dead", 0.3f, "EventCallbackDeadEnd");
 
         // Windows from the spawn frame: best 15–18; a hold is released best 30 (upEarly 24 + 6).
         GameObject Insect(string name, float x, float y, float final)
         {
-            var go = Asset(Sr(name, null, x, y)).gameObject;
+            var go = Engine.Asset(Sr(name, null, x, y)).gameObject;
             go.tag = "Clear";
             var m = go.Add<Level8Mosquito>(m =>
             {
@@ -47,7 +37,7 @@ public static partial class Scenes
             var up = Sr(name + "LevelUp", go, 0, 0, false).gameObject;
             m.levelUpObj = up;
             up.Add<Level8LevelUp>(l => l.mosquito = m);
-            L8OneShot(up, "LevelUp", 0.3f, "EventCallbackLevelUpEnd");
+            up.OneShot("LevelUp", 0.3f, "EventCallbackLevelUpEnd");
             return go;
         }
         c.moquitoParent = Obj("Mosquitos", root).transform;
@@ -71,10 +61,10 @@ public static partial class Scenes
         c.bearFacePoint = new Vector3(0, 0.5f, 0);
         c.lastOneFrame = f.lastOne;
 
-        var hurt = Asset(Sr("Hurt", null)).gameObject;
+        var hurt = Engine.Asset(Sr("Hurt", null)).gameObject;
         hurt.Add<Level8Hurt>();
-        L8OneShot(hurt, "Hurt", 0.3f, "EventCallbackHurtEnd");
-        Obj("Smoke", hurt).Anim(L8State("Smoke", 0.5f));
+        hurt.OneShot("Hurt", 0.3f, "EventCallbackHurtEnd");
+        Obj("Smoke", hurt).Anim(State("Smoke", 0.5f));
         c.hurtObj = hurt;
 
         var rabbitObj = Obj("Rabbit", root, -4, -1);
@@ -88,22 +78,22 @@ public static partial class Scenes
         });
         var right = Sr("RabbitRight", rabbitObj, 0, 0, false).gameObject;
         rabbit.rightRabbit = right;
-        rabbit.rightRabbitAnim = right.Anim(L8State("Shoot", 0.3f, (0.3f, "EventCallbackShootEnd")));
+        rabbit.rightRabbitAnim = right.Anim(State("Shoot", 0.3f, (0.3f, "EventCallbackShootEnd")));
         right.Add<Level8RabbitShoot>(s => s.rabbit = rabbit);
         if (!rightRabbit)
         {
             var move = Sr("RabbitMove", rabbitObj, 0, 0, false).gameObject;
             rabbit.moveRabbit = move;
-            rabbit.moveRabbitAnim = move.Anim(L8State("Shoot"));
+            rabbit.moveRabbitAnim = move.Anim(State("Shoot"));
             rabbit.moveRabbitPoints = Enumerable.Range(0, 4).Select(i => new Vector3(-4 + i, -1, 0)).ToArray();
             rabbit.initMoveRabbitPoint = new Vector3(-4, -1, 0);
         }
         // The gun's hold shows red, then orange, green while a release would be best, orange, red.
         var gun = Sr("GunRabbit", rabbitObj).gameObject;
         rabbit.gunPressAudioSource = gun.Audio(Clip("gunPress", 2));
-        rabbit.gunRabbitAnim = gun.Anim(L8State("Idle"), L8State("Show", 0.5f, (0.5f, "EventCallbackUpGunEnd")), L8State("ShowLeft", 0.5f), L8State("Hide"),
-            L8State("Shoot", 1, (0, "EventCallbackResetAudioTime"), (0, "EventCallbackGunRed"), (0.3f, "EventCallbackGunOrange"),
-                (0.42f, "EventCallbackGunGreen"), (0.52f, "EventCallbackGunOrange"), (0.62f, "EventCallbackGunRed")), L8State("ShootFinish"));
+        rabbit.gunRabbitAnim = gun.Anim(State("Idle"), State("Show", 0.5f, (0.5f, "EventCallbackUpGunEnd")), State("ShowLeft", 0.5f), State("Hide"),
+            State("Shoot", 1, (0, "EventCallbackResetAudioTime"), (0, "EventCallbackGunRed"), (0.3f, "EventCallbackGunOrange"),
+                (0.42f, "EventCallbackGunGreen"), (0.52f, "EventCallbackGunOrange"), (0.62f, "EventCallbackGunRed")), State("ShootFinish"));
         rabbit.gunRabbitAnim.defaultState = "Idle";
         gun.Add<Level8RabbitShoot>(s =>
         {
@@ -118,7 +108,7 @@ public static partial class Scenes
         c.isRightRabbit = rightRabbit;
         var cross = UI("RabbitCross", root, 692, 0, 200, 200, false);
         cross.Add<Level8RabbitChange>();
-        cross.Anim(L8State("Cross", 1, (0.5f, "EventCallbackRabbitCenter"))).defaultState = "Cross";
+        cross.Anim(State("Cross", 1, (0.5f, "EventCallbackRabbitCenter"))).defaultState = "Cross";
         var wipe = Sr("ChangeMask", bgs[3]);
         c.rabbitChangeBG = Obj("RabbitChangeBG", root).Add<Level8RabbitChangeBG>(b => { b.rabbit = cross; b.changeBackgroundSR = wipe; });
 
@@ -144,8 +134,8 @@ public static partial class Scenes
         });
         opening.Add<Level8StartAction>(s =>
         {
-            s.anim = opening.Anim(L8State("RabbitRight", 0.5f), L8State("RabbitLeft", 0.5f),
-                L8State("CloudMove", 1, (0.2f, "Move"), (0.5f, "Move"), (0.8f, "Move")));
+            s.anim = opening.Anim(State("RabbitRight", 0.5f), State("RabbitLeft", 0.5f),
+                State("CloudMove", 1, (0.2f, "Move"), (0.5f, "Move"), (0.8f, "Move")));
             s.rabbitRightFrame = f.start; s.rabbitLeftFrame = f.start + 15; s.cloudMoveFrame = f.start + 30; s.startActionEndFrame = f.start + 70;
         });
         Sr("MosquitoStart", root, 1, 2).gameObject.Add<Level8MosquitoStart>(m =>

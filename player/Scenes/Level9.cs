@@ -24,7 +24,7 @@ public static partial class Scenes
             var bear = Sr("Bear9", null, 4, -1);
             bear.gameObject.Add<Level9ActionBear>(b =>
             {
-                b.bearAnim = bear.gameObject.Anim(L8State("Idle"), L8State("Bear"));
+                b.bearAnim = bear.gameObject.Anim(State("Idle"), State("Bear"));
                 b.bearAnim.defaultState = "Idle";
                 b.changeBearFrame = parts[1].frame;
             });
@@ -71,7 +71,7 @@ public static partial class Scenes
     {
         var keyboard = Sr("Keyboard", part, 0, -2);
         Animator A(string name, float x, params string[] states) =>
-            Sr(name, keyboard, x, 0).gameObject.Anim(states.Select(s => L8State(s)).ToArray());
+            Sr(name, keyboard, x, 0).gameObject.Anim(states.Select(s => State(s)).ToArray());
         Leve9ActionStart.FrameEvent[] Events(params (float frame, Leve9ActionStart.BtnOperation op)[] e) =>
             e.Select(x => new Leve9ActionStart.FrameEvent { frame = from + x.frame, operation = x.op }).ToArray();
         part.Add<Leve9ActionStart>(s =>

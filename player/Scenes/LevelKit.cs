@@ -30,10 +30,9 @@ public static class LevelKit
     public static T Level<T>(LevelSpec spec, Action<T> set = null) where T : LevelController
     {
         var camera = MainCamera();
-        var clickEffect = Asset(Obj("MouseClickEffect"));
-        clickEffect.Anim(("Best", 0.5f, false, new (float, string)[0]), ("Normal", 0.5f, false, new (float, string)[0]), ("Wrong", 0.5f, false, new (float, string)[0]));
+        var clickEffect = Engine.Asset(Obj("MouseClickEffect"));
+        clickEffect.Anim(State("Best", 0.5f), State("Normal", 0.5f), State("Wrong", 0.5f));
         var mouse = camera.gameObject.Add<MouseClick>(m => m.mouseClickObj = clickEffect);
-        Persistent();
 
         var controllerObj = Obj("LevelController");
         var music = Clip(spec.scene.TrimEnd('T'), spec.lengthFrames / spec.fps);
@@ -84,9 +83,9 @@ public static class LevelKit
         {
             o.scoreImg = Img("OverScore", overObj, 0, 150, 400, 40, raycast: false);
             o.showImg = Img("OverGrade", overObj, 0, 20, 200, 200, raycast: false);
-            o.showImageAnim = o.showImg.gameObject.Anim(("Show", 0.5f, false, new (float, string)[0]));
+            o.showImageAnim = o.showImg.gameObject.Anim(State("Show", 0.5f));
             var bottom = UI("OverBottom", overObj, 0, -250, 600, 100);
-            o.bottomAnim = bottom.Anim(("Show", 0.5f, false, new (float, string)[0]));
+            o.bottomAnim = bottom.Anim(State("Show", 0.5f));
             o.bgmSource = overObj.Audio(); o.soundSource = Obj("OverSound", overObj).Audio();
             o.bgmClip = new[] { "Good", "Normal", "Bad" }.Select(s => Clip("over" + s)).ToArray();
             o.addScoreClip = Clip("addScore", 0.1f); o.showImageClip = Clip("showGrade");

@@ -29,7 +29,7 @@ public static partial class Scenes
         var canvas = Canvas();
         var logo = Img("Logo", canvas, 0, 0, 400, 200);
         logo.gameObject.Add<UI_Logo>(l => l.startSceneName = "Home");
-        logo.gameObject.Anim(("Logo", 2f, false, new[] { (2f, "EventCallStartScene") })).defaultState = "Logo";
+        logo.gameObject.OneShot("Logo", 2f, "EventCallStartScene");
     }
 
     static void Loading()
@@ -44,7 +44,6 @@ public static partial class Scenes
     static void Home()
     {
         MainCamera();
-        Persistent();
         // The home music drives the idle actions: one looping clip on both tracks.
         var controllerObj = Obj("HomeController");
         var music = Clip("home", HomeLengthFrames / HomeFps);
@@ -85,9 +84,9 @@ public static partial class Scenes
         // Menu
         var menuObj = UI("MenuPanel", canvas, 0, 0, Screen.width, Screen.height);
         var eyeObj = Img("BearEye", menuObj, 0, 150, 120, 60, raycast: false).gameObject;
-        var eyeAnim = eyeObj.Anim(("Start", 3f, false, new[] { (1f, "EventBearOpenEyeCallback"), (2.5f, "EventBearCloseEyeCallback") }), ("Idle", 1f, true, new (float, string)[0]));
+        var eyeAnim = eyeObj.Anim(State("Start", 3f, (1f, "EventBearOpenEyeCallback"), (2.5f, "EventBearCloseEyeCallback")), State("Idle", 1f));
         eyeObj.Add<BearEayEvent>();
-        var bearAnim = bear.gameObject.Anim(("Start", 1f, true, new (float, string)[0]), ("Idle", 1f, true, new (float, string)[0]));
+        var bearAnim = bear.gameObject.Anim(State("Start", 1f), State("Idle", 1f));
         var menu = menuObj.Add<UI_MenuPanel>(m =>
         {
             m.rabbitObjs = rabbits; m.bearTF = bear.transform; m.bearAnim = bearAnim; m.bearEyeAnim = eyeAnim;
@@ -217,7 +216,7 @@ public static partial class Scenes
         });
         var end = Obj("FinalEnd");
         end.Add<FinalActionEventCallback>();
-        end.Anim(("End", 20f, false, new[] { (20f, "EventCallbackFinalEnd") })).defaultState = "End";
+        end.OneShot("End", 20f, "EventCallbackFinalEnd");
         final.backObj = Btn("FinalBack", canvas, 600, 320, final.OnBackClick).gameObject;
         final.blackPanel = Mask(canvas);
         final.quitPanel = QuitPanel(canvas);

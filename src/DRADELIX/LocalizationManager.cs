@@ -3,11 +3,14 @@ using UnityEngine;
 namespace DRADELIX
 {
     /// <summary>
-    /// 多语言管理：按系统语言读取Resources中的文本（LocalizationData格式的JSON）
+    /// 多语言管理：按系统语言读取Resources中的文本（LocalizationData格式的JSON），第一次取文本时读取
     /// </summary>
-    public class LocalizationManager : MonoBehaviour
+    public class LocalizationManager : SingletonMonoBehaviour<LocalizationManager>
     {
-        public static LocalizationManager instance;
+        public static LocalizationManager instance
+        {
+            get { return Instance; }
+        }
 
         public Font enFont;
         public Font cnFont;
@@ -17,21 +20,6 @@ namespace DRADELIX
         public string cnFileName = "Localization/cn";
 
         private Dictionary<string, string> localizedText;
-
-        void Awake()
-        {
-            if (instance == null)
-            {
-                instance = this;
-                DontDestroyOnLoad(gameObject);
-            }
-            else if (instance != this)
-            {
-                Destroy(gameObject);
-                return;
-            }
-            loadLocalizedText(IsChinese() ? cnFileName : enFileName);
-        }
 
         void loadLocalizedText(string fileName)
         {
@@ -61,8 +49,12 @@ namespace DRADELIX
         /// </summary>
         public string GetLocalizedValue(string key)
         {
+            if (localizedText == null)
+            {
+                loadLocalizedText(IsChinese() ? cnFileName : enFileName);
+            }
             string value;
-            if (localizedText != null && localizedText.TryGetValue(key, out value))
+            if (localizedText.TryGetValue(key, out value))
             {
                 return value;
             }

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public int frequency { get; private set; }
         public int samples { get; private set; }
-        public float length => (float)samples / frequency;
         /// <summary>A silent clip of that many samples at that frequency.</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
             new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
@@ -62,8 +61,7 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public object parameter;
-        public AnimationEvent(float time, string functionName, object parameter = null) { this.time = time; this.functionName = functionName; this.parameter = parameter; }
+        public AnimationEvent(float time, string functionName) { this.time = time; this.functionName = functionName; }
     }
 
     public class AnimationClip : Object
@@ -83,8 +81,6 @@ namespace UnityEngine
         [NonSerialized] float stateTime;
         [NonSerialized] bool fresh;
 
-        public string currentState => state;
-
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             Engine.Log("Animator.Play " + name + ": " + stateName);
@@ -103,19 +99,18 @@ namespace UnityEngine
             stateTime = to;
             bool first = fresh;
             fresh = false;
-            foreach (var e in EventsBetween(clip, from, to, first))
+            var due = clip.events.Where(e => (e.time > from || (first && e.time >= from)) && e.time <= to).ToList();
+            // A looping clip that comes round sends its events again.
+            if (clip.loop && clip.length > 0 && to >= clip.length)
+            {
+                due.AddRange(clip.events.Where(e => e.time + clip.length <= to));
+                stateTime %= clip.length;
+            }
+            foreach (var e in due)
             {
                 if (state != playing || destroyed) return;
-                gameObject.SendMessage(e.functionName, e.parameter);
+                gameObject.SendMessage(e.functionName);
             }
-            if (clip.loop && clip.length > 0 && stateTime >= clip.length && state == playing) stateTime %= clip.length;
-        }
-
-        static IEnumerable<AnimationEvent> EventsBetween(AnimationClip clip, float from, float to, bool includeStart)
-        {
-            var list = clip.events.Where(e => (e.time > from || (includeStart && e.time >= from)) && e.time <= to).ToList();
-            if (clip.loop && clip.length > 0 && to >= clip.length) list.AddRange(clip.events.Where(e => e.time + clip.length <= to));
-            return list;
         }
     }
 
@@ -139,13 +134,11 @@ namespace UnityEngine
             new Sprite { texture = texture, name = texture.name, bounds = new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)) };
     }
 
+    /// <summary>Nothing is rendered: texture offsets and scales are taken and not drawn.</summary>
     public class Material : Object
     {
-        Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>(), scales = new Dictionary<string, Vector2>();
-        public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
-        public void SetTextureScale(string name, Vector2 value) => scales[name] = value;
-        public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : default;
-        public Vector2 GetTextureScale(string name) => scales.TryGetValue(name, out var v) ? v : Vector2.one;
+        public void SetTextureOffset(string name, Vector2 value) { }
+        public void SetTextureScale(string name, Vector2 value) { }
     }
 
     public class Renderer : Component

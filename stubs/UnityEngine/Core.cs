@@ -91,7 +91,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
@@ -101,14 +100,19 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
+            if (!Broadcast(methodName, value)) Engine.Log("SendMessage " + methodName + " has no receiver on " + name);
+        }
+
+        // Calls the method on every script of the object that has it; tells whether one had it.
+        internal bool Broadcast(string methodName, object value = null)
+        {
             bool found = false;
             foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
                 found |= Engine.Call(mb, methodName, value);
-            if (!found) Engine.Log("SendMessage " + methodName + " has no receiver on " + name);
+            return found;
         }
 
         public static GameObject Find(string name) => Engine.AllObjects(false).FirstOrDefault(g => g.name == name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects(false).Where(g => g.tag == tag).ToArray();
     }
 
@@ -120,7 +124,6 @@ namespace UnityEngine
         public new string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
     }
@@ -171,10 +174,7 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.timeAsDouble + time, repeat = repeatRate });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.target == this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.target == this && i.method == methodName);
     }
-
-    public enum Space { World, Self }
 
     public class Transform : Component
     {

@@ -130,9 +130,13 @@ namespace UnityEngine
 
         static void Kill(Component c)
         {
-            if (c is MonoBehaviour woken && woken.awoken && !c.destroyed) Call(woken, "OnDestroy", null);
+            if (c is MonoBehaviour mb)
+            {
+                if (mb.awoken && !mb.destroyed) Call(mb, "OnDestroy", null);
+                mb.StopAllCoroutines();
+                invokes.RemoveAll(i => i.target == mb);
+            }
             c.destroyed = true;
-            if (c is MonoBehaviour mb) { mb.StopAllCoroutines(); invokes.RemoveAll(i => i.target == mb); }
         }
 
         /// <summary>Instantiate: clones the object tree; references inside the tree point at the clones.</summary>
@@ -171,33 +175,34 @@ namespace UnityEngine
             return go;
         }
 
-        // Serialized fields: public or [SerializeField], not static, not [NonSerialized].
-        static void CopyFields(object from, object to, Type type, Dictionary<object, object> map)
+        // Serialized fields: public or [SerializeField], not static, not [NonSerialized]; the stand-in's own types keep all theirs.
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    bool engineType = t.Assembly == typeof(Engine).Assembly;
-                    if (f.IsNotSerialized || (!f.IsPublic && !engineType && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                    if (f.Name.Contains("k__BackingField")) continue;
-                    f.SetValue(to, CloneValue(f.GetValue(from), map));
-                }
+                    if (!f.IsNotSerialized && !f.Name.Contains("k__BackingField")
+                        && (f.IsPublic || t.Assembly == typeof(Engine).Assembly || f.GetCustomAttribute<SerializeField>() != null))
+                        yield return f;
         }
 
-        // As Unity's serializer leaves them: serialized arrays, lists and [Serializable] classes are never null.
+        static void CopyFields(object from, object to, Type type, Dictionary<object, object> map)
+        {
+            foreach (var f in SerializedFields(type)) f.SetValue(to, CloneValue(f.GetValue(from), map));
+        }
+
+        // As Unity's serializer leaves them: a script's serialized arrays, lists, strings and [Serializable] classes are never null.
         static void Serialize(object obj, Type type)
         {
-            for (var t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(obj) != null) continue;
-                    var ft = f.FieldType;
-                    if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft == typeof(string)) f.SetValue(obj, "");
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
-                    else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-                        f.SetValue(obj, Activator.CreateInstance(ft));
-                }
+            foreach (var f in SerializedFields(type))
+            {
+                if (f.DeclaringType.Assembly == typeof(Engine).Assembly || f.GetValue(obj) != null) continue;
+                var ft = f.FieldType;
+                if (ft.IsArray) f.SetValue(obj, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft == typeof(string)) f.SetValue(obj, "");
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(obj, Activator.CreateInstance(ft));
+                else if (ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(obj, Activator.CreateInstance(ft));
+            }
         }
 
         static object CloneValue(object v, Dictionary<object, object> map)
@@ -285,7 +290,6 @@ namespace UnityEngine
             double frame = 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             float dt = (float)frame;
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.timeAsDouble += Time.deltaTime;
@@ -383,7 +387,7 @@ namespace UnityEngine
             var p = cam.ScreenToWorldPoint(Input.mousePosition);
             var hit = AllObjects(false).SelectMany(g => g.components.OfType<BoxCollider2D>()).LastOrDefault(c =>
                 c.enabled && p.x >= c.bounds.min.x && p.x <= c.bounds.max.x && p.y >= c.bounds.min.y && p.y <= c.bounds.max.y);
-            if (hit != null) foreach (var mb in hit.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnMouseDown", null);
+            hit?.gameObject.Broadcast("OnMouseDown");
         }
 
         // Rendering: a sprite renderer whose bounds leave the main camera's view gets OnBecameInvisible, once.
@@ -394,7 +398,7 @@ namespace UnityEngine
             foreach (var r in AllObjects(false).SelectMany(g => g.components.OfType<SpriteRenderer>()).ToList())
             {
                 bool visible = r.enabled && cam.Sees(r.bounds);
-                if (r.visible && !visible) foreach (var mb in r.gameObject.components.OfType<MonoBehaviour>().ToArray()) Call(mb, "OnBecameInvisible", null);
+                if (r.visible && !visible) r.gameObject.Broadcast("OnBecameInvisible");
                 r.visible = visible;
             }
         }
@@ -452,7 +456,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static double timeAsDouble { get; internal set; }
@@ -460,7 +463,7 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         internal static double fixedTime;
-        internal static void Reset() { deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeAsDouble = fixedTime = 0; frameCount = 0; timeScale = 1; }
+        internal static void Reset() { deltaTime = realtimeSinceStartup = 0; timeAsDouble = fixedTime = 0; frameCount = 0; timeScale = 1; }
     }
 
     public enum SystemLanguage { Chinese, ChineseSimplified, ChineseTraditional, English }
@@ -549,12 +552,11 @@ namespace UnityEngine
     public class WWW
     {
         public string error;
-        public byte[] bytes;
         public bool isDone = true;
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             var www = new WWW();
-            try { www.bytes = File.ReadAllBytes(new Uri(url).LocalPath); }
+            try { File.ReadAllBytes(new Uri(url).LocalPath); }
             catch (Exception e) { www.error = e.Message; }
             return www;
         }
