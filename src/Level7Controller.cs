@@ -114,11 +114,12 @@ public class Level7Controller : LevelController
     }
 
     /// <summary>
-    /// Scores the release of a held cue. X1 cues have no hold and only get cleaned up here.
+    /// Scores the release of a held cue. X1 cues have no hold and only get cleaned up here, once
+    /// they have taken all their presses.
     /// </summary>
     public void InputTouchUp()
     {
-        if (currentCheckInputItem != null)
+        if (currentCheckInputItem != null && currentCheckInputItem.needInputCount <= 0)
         {
             if (currentCheckInputItem.frameType != Level7FrameEvent.EventType.X1)
             {

@@ -42,7 +42,7 @@ public class DradelixTests
         Player.Script(new[] { "wait 0.5" });
         Assert.Equal(stopped, Rgb(Camera.main.backgroundColor));
 
-        // Dragged 300 px up and right: the rubber band gives 79 px a side, the joystick keeps 75 px radius.
+        // Dragged 300 px up and right: the joystick keeps its handle at 75 px radius.
         Player.Script(new[] { "press 200 175", "move 500 475" });
         var handle = (Vector2)GameObject.Find("JoystickHandle").transform.localPosition;
         Assert.Equal(75, Mathf.Sqrt(handle.sqrMagnitude), 2);

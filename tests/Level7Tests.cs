@@ -43,16 +43,14 @@ public class Level7Tests
         Assert.Equal(rows.Count(r => r[1] == 2) + rows.Count(r => r[1] == 2 && r[2] == 0), log.Count("Animator.Play WolfLeft: Roar"));   // X1 howls twice
         Assert.Equal(rows.Count(r => r[1] == 0), log.Count("Animator.Play Moon: "));
         Assert.Equal(rows.Count(r => r[1] == 1), log.Count("Animator.Play Rabbit") - log.Count("Animator.Play Rabbits"));
-        Assert.Equal(Cues(scene).Length, log.Count("down score:1"));
+        int x1 = Cues(scene).Count(c => c[2] == 0);
+        Assert.Equal(Cues(scene).Length + x1, log.Count("down score:1"));   // both presses of an X1
         Assert.Equal(Cues(scene).Count(c => c[2] > 0), log.Count("up score index:2"));
         Assert.True(log.Has("Animator.Play Bear: Rabbit"));          // the moon cue's good release wakes the rabbit
         Assert.True(log.Has("Animator.Play Bear: HappyLoop"));       // the last cue cheers in a loop
         Assert.Equal("Default", Play.Find<SpriteRenderer>("BearHappy").sortingLayerName);
-        // Each cue counts 2, but an X1 is cleaned up on its first release, so its second press finds
-        // nothing (the wolves show Wrong) and it gives 1 of its 2 points (see the report).
-        int x1 = Cues(scene).Count(c => c[2] == 0);
-        Assert.Equal(1, log.Count("Animator.Play WolfLeft: Wrong"));
-        Assert.Equal(1f - x1 / (2f * Cues(scene).Length), score, 3);
+        Assert.False(log.Has("Animator.Play WolfLeft: Wrong"));     // an X1 takes its second press after the first release
+        Assert.Equal(1f, score, 3);
 
         log = Play.Run("", scene);
         Assert.Equal(0f, Play.Result(scene));
@@ -64,6 +62,8 @@ public class Level7Tests
     {
         Play.StartTutorial("Level_7_ET");
         for (int loop = 0; loop < 2; loop++) Play.Loop(50, () => { foreach (var cue in Cues("Level_7_ET")) Answer(cue); });
+        // The tutorial has no last cue: every loop ends in the plain reactions, not the level's ending ones.
+        Assert.Equal(4, Engine.log.Count(l => l.EndsWith("Animator.Play Bear: Happy")));
         Play.FinishTutorial("Level_7_ET", "Error:0,Correct:2");
     }
 }

@@ -46,6 +46,19 @@ public class MenuTests
         Assert.True(log.Index("Animator.Play HomeBear: Idle") > log.Index("Animator.Play BearEye: Start"));
         Assert.True(log.Has("PlayOneShot bear"));
         Assert.True(log.Index("Animator.Play BearEye: Idle") > log.Index("PlayOneShot bear"));
+        // The rabbit shown at 3 s plays its clip and hides at its end, before the next pick at 13 s.
+        Assert.True(log.Index("Animator.Play MenuRabbit") > log.Index("Animator.Play BearEye: Start"));
+        Assert.All(new[] { 0, 1, 2 }, i => Assert.Null(GameObject.Find("MenuRabbit" + i)));
+        // The music's second loop (from 8 s) plays again and turns the bear again.
+        Player.Wait(2f);
+        Assert.Equal(2, Engine.log.ToArray().Count("Play home (HomeMusicFX)"));
+        Assert.Equal(5f, bear.localEulerAngles.z, 2);
+        Player.Wait(2f);
+        Assert.Equal(355f, bear.localEulerAngles.z, 2);
+        // The next rabbit shown plays its clip from the start again, and hides again.
+        Player.Wait(4f);
+        Assert.Equal(2, Engine.log.ToArray().Count("Animator.Play MenuRabbit"));
+        Assert.All(new[] { 0, 1, 2 }, i => Assert.Null(GameObject.Find("MenuRabbit" + i)));
     }
 
     [Fact]
@@ -72,13 +85,27 @@ public class MenuTests
             Assert.True(GameObject.Find("TitleEN") == null);
             Assert.Equal("CnFont", Play.Find<Text>("TitleCN").font.name);
             Assert.Equal("现在来玩真正的歌曲吧。", LocalizationManager.instance.GetLocalizedValue("Teach_Finish"));
+            OneOfEachPair("CN", "EN", "CnFont");
             Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
             Play.Run("wait 3");
             Assert.True(GameObject.Find("TitleEN") != null);
             Assert.Equal("EnFont", Play.Find<Text>("TitleEN").font.name);
             Assert.Equal("Now let's play the real song.", LocalizationManager.instance.GetLocalizedValue("Teach_Finish"));
+            OneOfEachPair("EN", "CN", "EnFont");
         }
         finally { Environment.SetEnvironmentVariable("LANG", lang); }
+    }
+
+    // The map's lock images and the pause panel's tutorial buttons show one language; the level canvas's texts take its font.
+    static void OneOfEachPair(string on, string off, string font)
+    {
+        Player.Script(new[] { "click MapButton", "wait 1" });
+        Assert.True(GameObject.Find("LockEasy" + on + "1") != null && GameObject.Find("LockHard" + on + "1") != null);
+        Assert.True(GameObject.Find("LockEasy" + off + "1") == null && GameObject.Find("LockHard" + off + "1") == null);
+        Play.Run("wait 2\nclick PauseButton", "Level_0_E");
+        Assert.True(GameObject.Find("PauseTutorial" + on) != null && GameObject.Find("PauseTutorial" + off) == null);
+        var teach = UI_GameCanvas.Instance.teachingPanel;
+        Assert.All(new[] { teach.timeToGoTxt, teach.dialogs[1].dialogTxt }, t => Assert.Equal(font, t.font?.name));
     }
 
     [Fact]
@@ -90,8 +117,9 @@ public class MenuTests
         Assert.Equal("Home", SceneController.Instance.GetCurrentSceneName());
         Assert.True(GameObject.Find("AboutPanel").activeSelf);
         // Played to its end, the ending goes home by itself and hides its back button when not
-        // reached from About.
-        log = Play.Run("wait 21", "Final");
+        // reached from About. The back key's quit panel pauses its music and shots until cancelled.
+        log = Play.Run("wait 2\nback\nwait 5\nclick QuitCancel\nwait 21", "Final");
+        Assert.True(log.Index("SetActive FinalShot1 true") > log.Index("Click QuitCancel"));
         Assert.True(log.Has("SetActive FinalBack false"));
         Assert.True(log.Index("SetActive FinalShot3 true") < log.Index("LoadScene Home"));
     }

@@ -107,6 +107,9 @@ public static class Kit
         return a;
     }
 
+    /// <summary>A LocalizedObject that leaves en or cn active by the system language.</summary>
+    public static void Localize(this GameObject go, Component en, Component cn) => go.Add<LocalizedObject>(l => { l.enObject = en.gameObject; l.cnObject = cn.gameObject; });
+
     public static TextAsset Data(string name) => Resources.Load<TextAsset>(name) ?? throw new Exception("no resource " + name);
 
 

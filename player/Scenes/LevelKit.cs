@@ -61,6 +61,7 @@ public static class LevelKit
     {
         var canvas = Kit.Canvas();
         var game = canvas.Add<UI_GameCanvas>();
+        canvas.Add<LocalizedFont>();   // the tutorial dialogs and the loop count get the language's font
 
         var gameObj = UI("GamePanel", canvas, 0, 0, Screen.width, Screen.height, false);
         game.gamePanel = gameObj.Add<UI_GamePanel>();
@@ -72,6 +73,7 @@ public static class LevelKit
         var pause = game.pausePanel = pauseObj.Add<UI_PausePanel>();
         pause.tutcrialBtnEN = Btn("PauseTutorialEN", pauseObj, -300, 0, pause.OnTutcrialClick);
         pause.tutcrialBtnCN = Btn("PauseTutorialCN", pauseObj, -300, -80, pause.OnTutcrialClick);
+        pauseObj.Localize(pause.tutcrialBtnEN, pause.tutcrialBtnCN);
         Btn("PauseReplay", pauseObj, -100, 0, pause.OnReplayClick);
         Btn("PauseQuit", pauseObj, 100, 0, pause.OnQuitClick);
         Btn("PauseContinue", pauseObj, 300, 0, pause.OnCancelClick);

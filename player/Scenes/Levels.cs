@@ -28,10 +28,10 @@ public static partial class Scenes
         Engine.scenes["Level_6_ET"] = () => Level6(new LevelSpec { scene = "Level_6_ET", lengthFrames = 150, preludeFrames = 30 });
         Engine.scenes["Level_7_E"] = () => Level7(new LevelSpec { scene = "Level_7_E", lengthFrames = 540 }, 430, 10, 515);
         Engine.scenes["Level_7_H"] = () => Level7(new LevelSpec { scene = "Level_7_H", lengthFrames = 480, haveTeach = false }, 340, 5, 435);
-        Engine.scenes["Level_7_ET"] = () => Level7(new LevelSpec { scene = "Level_7_ET", lengthFrames = 150, preludeFrames = 30, teachTexts = new[] { "Teach_Info_1", "Teach_Hold" } }, 120, 0, 150);
+        Engine.scenes["Level_7_ET"] = () => Level7(new LevelSpec { scene = "Level_7_ET", lengthFrames = 150, preludeFrames = 30, teachTexts = new[] { "Teach_Info_1", "Teach_Hold" } }, 1000, 0, 150);
         Engine.scenes["Level_8_E"] = () => Level8(new LevelSpec { scene = "Level_8_E", lengthFrames = 780 }, true, new Level8Frames { stretchV = 552, stretchH = 565, unlockGun = 570, lastOne = 680 });
         Engine.scenes["Level_8_H"] = () => Level8(new LevelSpec { scene = "Level_8_H", lengthFrames = 800, haveTeach = false }, false, new Level8Frames { stretchV = 612, stretchH = 625, unlockGun = 630, lastOne = 720 });
-        Engine.scenes["Level_8_ET"] = () => Level8(new LevelSpec { scene = "Level_8_ET", lengthFrames = 150, preludeFrames = 30 }, true, new Level8Frames { lastOne = 90 });
+        Engine.scenes["Level_8_ET"] = () => Level8(new LevelSpec { scene = "Level_8_ET", lengthFrames = 150, preludeFrames = 30 }, true, new Level8Frames { lastOne = 1000 });
         Engine.scenes["Level_9_E"] = () => Level9(new LevelSpec { scene = "Level_9_E", lengthFrames = 540, haveTeach = false }, 8);
         Engine.scenes["Level_9_H"] = () => Level9(new LevelSpec { scene = "Level_9_H", lengthFrames = 500, haveTeach = false }, 8);
     }

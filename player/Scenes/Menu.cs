@@ -53,6 +53,8 @@ public static partial class Scenes
         // Bear and rabbits of the menu, with their idle actions on the music frames.
         var bear = Sr("HomeBear", null, 0, -1);
         var rabbits = Enumerable.Range(0, 3).Select(i => Sr("MenuRabbit" + i, null, -4 + i * 4, 1, false).gameObject).ToArray();
+        // Each shown rabbit plays its clip and hides at its end.
+        foreach (var r in rabbits) { r.Add<RabbitEvent>(); r.OneShot("Show", 1f, "EventRabbitHideCallback"); }
         var idles = new List<IdleAction>();
         foreach (var r in new[] { "HomeRabbitLeft", "HomeRabbitRight" })
         {
@@ -74,7 +76,8 @@ public static partial class Scenes
         {
             h.discBGMSound = bg; h.discEffectSound = fx;
             h.discHz = Hz; h.discLengthFrames = HomeLengthFrames; h.fps = (int)HomeFps;
-            h.isTeachingScene = true;
+            // The music restarts when it wraps past the prelude: one frame, as the wrap never lands on 0.
+            h.isTeachingScene = true; h.preludeFramesCount = 1;
             h.actions = idles.ToArray(); h.bearAction = bearAction;
         });
 
@@ -136,7 +139,7 @@ public static partial class Scenes
         var cn = Txt(name + "CN", group);
         en.text = "Bear and Rabbits";
         cn.text = "熊和兔子";
-        group.Add<LocalizedObject>(l => { l.enObject = en.gameObject; l.cnObject = cn.gameObject; });
+        group.Localize(en, cn);
     }
 
     public const float MapItemSpacing = 700;
@@ -166,6 +169,7 @@ public static partial class Scenes
             item.unlockHardBtnObj = Btn("Hard" + i, itemObj, 150, -150, item.OnHardLevelClick, active: false).gameObject;
             item.lockEasyImgEN = LockImg("LockEasyEN" + i, lockEasy); item.lockEasyImgCN = LockImg("LockEasyCN" + i, lockEasy);
             item.lockHardImgEN = LockImg("LockHardEN" + i, lockHard); item.lockHardImgCN = LockImg("LockHardCN" + i, lockHard);
+            lockEasy.gameObject.Localize(item.lockEasyImgEN, item.lockEasyImgCN); lockHard.gameObject.Localize(item.lockHardImgEN, item.lockHardImgCN);
             item.flagEasyNewObj = Img("NewEasy" + i, itemObj, -150, -80, 80, 40, false, false).gameObject;
             item.flagHardNewObj = Img("NewHard" + i, itemObj, 150, -80, 80, 40, false, false).gameObject;
             item.scoreEasyImg = Img("GradeEasy" + i, itemObj, -150, 0, 80, 80, raycast: false);
@@ -208,6 +212,8 @@ public static partial class Scenes
         var canvas = Canvas();
         var final = canvas.Add<UI_FinalCanvas>();
         var music = Obj("FinalMusic").Audio(Clip("final", 20), false, true);
+        // The ending's music on both disc tracks of a LevelController: the quit panel pauses and resumes it.
+        Obj("LevelController").Add<LevelController>(c => { c.discEffectSound = music; c.discBGMSound = c.gameObject.Audio(music.clip, false, true); c.isStartPlayAudio = false; });
         var shots = Enumerable.Range(0, 4).Select(i => Sr("FinalShot" + i, null, 0, 0, false).gameObject).ToArray();
         Obj("FinalAction").Add<FinalAction>(f =>
         {

@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, OutBack, InCirc }
+    public enum Ease { InQuad, OutQuad, OutBack, InCirc }
 
     public class Tween
     {
@@ -48,9 +48,7 @@ namespace DG.Tweening
             const float c1 = 1.70158f;
             switch (ease)
             {
-                case Ease.Linear: return t;
                 case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t);
                 case Ease.OutBack: return 1 + (c1 + 1) * (t - 1) * (t - 1) * (t - 1) + c1 * (t - 1) * (t - 1);
                 case Ease.InCirc: return 1 - Mathf.Sqrt(1 - t * t);
                 default: return t * (2 - t);

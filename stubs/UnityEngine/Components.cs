@@ -75,7 +75,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        /// <summary>The state that plays when the object first wakes, as the controller's default state.</summary>
+        /// <summary>The controller's default state: it plays from the start each time the object becomes active.</summary>
         public string defaultState;
         [NonSerialized] string state;
         [NonSerialized] float stateTime;
@@ -197,8 +197,7 @@ namespace UnityEngine
     public class BoxCollider2D : Behaviour
     {
         public Vector2 size = new Vector2(1, 1);
-        public Vector2 offset;
-        public Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.Scale(size, transform.lossyScale));
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(size, transform.lossyScale));
     }
 
     /// <summary>Plays for its duration from its creation, then stops.</summary>
@@ -221,6 +220,5 @@ namespace UnityEngine.Audio
             Engine.Log("AudioMixer " + name + " = " + value);
             return true;
         }
-        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

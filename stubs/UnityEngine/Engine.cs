@@ -67,7 +67,7 @@ namespace UnityEngine
         internal static void AwakeTree(GameObject go)
         {
             if (loading) return;
-            Walk(go, g => { foreach (var c in g.components.ToArray()) Awake(c); }, false);
+            Walk(go, g => { foreach (var c in g.components.ToArray()) { if (c.awoken && c is Animator a) Rewind(a); Awake(c); } }, false);
         }
 
         internal static void Awake(Component c)
@@ -75,9 +75,11 @@ namespace UnityEngine
             if (c.awoken || c.destroyed) return;
             c.awoken = true;
             if (c is MonoBehaviour mb) { Serialize(mb, mb.GetType()); Call(mb, "Awake", null); }
-            if (c is Animator anim && anim.defaultState != null) anim.Play(anim.defaultState);
+            if (c is Animator anim) Rewind(anim);
             if (c is AudioSource a && a.playOnAwake && a.clip != null && a.enabled) a.Play();
         }
+
+        static void Rewind(Animator anim) { if (anim.defaultState != null) anim.Play(anim.defaultState, 0, 0); }
 
         static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static MethodInfo Find(Type type, string name)
@@ -514,7 +516,7 @@ namespace UnityEngine
         static string Path => Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.json";
 
         internal static void Load() =>
-            store = File.Exists(Path) ? System.Text.Json.JsonSerializer.Deserialize<Store>(File.ReadAllText(Path)) : new Store();
+            store = File.Exists(Path) && new FileInfo(Path).Length > 0 ? System.Text.Json.JsonSerializer.Deserialize<Store>(File.ReadAllText(Path)) : new Store();
         static PlayerPrefs() => Load();
 
         public static int GetInt(string key, int defaultValue = 0) => store.ints.TryGetValue(key, out var v) ? v : defaultValue;

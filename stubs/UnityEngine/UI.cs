@@ -70,27 +70,18 @@ namespace UnityEngine.UI
             }
         }
 
-        // Dragged (when the press lands on it first) with the default Elastic movement: the content follows the pointer
-        // from where the press began, held by a rubber band past the place where it fills the view, and goes back
-        // there on release (at once here, not eased). Each move sends onValueChanged (listeners with a set argument).
+        // Dragged (when the press lands on it first): the content follows the pointer from where the press began and
+        // goes back there on release. Each move sends onValueChanged (listeners with a set argument).
         public Events.UnityEvent onValueChanged = new Events.UnityEvent();
         [NonSerialized] Vector2 pointerStart;
         [NonSerialized] Vector3 contentStart;
         internal void BeginDrag(Vector2 at) { pointerStart = at; contentStart = content.localPosition; }
         internal void Drag(Vector2 at, bool end)
         {
-            var to = end ? content.localPosition : contentStart + (Vector3)(at - pointerStart);
-            var view = ((RectTransform)transform).sizeDelta;
-            to = new Vector3(Elastic(to.x, content.sizeDelta.x, view.x, !end), Elastic(to.y, content.sizeDelta.y, view.y, !end), to.z);
+            var to = end ? contentStart : contentStart + (Vector3)(at - pointerStart);
             if (to == content.localPosition) return;
             content.localPosition = to;
             onValueChanged.Invoke();
-        }
-        // Content and view centred: it fills the view while its centre lies within the slack of its extra size.
-        static float Elastic(float pos, float size, float view, bool rubber)
-        {
-            float slack = Math.Max(size - view, 0) / 2, edge = Mathf.Clamp(pos, -slack, slack), over = pos - edge;
-            return edge + (rubber && over != 0 ? (1 - 1 / (Math.Abs(over) * 0.55f / view + 1)) * view * Math.Sign(over) : 0);
         }
     }
 }
