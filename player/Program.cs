@@ -69,10 +69,7 @@ public static class Player
             case "click":
                 var target = GameObject.Find(string.Join(" ", args));
                 if (target == null || !(target.transform is RectTransform rt)) { Engine.Log("click: no active UI object " + string.Join(" ", args)); return true; }
-                var p = rt.position;
-                Pointer(new[] { p.x.ToString(), p.y.ToString() }, true);
-                Pointer(new[] { p.x.ToString(), p.y.ToString() }, false);
-                return true;
+                return Command("tap", new[] { rt.position.x.ToString(), rt.position.y.ToString() });
             case "back":
                 GameObject.Find("Canvas")?.SendMessage("ShowQuitPanel", "back");
                 Engine.Step();
