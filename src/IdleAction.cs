@@ -40,9 +40,9 @@ public class IdleAction : MonoBehaviour
     {
         if (idleTxt != null)
         {
-            // The text asset holds one frame per line. A trailing newline yields an empty line,
-            // which float.Parse rejects.
-            string[] txtStr = idleTxt.text.Split('\n');
+            // The text asset holds one frame per line; empty lines, such as after a trailing
+            // newline, are skipped.
+            string[] txtStr = idleTxt.text.Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
             idleFrames = new float[txtStr.Length];
             for (int i = 0; i < txtStr.Length; i++)
             {

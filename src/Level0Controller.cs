@@ -80,10 +80,10 @@ public class Level0Controller : LevelController
         // Events past the last process go to the final process's rabbit.
         for (int j = 0; j < changeProcessFrames[changeProcessFrames.Length-1]; j++)
         {
-            if (processIndex < changeProcessFrames.Length && frameEventListIndex < frameEvents.Count)
+            if (processIndex + 1 < changeProcessFrames.Length && frameEventListIndex < frameEvents.Count)
             {
-                // Reading processIndex + 1 needs at least two boundary entries beyond the current
-                // index; events at or after the last boundary are never assigned.
+                // processIndex + 1 is read, so the steps end at the last boundary; events at or
+                // after it are never assigned.
                 if (frameEvents[frameEventListIndex].frame < changeProcessFrames[processIndex + 1])
                 {
                     if(processIndex < processes.Length)
@@ -139,10 +139,9 @@ public class Level0Controller : LevelController
                 }
             }
             else if(processIndex < processes.Length + cameraActions.Length){
-                // The modulo maps indices after the process entries to camera entries; this holds
-                // only while cameraActions is no longer than processes.
-                useCamera.transform.position = cameraActions[processIndex % processes.Length].point;
-                useCamera.orthographicSize = cameraActions[processIndex % processes.Length].size;
+                // Indices after the process entries map to camera entries in order.
+                useCamera.transform.position = cameraActions[processIndex - processes.Length].point;
+                useCamera.orthographicSize = cameraActions[processIndex - processes.Length].size;
             }
             processIndex++;
         }

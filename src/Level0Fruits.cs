@@ -63,7 +63,7 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
         targetPoint = Level0Controller.Instance.currentProcess.targetFruitPoint.position + offset;
         // The end point mirrors createPoint across the target's x, so the target lies halfway
         // along the path.
-        finalPoint = new Vector3(2*targetPoint.x - createPoint.x, createPoint.y, 0)+ offset;
+        finalPoint = new Vector3(2*targetPoint.x - createPoint.x, createPoint.y, 0);
         moveDirection = finalPoint.x > createPoint.x ? 1 : -1;
 
         bear = Level0Controller.Instance.currentProcess.bear;
@@ -116,11 +116,13 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
             else if(LevelController.Instance.IsArriveFrame(startGoFrame + stateBumpStartValue))
             {
                 currentState = State.Bump;
-                if(isBump == false)
-                {
-                    isBump = true;
-                    LevelController.Instance.AddCheckObjs(gameObject);
-                }
+            }
+            // Joins the input check once, in whichever tappable window it is first seen, so a slow
+            // frame that skips the Bump window still leaves the fruit tappable.
+            if(isBump == false && currentState >= State.Bump && currentState < State.Late)
+            {
+                isBump = true;
+                LevelController.Instance.AddCheckObjs(gameObject);
             }
             if(currentState != State.Final){
                 if(isEffectiveInput == false && LevelController.Instance.GetCurrentTimeSamples() > 0){ //播放动画

@@ -138,13 +138,15 @@ public class Level1Slap : MonoBehaviour,CheckInputItem {
             else if (LevelController.Instance.IsArriveFrame(startJumpFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-                if (isCanSlap && !isEarly)
-                {
-                    // isEarly keeps the object from being registered for input more than once
-                    // while Early holds over several frames.
-                    isEarly = true;
-                    LevelController.Instance.AddCheckObjs(this.gameObject);
-                }
+            }
+            // Registered in whichever window before Past it is first seen, so a slow frame that
+            // skips Early still leaves it tappable.
+            if (isCanSlap && !isEarly && currentState >= State.Early && currentState < State.Past)
+            {
+                // isEarly keeps the object from being registered for input more than once
+                // while Early holds over several frames.
+                isEarly = true;
+                LevelController.Instance.AddCheckObjs(this.gameObject);
             }
 
             if (currentState != State.Final)

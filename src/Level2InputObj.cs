@@ -85,12 +85,14 @@ public class Level2InputObj : MonoBehaviour,CheckInputItem
             else if(LevelController.Instance.IsArriveFrame(startStateFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-                if(!isEarly)
-                {
-                    isEarly = true;
+            }
+            // Registered in whichever window before Final it is first seen, so a slow frame that
+            // skips Early still leaves it pressable.
+            if(!isEarly && currentState >= State.Early && currentState < State.Final)
+            {
+                isEarly = true;
 
-                    LevelController.Instance.AddCheckObjs(this.gameObject);
-                }
+                LevelController.Instance.AddCheckObjs(this.gameObject);
             }
         }
     }

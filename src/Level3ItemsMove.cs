@@ -15,6 +15,14 @@ public class Level3ItemsMove : MonoBehaviour
     private Vector3 lastOneEndVec;
     private List<Level3FrameEventMove> frameEvents = new List<Level3FrameEventMove>();
 
+    void Start()
+    {
+        // Until the first move the row holds where it was placed.
+        startMoveVec = transform.position;
+        endMoveVec = transform.position;
+        lastOneEndVec = transform.position;
+    }
+
     void Update()
     {
         if (LevelController.Instance.GetCurrentTimeSamples() > 0)

@@ -235,17 +235,19 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 			} else if (LevelController.Instance.IsArriveFrame (startStateFrame + stateEarlyStartValue)) {
 				#region Early Start
 				currentState = State.Early;
-
-				if (!isEarly) {
-					isEarly = true;
-
-					// The rabbit becomes tappable only from Early on. GetInputScore takes it out
-					// again on the first tap.
-					if (!isMoveBucket && !isTeachLoopFirstRabbit) {
-						LevelController.Instance.AddCheckObjs (this.gameObject);
-					}
-				}
 				#endregion
+			}
+
+			// Registered in whichever window before Past it is first seen, so a slow frame that
+			// skips Early still leaves it tappable.
+			if (!isEarly && currentState >= State.Early && currentState < State.Past) {
+				isEarly = true;
+
+				// The rabbit becomes tappable only from Early on. GetInputScore takes it out
+				// again on the first tap.
+				if (!isMoveBucket && !isTeachLoopFirstRabbit) {
+					LevelController.Instance.AddCheckObjs (this.gameObject);
+				}
 			}
 
 			// Animation progress from the sample clock. lerp runs 0→1 from the throw start across

@@ -75,12 +75,12 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 				currentState = State.LPai;
 			}else if (LevelController.Instance.IsArriveFrame(startStateFrame + stateEarlyStartValue)){
 				currentState = State.Early;
-				// The item only joins the input check list once Early is reached, so earlier taps
-				// never reach it.
-				if (!isEarly) {
-					isEarly = true;
-					LevelController.Instance.AddCheckObjs (this.gameObject);
-				}
+			}
+			// The item only joins the input check list once Early is reached, so earlier taps
+			// never reach it; a slow frame that skips Early still lets it join before Late.
+			if (!isEarly && currentState >= State.Early && currentState < State.Late) {
+				isEarly = true;
+				LevelController.Instance.AddCheckObjs (this.gameObject);
 			}
 		}
 	}
@@ -147,11 +147,14 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 						Level4Controller.Instance.bear.PlayPaiMushroomSound ();
 						score = 1f;
 						// If the first tap never split the mushroom, a good second tap only splits
-						// it and no fly mushroom is made.
+						// it and no fly mushroom is made; it is still a good tap, so the mushroom
+						// stops taking input.
 						if (isBigMushroomSplit) {
 							createFlyMushroom ();
 						} else {
 							paiBigMusroomOnce ();//第二次拍到了，判断为对的。
+							LevelController.Instance.RemoveCheckObjs (this.gameObject);
+							isEffectiveInput = true;
 							Debug.Log ("second pai but first hit");
 						}
 					} else if (inputCase == 1 || inputCase == 3) {
@@ -162,6 +165,8 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 							createFlyMushroom ();
 						} else {
 							paiBigMusroomOnce ();//第二次拍到了，判断为对的。
+							LevelController.Instance.RemoveCheckObjs (this.gameObject);
+							isEffectiveInput = true;
 							Debug.Log ("second pai but first hit");
 						}
 					} else {

@@ -127,15 +127,12 @@ public class Level5Item : MonoBehaviour, CheckInputItem {
             else if (LevelController.Instance.IsArriveFrame(startJumpFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-
-                //在检查状态中检查是否有操作
-                if (!isEarly)
-                {
-                    isEarly = true;
-                    LevelController.Instance.AddCheckObjs(gameObject);
-                    
-
-                }
+            }
+            //在检查状态中检查是否有操作（跳过Early的慢帧也在Past之前加入）
+            if (!isEarly && currentState >= State.Early && currentState < State.Past)
+            {
+                isEarly = true;
+                LevelController.Instance.AddCheckObjs(gameObject);
             }
             // Stops once the hide animation takes over the renderer.
             if (isChangeFrameSprite && LevelController.Instance.GetCurrentTimeSamples() > 0)

@@ -42,9 +42,10 @@ public class Level5ItemsMove : MonoBehaviour {
     private void startMove(float frame)
     {
         startMoveTimeSamples = LevelController.Instance.GetTimeSamples4Frame(frame);
-        startMoveVec = transform.position;
+        // Each step starts at the last step's end, even when the last Update fell short of it.
+        startMoveVec = endMoveVec;
         // Step length equals moveLengthFrame times fps; e.g. 0.1 and 30 give 3 units per step.
-        endMoveVec = transform.position + Vector3.left * Level5Controller.Instance.moveLengthFrame * LevelController.Instance.fps;
+        endMoveVec = endMoveVec + Vector3.left * Level5Controller.Instance.moveLengthFrame * LevelController.Instance.fps;
     }
 
     public void ResetMove()

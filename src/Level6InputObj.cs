@@ -81,13 +81,12 @@ public class Level6InputObj : MonoBehaviour, CheckInputItem {
             else if (LevelController.Instance.IsArriveFrame(startStateFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-
-                //在检查状态中检查是否有操作
-                if (!isEarly)
-                {
-                    isEarly = true;
-                    LevelController.Instance.AddCheckObjs(gameObject);
-                }
+            }
+            //在检查状态中检查是否有操作（跳过Early的慢帧也在Final之前加入）
+            if (!isEarly && currentState >= State.Early && currentState < State.Final)
+            {
+                isEarly = true;
+                LevelController.Instance.AddCheckObjs(gameObject);
             }
         }
     }

@@ -91,22 +91,22 @@ public class Level7Bear : MonoBehaviour {
 
     public void StopRoar()
     {
-        // Nothing happens once a happy reaction has started.
+        isRoar = false;
+        // A happy reaction that has started keeps its animation.
         if (!isHappy)
         {
-            isRoar = false;
             isHappy = false;
             anim.Play("Idle");
+        }
 
-            // Keeps at least 0.15 s of roar before fading.
-            if (roarSource.time < 0.15f)
-            {
-                StartCoroutine(IE_RoarStop(0.15f - roarSource.time));
-            }
-            else
-            {
-                StartCoroutine(IE_RoarStop(0));
-            }
+        // Keeps at least 0.15 s of roar before fading.
+        if (roarSource.time < 0.15f)
+        {
+            StartCoroutine(IE_RoarStop(0.15f - roarSource.time));
+        }
+        else
+        {
+            StartCoroutine(IE_RoarStop(0));
         }
     }
 

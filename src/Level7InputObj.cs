@@ -73,10 +73,9 @@ public class Level7InputObj : MonoBehaviour, CheckInputItem
             // same frame.
             if (LevelController.Instance.IsArriveFrame(startStateFrame + stateFinalStartValue))
             {
-                currentState = State.Final;
-                // No press landed before the final window: counts as a miss. Moon items are only
-                // unregistered here and left to their moon check.
-                if (!isEffectiveInput)
+                // No press landed before the final window: counts as a miss, once, when the window
+                // is reached. Moon items are only unregistered here and left to their moon check.
+                if (!isEffectiveInput && currentState != State.Final)
                 {
                     if (LevelController.Instance.isTeachingScene)
                     {
@@ -91,6 +90,7 @@ public class Level7InputObj : MonoBehaviour, CheckInputItem
                         Destroy(gameObject);
                     }
                 }
+                currentState = State.Final;
             }
             else if (LevelController.Instance.IsArriveFrame(startStateFrame + stateLateStartValue))
             {
@@ -111,13 +111,13 @@ public class Level7InputObj : MonoBehaviour, CheckInputItem
             else if (LevelController.Instance.IsArriveFrame(startStateFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-                if (!isEarly)
-                {
-                    isEarly = true;
-                    // Registers with the controller once, when the early window opens, so presses
-                    // can find this item.
-                    LevelController.Instance.AddCheckObjs(gameObject);
-                }
+            }
+            if (!isEarly && currentState >= State.Early && currentState < State.Final)
+            {
+                isEarly = true;
+                // Registers with the controller once, in the first window it reaches (Early unless
+                // a slow frame skipped it), so presses can find this item.
+                LevelController.Instance.AddCheckObjs(gameObject);
             }
         }
     }

@@ -54,7 +54,8 @@ public class Level8Cloud : MonoBehaviour {
     //设置右侧云的颜色
     void SetRightTextureColor()
     {
-        //刷新颜色
+        //刷新颜色：先恢复默认颜色，上次变透明的像素不会留下
+        rightSR.sprite.texture.SetPixels(rightDefaultColors);
         for (int i = 0; i < rightDefaultColors.Length; i++)
         {
             // Positions are scaled by 100, so a world x of 0.25 becomes a 25-pixel shift.
@@ -62,7 +63,7 @@ public class Level8Cloud : MonoBehaviour {
             rightOffsetX = Mathf.RoundToInt(100 * rightTF.position.x);
 
             if(i + leftOffsetX > 0 && i + leftOffsetX < rightDefaultColors.Length
-                    && i + rightOffsetX< rightDefaultColors.Length
+                    && i + rightOffsetX >= 0 && i + rightOffsetX< rightDefaultColors.Length
                     && leftColors[i + leftOffsetX].a != 0 
                     && rightDefaultColors[i + rightOffsetX].a != 0)
             {

@@ -123,11 +123,13 @@ public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
             else if (LevelController.Instance.IsArriveFrame(startShowFrame + stateEarlyStartValue))
             {
                 currentState = State.Early;
-                if (!isEarly)
-                {
-                    isEarly = true;
-                    LevelController.Instance.AddCheckObjs(gameObject);
-                }
+            }
+            // Registered in whichever stage before Past it is first seen, so a slow frame that
+            // skips Early still leaves it pressable.
+            if (!isEarly && currentState >= State.Early && currentState < State.Past)
+            {
+                isEarly = true;
+                LevelController.Instance.AddCheckObjs(gameObject);
             }
             // In the tutorial a wrong press does not hide the insect early.
             if(LevelController.Instance.isTeachingScene)

@@ -44,13 +44,13 @@ public class UI_GameCanvas : MonoBehaviour {
         this.backMask.Show(
                 delegate
                 {
-                    // This guard stops a repeated ShowOver from reopening or re-fading the result
-                    // panel.
+                    // This guard stops a repeated ShowOver from reopening the result panel; the
+                    // fade is removed either way.
                     if (!overPanel.gameObject.activeSelf)
                     {
                         overPanel.ShowOverPanel(score);
-                        backMask.Hide();
                     }
+                    backMask.Hide();
                 }
             );
     }

@@ -83,7 +83,7 @@ public class UI_MapPanel : MonoBehaviour
             moveSpeed = Mathf.Abs(moveOffset) / (Time.time - touchTime) / 2000;
             //滚动图片个数
             moveCount = Mathf.RoundToInt(moveSpeed);
-            moveCount = Mathf.Clamp(moveCount, 1, mapItems.Length - itemIndex);
+            moveCount = Mathf.Clamp(moveCount, 1, moveOffset < 0 ? mapItems.Length - itemIndex : itemIndex);
             if (moveOffset < 0)
             {
                 itemIndex += moveCount;
@@ -92,6 +92,11 @@ public class UI_MapPanel : MonoBehaviour
             {
                 itemIndex -= moveCount;
             }
+        }
+        else
+        {
+            //回弹一个的时间
+            moveCount = 1;
         }
 
         //判断数组是否到了顶端

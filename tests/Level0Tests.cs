@@ -40,4 +40,23 @@ public class Level0Tests
         Assert.True(log.Has("Animator.Play MouseClickEffect(Clone): Wrong"));
         Assert.Equal(1.7f, LevelController.Instance.gameScore, 3);
     }
+
+    [Fact]
+    public void AnOffsetFruitFliesThroughItsTargetAndASlowFrameLeavesAFruitTappable()
+    {
+        Play.Run("", "Level_0_E");
+        Engine.Step();
+        var c = Level0Controller.Instance;
+        c.processes[0].rabbit.fruitPrefabs[0].GetComponent<Level0Fruits>().offset = new Vector3(1, 0, 0);
+        // The first fruit (kicked at 60, gone at 90) flies from its offset start, -3 + 1, through its
+        // offset target, 1.5 + 1, so it ends as far past the target: at 7.
+        Play.Until(() => c.IsArriveFrame(75), 5);
+        float t = (c.GetCurrentTimeSamples() - c.GetTimeSamples4Frame(60)) / (c.GetTimeSamples4Frame(90) - c.GetTimeSamples4Frame(60));
+        Assert.Equal(-2 + 9 * t, Object.FindObjectsOfType<Level0Fruits>().Single().transform.position.x, 3);
+
+        // A 5-frame step passes the second fruit's bump window (108–111); it is still eaten.
+        Play.Hitch(108, 5);
+        Play.TapAt(116);
+        Assert.Equal(1f, c.gameScore, 3);
+    }
 }

@@ -66,6 +66,15 @@ public class Level1Tests
     }
 
     [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheSlapBeJudged()
+    {
+        Play.Run("", "Level_1_E");
+        Play.Hitch(90 + 8, 5);                // Fish4's early window (98–100) passes in one step
+        Play.TapAt(90 + 15);
+        Assert.Equal(1, Engine.log.Count(l => l.EndsWith("MouseClickEffect(Clone): Best")));
+    }
+
+    [Fact]
     public void TutorialLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_1_ET");

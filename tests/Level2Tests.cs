@@ -49,6 +49,16 @@ public class Level2Tests
     }
 
     [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheBlowBeJudged()
+    {
+        Play.Run("", "Level_2_E");
+        Play.Hitch(60 - 6, 5);   // the short blow's early window (54–56) passes in one step
+        Blow(60);
+        Play.Until(() => LevelController.Instance.IsArriveFrame(70), 5);
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
     public void TutorialCountsItsLoopsAndEndsInTheGame()
     {
         Play.StartTutorial("Level_2_ET");

@@ -75,6 +75,26 @@ public class Level3Tests
     }
 
     [Fact]
+    public void TheRowHoldsWhereItWasPlacedUntilItsFirstMove()
+    {
+        Play.Run("", "Level_3_E");
+        GameObject.Find("Items").transform.position = new Vector3(2, 0, 0);
+        Play.Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(30), 5);   // the first move is at 35
+        Assert.Equal(2f, X("Items"), 3);
+        Play.Until(() => LevelController.Instance.IsArriveFrame(240), 10);
+        Assert.Equal(-18f, X("Items"), 3);
+    }
+
+    [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheCatchBeJudged()
+    {
+        Play.Run("", "Level_3_E");
+        Play.Hitch(44 - 7, 5);   // the rabbit at 44 starts at 36.5: its early window (37.5–40.5) passes in one step
+        Catch(44, 2);
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
     public void TutorialAddsARowEachLoopAndEndsInTheGame()
     {
         Play.StartTutorial("Level_3_ET");

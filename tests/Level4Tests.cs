@@ -59,6 +59,25 @@ public class Level4Tests
     }
 
     [Fact]
+    public void ABigMushroomMissedFirstAndThenTappedWellIsDone()
+    {
+        Play.Run("", "Level_4_E");
+        Play.TapAt(38 + Best - 4);     // the big mushroom at 38, early: wrong, it is not split
+        Play.At(38 + Best + 4, true);  // its second tap, before Late at 93: 1; it splits and takes no more input
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+        Assert.Empty(LevelController.Instance.haveCheckObjList);
+    }
+
+    [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheMushroomBeTapped()
+    {
+        Play.Run("", "Level_4_E");
+        Play.Hitch(2 + 44, 5);         // the first mushroom's early window (46–48) passes in one step
+        Play.TapAt(2 + Best);
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
     public void TutorialLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_4_ET");

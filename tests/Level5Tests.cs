@@ -51,6 +51,15 @@ public class Level5Tests
     }
 
     [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheItemBeMet()
+    {
+        Play.Run("", "Level_5_E");
+        Play.Hitch(60 + 30, 5);          // the first candy's early window (90–92) passes in one step
+        Play.TapAt(60 + Best);
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
     public void TutorialDeathPromptsThenLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_5_ET");
@@ -58,5 +67,16 @@ public class Level5Tests
         Player.Script(new[] { "wait 0.5", "tap" });
         for (int loop = 0; loop < 2; loop++) Play.Loop(60, () => { foreach (var e in Play.Disc("Level_5_ET")) Play.TapAt(e.frame + Best); });
         Play.FinishTutorial("Level_5_ET", "Error:1,Correct:2");
+    }
+
+    [Fact]
+    public void TheItemsMoveOnWithoutFallingBehindTheMusic()
+    {
+        Play.Run("", "Level_5_E");
+        Play.Hitch(29, 1.5f);   // one step passes the items' step at frame 30 before their first step has ended
+        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 10);
+        var c = Level5Controller.Instance;
+        // A steady moveLengthFrame a frame of the music, from 0 at frame 0, step after step.
+        Assert.Equal(-c.moveLengthFrame * c.GetCurrentTimeSamples() / c.GetTimeSamples4Frame(1), GameObject.Find("Items").transform.position.x, 3);
     }
 }

@@ -32,6 +32,15 @@ public class Level6Tests
     }
 
     [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheStepBeJudged()
+    {
+        Play.Run("", "Level_6_E");
+        Play.Hitch(54, 5);       // the step on 60 starts at 52.5: its early window (54.5–56.5) passes in one step
+        Play.TapAt(60 + 1);
+        Assert.Equal(1, Engine.log.Count(l => l.EndsWith("MouseClickEffect(Clone): Best")));
+    }
+
+    [Fact]
     public void TutorialLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_6_ET");

@@ -58,6 +58,15 @@ public class Level7Tests
     }
 
     [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheCueBeAnswered()
+    {
+        Play.Run("", "Level_7_E");
+        Play.Hitch(130 - 6, 5);   // the X2 cue on 130 starts at 122.5: its early window (124.5–126.5) passes in one step
+        Answer(new float[] { 130, 4, 1 });
+        Assert.True(Engine.log.ToArray().Has("down score:1"));
+    }
+
+    [Fact]
     public void TutorialLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_7_ET");

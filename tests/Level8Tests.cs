@@ -61,6 +61,44 @@ public class Level8Tests
     }
 
     [Fact]
+    public void TheLeftCloudBlanksOnlyWhereItNowCoversTheRightOne()
+    {
+        Play.Run("", "Level_8_E");
+        var cloud = Object.FindObjectsOfType<Level8Cloud>().Single();
+        Texture2D Texture(int opaqueColumns)
+        {
+            var t = new Texture2D(100, 100);
+            for (int i = 0; i < 10000; i++) if (i % 100 < opaqueColumns) t.SetPixel(i % 100, i / 100, Color.white);
+            return t;
+        }
+        Sprite Of(Texture2D t) => Sprite.Create(t, new Rect(0, 0, 100, 100), new Vector2(0, 0));
+        cloud.leftSR.sprite = Of(Texture(50));                // the left cloud's left half is opaque
+        cloud.rightSR.sprite = Of(Texture(100));
+        cloud.rightDefaultTx = Texture(100);
+        float Alpha(int x) => cloud.rightSR.sprite.texture.GetPixels()[50 * 100 + x].a;
+        int Moves() => Engine.log.Count(l => l.EndsWith("Debug.Log Move"));
+
+        cloud.rightTF.position = new Vector3(-0.3f, 2, 0);    // the right cloud left of the origin
+        Play.Until(() => Moves() == 1, 5);
+        Assert.False(Engine.log.ToArray().Has("Exception"));
+        Assert.Equal(0, Alpha(75));                           // with the left cloud at -2, columns 30–79 lie under it
+        cloud.rightTF.position = new Vector3(0, 2, 0);
+        cloud.leftTF.position = new Vector3(0.2f, 2, 0);      // now columns 20–69 lie under it
+        Play.Until(() => Moves() == 2, 5);
+        Assert.Equal(1, Alpha(75));
+        Assert.Equal(0, Alpha(30));
+    }
+
+    [Fact]
+    public void ASlowFrameOverTheEarlyWindowStillLetsTheInsectBeShot()
+    {
+        Play.Run("", "Level_8_E");
+        Play.Hitch(30 + 8, 5);                           // the first small insect's early window (38–41) passes in one step
+        Play.TapAt(30 + 16);
+        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+    }
+
+    [Fact]
     public void EasyPassedGoesToFinalOnceFromHome()
     {
         foreach (var next in new[] { "Final", "Home" })

@@ -64,12 +64,13 @@ public class MenuTests
     [Fact]
     public void AudioSettingsAreSavedAppliedAndReadBack()
     {
+        // The mixer's values are decibels: 0 plays at full volume, -80 is silent.
         var log = Play.Run("wait 3\nclick MusicButton\nquit");
-        Assert.True(log.Has("AudioMixer BG = 0"));
+        Assert.True(log.Has("AudioMixer BG = -80"));
         Assert.Equal(-1, PlayerPrefs.GetInt("AUDIO_MUSIC_STATE", 1));
         log = Play.Run("wait 1", keepPrefs: true);
-        Assert.True(log.Has("AudioMixer BG = 0"));
-        Assert.True(log.Has("AudioMixer FX = 1"));
+        Assert.True(log.Has("AudioMixer BG = -80"));
+        Assert.True(log.Has("AudioMixer FX = 0"));
         Assert.False(AudioController.Instance.IsMusicPlay());
     }
 

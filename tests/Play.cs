@@ -36,6 +36,15 @@ public static class Play
     }
     public static void TapAt(float frame) { At(frame, true); At(frame + 1, false); }
 
+    /// <summary>Runs to the frame before `frame`, then one slow step of that many 30 fps frames (1.5, 2, 3, 5 or 6), as a hitch on a phone.</summary>
+    public static void Hitch(float frame, float frames)
+    {
+        Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame - 1), 300);
+        Application.targetFrameRate = (int)(30 / frames);
+        Engine.Step();
+        Application.targetFrameRate = 30;
+    }
+
     /// <summary>Steps until the condition holds; fails after that many seconds of game time.</summary>
     public static void Until(Func<bool> condition, float seconds)
     {

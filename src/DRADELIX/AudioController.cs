@@ -17,23 +17,24 @@ namespace DRADELIX
             // A missing key defaults to 1, so music starts on. Any other stored value reads as
             // off.
             _musicState = (PlayerPrefs.GetInt("AUDIO_MUSIC_STATE", 1) == 1) ? true : false;
+            // 混音器参数的单位是分贝：0为原音量，-80为静音
             if (_musicState)
             {
-                audioMixer.SetFloat(BGName, 1f);
+                audioMixer.SetFloat(BGName, 0f);
             }
             else
             {
-                audioMixer.SetFloat(BGName, 0f);
+                audioMixer.SetFloat(BGName, -80f);
             }
 
             _soundState = (PlayerPrefs.GetInt("AUDIO_SOUND_STATE", 1) == 1) ? true : false;
             if (_soundState)
             {
-                audioMixer.SetFloat(FXName, 1f);
+                audioMixer.SetFloat(FXName, 0f);
             }
             else
             {
-                audioMixer.SetFloat(FXName, 0f);
+                audioMixer.SetFloat(FXName, -80f);
             }
         }
 
@@ -64,7 +65,7 @@ namespace DRADELIX
         public void SetMusicState(bool state)
         {
             _musicState = state;
-            audioMixer.SetFloat(BGName, state ? 1 : 0);
+            audioMixer.SetFloat(BGName, state ? 0 : -80);
 
             // Off is stored as -1, not 0. Readers only test for 1.
             PlayerPrefs.SetInt("AUDIO_MUSIC_STATE", state ? 1 : -1);
@@ -77,7 +78,7 @@ namespace DRADELIX
         public void SetSoundState(bool state)
         {
             _soundState = state;
-            audioMixer.SetFloat(FXName, state ? 1 : 0);
+            audioMixer.SetFloat(FXName, state ? 0 : -80);
 
             PlayerPrefs.SetInt("AUDIO_SOUND_STATE", state ? 1 : -1);
         }
