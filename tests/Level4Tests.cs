@@ -71,10 +71,8 @@ public class Level4Tests
     [Fact]
     public void ASlowFrameOverTheEarlyWindowStillLetsTheMushroomBeTapped()
     {
-        Play.Run("", "Level_4_E");
-        Play.Hitch(2 + 44, 5);         // the first mushroom's early window (46–48) passes in one step
-        Play.TapAt(2 + Best);
-        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+        // The first mushroom's early window (46–48) passes in one step.
+        Assert.Equal(1f, Play.ScoreAfterHitch("Level_4_E", 2 + 44, 2 + Best), 3);
     }
 
     [Fact]

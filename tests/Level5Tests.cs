@@ -53,10 +53,8 @@ public class Level5Tests
     [Fact]
     public void ASlowFrameOverTheEarlyWindowStillLetsTheItemBeMet()
     {
-        Play.Run("", "Level_5_E");
-        Play.Hitch(60 + 30, 5);          // the first candy's early window (90–92) passes in one step
-        Play.TapAt(60 + Best);
-        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+        // The first candy's early window (90–92) passes in one step.
+        Assert.Equal(1f, Play.ScoreAfterHitch("Level_5_E", 60 + 30, 60 + Best), 3);
     }
 
     [Fact]

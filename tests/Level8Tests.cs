@@ -92,10 +92,8 @@ public class Level8Tests
     [Fact]
     public void ASlowFrameOverTheEarlyWindowStillLetsTheInsectBeShot()
     {
-        Play.Run("", "Level_8_E");
-        Play.Hitch(30 + 8, 5);                           // the first small insect's early window (38–41) passes in one step
-        Play.TapAt(30 + 16);
-        Assert.Equal(1f, LevelController.Instance.gameScore, 3);
+        // The first small insect's early window (38–41) passes in one step.
+        Assert.Equal(1f, Play.ScoreAfterHitch("Level_8_E", 30 + 8, 30 + 16), 3);
     }
 
     [Fact]

@@ -45,6 +45,15 @@ public static class Play
         Application.targetFrameRate = 30;
     }
 
+    /// <summary>Starts the scene, lets one 5-frame step pass the early window that opens at `early`, taps at `tap` and returns the score.</summary>
+    public static float ScoreAfterHitch(string scene, float early, float tap)
+    {
+        Run("", scene);
+        Hitch(early, 5);
+        TapAt(tap);
+        return LevelController.Instance.gameScore;
+    }
+
     /// <summary>Steps until the condition holds; fails after that many seconds of game time.</summary>
     public static void Until(Func<bool> condition, float seconds)
     {
