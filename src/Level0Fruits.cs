@@ -205,19 +205,19 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
                 case State.LEat:
                     LevelController.Instance.mouse.MouseDownNormal();
                     bear.Eat(true);
-                    score = 0.85f;
+                    score = GameConstant.SCORE_NORMAL;
                     spriteRenderer.color = new Color(1,1,1,0);
                     break;
                 case State.Best:
                     LevelController.Instance.mouse.MouseDownBest();
                     bear.Eat(true);
-                    score = 1.0f;
+                    score = GameConstant.SCORE_BEST;
                     spriteRenderer.color = new Color(1,1,1,0);
                     break;
                 case State.REat:
                     LevelController.Instance.mouse.MouseDownNormal();
                     bear.Eat(true);
-                    score = 0.85f;
+                    score = GameConstant.SCORE_NORMAL;
                     spriteRenderer.color = new Color(1,1,1,0);
                     break;
                 default:break;

@@ -247,7 +247,7 @@ public class Level1Slap : MonoBehaviour,CheckInputItem {
                     case State.LPai:
                         LevelController.Instance.mouse.MouseDownNormal();
                         Level1Controller.Instance.bear.Pai(Level1Bear.BearPai.Normal);
-                        score = 0.85f;
+                        score = GameConstant.SCORE_NORMAL;
                         createEarlySlapObj();
                         // A hit makes the jumper fully transparent, leaving only the spawned
                         // effect visible.
@@ -256,14 +256,14 @@ public class Level1Slap : MonoBehaviour,CheckInputItem {
                     case State.Best:
                         LevelController.Instance.mouse.MouseDownBest();
                         Level1Controller.Instance.bear.Pai(Level1Bear.BearPai.Best);
-                        score = 1f;
+                        score = GameConstant.SCORE_BEST;
                         createSlapFlyObj();
                         spriteRenderer.color = new Color(1, 1, 1, 0);
                         break;
                     case State.RPai:
                         LevelController.Instance.mouse.MouseDownNormal();
                         Level1Controller.Instance.bear.Pai(Level1Bear.BearPai.Normal);
-                        score = 0.85f;
+                        score = GameConstant.SCORE_NORMAL;
                         createLateSlapObj();
                         spriteRenderer.color = new Color(1, 1, 1, 0);
                         break;

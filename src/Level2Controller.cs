@@ -43,7 +43,7 @@ public class Level2Controller : LevelController
                 rabbit.AddFrameEvent(tempEventRabbit);
 
                 //火
-                if(discDatas[i].y==6)
+                if(discDatas[i].y==(int)Level2FrameEventRabbit.EventType.BlowShort)
                 {
                     // Fire comes up 4 frames before the rabbit event; it goes out on the same
                     // frame for a short blow and 14 frames after for a long one.
@@ -53,7 +53,7 @@ public class Level2Controller : LevelController
                     frameEvents.Add(tempFireHideEvent);
                 }
 
-                if(discDatas[i].y==7)
+                if(discDatas[i].y==(int)Level2FrameEventRabbit.EventType.BlowLongDown)
                 {
                     Level2FrameEventFire tempFireShowEvent = new Level2FrameEventFire(discDatas[i].x - 4, Level2FrameEventFire.EventType.Show);
                     frameEvents.Add(tempFireShowEvent);
@@ -101,13 +101,12 @@ public class Level2Controller : LevelController
                     inputDownScore = currentCheckInputItem.GetInputScore();
                     inputDownTimeSample = GetCurrentTimeSamples();
 
-                    // Compared exactly against the constants GetInputScore returns, so those
-                    // values must keep matching these literals.
-                    if (inputDownScore == 1)
+                    // Compared exactly against the constants GetInputScore returns.
+                    if (inputDownScore == GameConstant.SCORE_BEST)
                     {
                         mouse.MouseDownBest();
                     }
-                    else if(inputDownScore == 0.85f)
+                    else if(inputDownScore == GameConstant.SCORE_NORMAL)
                     {
                         mouse.MouseDownNormal();
                     }
@@ -168,13 +167,13 @@ public class Level2Controller : LevelController
                 {
                     // A long blow is worth up to 2 points, 1 for the press and 1 for the release,
                     // which matches GetNeedBlowCount counting it twice.
-                    gameScore += Mathf.Clamp01(inputDownScore) + 1;
+                    gameScore += Mathf.Clamp01(inputDownScore) + GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     Debug.Log("Up Score : " + 1f);
                 }
                 else if (disFrame == 1 || disFrame == 3)
                 {
-                    gameScore += Mathf.Clamp01(inputDownScore) + 0.85f;
+                    gameScore += Mathf.Clamp01(inputDownScore) + GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
                     rabbit.isInputNormal = true;
                     Debug.Log("Up Score : " + 0.85f);

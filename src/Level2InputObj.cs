@@ -124,14 +124,14 @@ public class Level2InputObj : MonoBehaviour,CheckInputItem
                 break;
             case State.LPai:
                 Level2Controller.Instance.rabbit.isInputNormal = true;
-                score = 0.85f;
+                score = GameConstant.SCORE_NORMAL;
                 break;
             case State.Best:
-                score = 1;
+                score = GameConstant.SCORE_BEST;
                 break;
             case State.RPai:
                 Level2Controller.Instance.rabbit.isInputNormal = true;
-                score = 0.85f;
+                score = GameConstant.SCORE_NORMAL;
                 break;
             case State.Late:
                 Level2Controller.Instance.rabbit.isInputWrong = true;

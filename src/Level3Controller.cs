@@ -188,13 +188,13 @@ public class Level3Controller : LevelController
                 int score = Mathf.FloorToInt((GetCurrentTimeSamples() - GetTimeSamples4Frame(currentCheckInputItem.startStateFrame + 27)) / GetTimeSamples4Frame(3));
                 if (score == 2)
                 {
-                    gameScore += 1;
+                    gameScore += GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     currentCheckInputItem.SetInputUpState(true);
                 }
                 else if (score == 1 || score == 3)
                 {
-                    gameScore += 0.85f;
+                    gameScore += GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
                     currentCheckInputItem.SetInputUpState(true);
                 }

@@ -343,14 +343,14 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 				Level3Controller.Instance.mouse.MouseDownNormal ();
 				LevelController.Instance.SoundAppear(false);
 				isReceiveCorrect = true;
-				score = 0.85f;
+				score = GameConstant.SCORE_NORMAL;
 				showReceiveBucket ();
 				break;
 			case State.Best:
 				Level3Controller.Instance.mouse.MouseDownBest ();
 				LevelController.Instance.SoundAppear(false);
 				isReceiveCorrect = true;
-				score = 1f;
+				score = GameConstant.SCORE_BEST;
 				showRabbitHappy ();
 				showReceiveBucket ();
 				break;
@@ -358,7 +358,7 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 				Level3Controller.Instance.mouse.MouseDownNormal ();
 				LevelController.Instance.SoundAppear(false);
 				isReceiveCorrect = true;
-				score = 0.85f;
+				score = GameConstant.SCORE_NORMAL;
 				showReceiveBucket ();
 				break;
 			case State.Late:

@@ -101,7 +101,7 @@ public class Level4Controller : LevelController
             // 根据不同事件生成物体
 
             GameObject eventObj = null;
-            if ((int)frameEvents[frameEventIndex].type == 0)
+            if (frameEvents[frameEventIndex].type == Level4FrameEvent.EventType.Mushroom)
             {
                 // Points 9 and above spawn the big mushroom. point % 9 maps them back onto the
                 // same 9 anchors.
@@ -228,7 +228,7 @@ public class Level4Controller : LevelController
 
         for (int i = 0; i < frameEvents.Count; i++)
         {
-            if ((int)frameEvents[i].type == 0)
+            if (frameEvents[i].type == Level4FrameEvent.EventType.Mushroom)
             {
                 if (frameEvents[i].point < 9)
                 {

@@ -126,13 +126,13 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 					case State.RPai:
 						LevelController.Instance.mouse.MouseDownNormal ();
 						Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-					score = 0.85f;
+					score = GameConstant.SCORE_NORMAL;
 						paiBigMusroomOnce ();
 						break;
 					case State.Best:
 						LevelController.Instance.mouse.MouseDownBest ();
 						Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-						score = 1f;
+						score = GameConstant.SCORE_BEST;
 						paiBigMusroomOnce ();
 						break;
 					}
@@ -145,7 +145,7 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 					if (inputCase == 2) {
 						LevelController.Instance.mouse.MouseDownBest ();
 						Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-						score = 1f;
+						score = GameConstant.SCORE_BEST;
 						// If the first tap never split the mushroom, a good second tap only splits
 						// it and no fly mushroom is made; it is still a good tap, so the mushroom
 						// stops taking input.
@@ -160,7 +160,7 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 					} else if (inputCase == 1 || inputCase == 3) {
 						LevelController.Instance.mouse.MouseDownNormal ();
 						Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-						score = 0.85f;
+						score = GameConstant.SCORE_NORMAL;
 						if (isBigMushroomSplit) {
 							createFlyMushroom ();
 						} else {
@@ -187,13 +187,13 @@ public class Level4Mushroom : MonoBehaviour,CheckInputItem{
 				case State.RPai:
 					LevelController.Instance.mouse.MouseDownNormal ();
 					Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-					score = 0.85f;
+					score = GameConstant.SCORE_NORMAL;
 					createFlyMushroom ();
 					break;
 				case State.Best:
 					LevelController.Instance.mouse.MouseDownBest ();
 					Level4Controller.Instance.bear.PlayPaiMushroomSound ();
-					score = 1f;
+					score = GameConstant.SCORE_BEST;
 					createFlyMushroom ();
 					break;
 				}

@@ -210,13 +210,13 @@ public class Level5Item : MonoBehaviour, CheckInputItem {
             case State.LPai:
             case State.RPai:
                 LevelController.Instance.mouse.MouseDownNormal();
-                s = 0.85f;
+                s = GameConstant.SCORE_NORMAL;
                 hideItem();
                 bearJump(true);
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                s = 1;
+                s = GameConstant.SCORE_BEST;
                 hideItem();
                 bearJump(true);
                 break;

@@ -21,7 +21,7 @@ public class Level6Controller : LevelController {
         {
             // Type values 0 to 3 map to the teaching rabbit's enum, and 4 and up to
             // Level6FrameEvent, whose values start at 4.
-            if (datas[i].y < 4)
+            if (datas[i].y < (int)Level6FrameEvent.EventType.StepOn)
             {
                 teachRabbit.AddFrameEvent(new Level6FrameEventTeachRabbit(datas[i].x, (Level6FrameEventTeachRabbit.EventType)datas[i].y));
             }

@@ -126,12 +126,12 @@ public class Level6InputObj : MonoBehaviour, CheckInputItem {
                 LevelController.Instance.mouse.MouseDownNormal();
                 // A good but not Best hit also loses the happy face.
                 Level6Controller.Instance.rabbit.SetNoHappy();
-                s = 0.85f;
+                s = GameConstant.SCORE_NORMAL;
                 jump(false);
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                s = 1f;
+                s = GameConstant.SCORE_BEST;
                 jump(true);
                 break;
         }

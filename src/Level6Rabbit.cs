@@ -36,7 +36,7 @@ public class Level6Rabbit : MonoBehaviour {
         if(frameEventIndex < frameEvents.Count && LevelController.Instance.IsArriveFrame(frameEvents[frameEventIndex].frame))
         {
             //生成物体
-            GameObject obj =  GameObject.Instantiate(inputObjs[(int)frameEvents[frameEventIndex].type - 4]);
+            GameObject obj =  GameObject.Instantiate(inputObjs[(int)frameEvents[frameEventIndex].type - (int)Level6FrameEvent.EventType.StepOn]);
 
             obj.GetComponent<Level6InputObj>().StartFrame(frameEvents[frameEventIndex]);
 

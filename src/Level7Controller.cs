@@ -148,7 +148,7 @@ public class Level7Controller : LevelController
                 Debug.Log("up score index:" + index + ",frame:" + currentCheckInputItem.startStateFrame);
                 if (index == 2)
                 {
-                    gameScore += 1;
+                    gameScore += GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     // A good release on a moon cue only records success; the moon item reacts when
                     // it reaches its own check frame.
@@ -158,7 +158,7 @@ public class Level7Controller : LevelController
                     }
                     else
                     {
-                        if (inputDownScore == 1)
+                        if (inputDownScore == GameConstant.SCORE_BEST)
                         {
                             wolfLeft.Happy();
                             wolfCenter.Happy();
@@ -168,7 +168,7 @@ public class Level7Controller : LevelController
                 }
                 else if (index == 1 || index == 3)
                 {
-                    gameScore += 0.85f;
+                    gameScore += GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
                     if (currentCheckInputItem.isMoonFrame)
                     {

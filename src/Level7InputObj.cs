@@ -174,11 +174,11 @@ public class Level7InputObj : MonoBehaviour, CheckInputItem
             case State.LPai:
             case State.RPai:
                 LevelController.Instance.mouse.MouseDownNormal();
-                score = 0.85f;
+                score = GameConstant.SCORE_NORMAL;
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                score = 1;
+                score = GameConstant.SCORE_BEST;
                 // With two needed presses, the animals cheer only when both presses are Best.
                 if (needInputCount == 1)
                 {

@@ -338,14 +338,14 @@ public class Level8Controller : LevelController
                 Debug.Log("up score index:" + inputEarly);
                 if (inputEarly == 2)
                 {
-                    gameScore += 1;
+                    gameScore += GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     currentCheckInputItem.Dead();
                     isUpCorrect = true;
                 }
                 else if (inputEarly == 1 || inputEarly == 3)
                 {
-                    gameScore += 0.85f;
+                    gameScore += GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
                     currentCheckInputItem.Dead();
                     isUpCorrect = true;

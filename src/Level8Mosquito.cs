@@ -194,15 +194,15 @@ public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
                 break;
             case State.LPai:
                 LevelController.Instance.mouse.MouseDownNormal();
-                score = 0.85f;
+                score = GameConstant.SCORE_NORMAL;
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                score = 1;
+                score = GameConstant.SCORE_BEST;
                 break;
             case State.RPai:
                 LevelController.Instance.mouse.MouseDownNormal();
-                score = 0.85f;
+                score = GameConstant.SCORE_NORMAL;
                 break;
             case State.Late:
                 LevelController.Instance.mouse.MouseDownWrong();

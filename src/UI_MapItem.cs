@@ -62,7 +62,7 @@ public class UI_MapItem : MonoBehaviour {
     void showUnlock()
     {
         //显示简单解锁
-        if (DataManager.Instance.GetLeveScore("Level_"+(mapIndex-1)+"_E") >= 0.6f)
+        if (DataManager.Instance.GetLeveScore("Level_"+(mapIndex-1)+"_E") >= GameConstant.GRADE_B)
         {
             // The animation plays only when this return came from the previous level and a new
             // unlock was flagged; otherwise the unlocked state is shown directly.
@@ -91,7 +91,7 @@ public class UI_MapItem : MonoBehaviour {
         }
 
         //显示难度解锁
-        if (DataManager.Instance.GetLeveScore("Level_" + (this.mapIndex) + "_E") >= 0.8f)
+        if (DataManager.Instance.GetLeveScore("Level_" + (this.mapIndex) + "_E") >= GameConstant.GRADE_A)
         {
             if (DataManager.Instance.isBackDiscMapByAction
                 && DataManager.Instance.backDiscMapFromLevelName == "Level_" + (this.mapIndex) + "_E"
@@ -265,11 +265,11 @@ public class UI_MapItem : MonoBehaviour {
     int getScoreIndex(string name)
     {
         float score = DataManager.Instance.GetLeveScore(name);
-        if (score >= 0.95f)
+        if (score >= GameConstant.GRADE_S)
             return 0;
-        else if (score >= 0.8f)
+        else if (score >= GameConstant.GRADE_A)
             return 1;
-        else if (score >= 0.6f)
+        else if (score >= GameConstant.GRADE_B)
             return 2;
         else
             return 3;

@@ -42,7 +42,7 @@ public class UI_OverPanel : MonoBehaviour
 
         #region is show about video
 
-        if (SceneController.Instance.GetCurrentSceneName() == "Level_8_E" && score >= 0.6f)
+        if (SceneController.Instance.GetCurrentSceneName() == "Level_8_E" && score >= GameConstant.GRADE_B)
         {
             isLevelShowAboutVideo = true;
         }
@@ -54,15 +54,15 @@ public class UI_OverPanel : MonoBehaviour
         int levelNewGrade = 0;      //新的奖状等级
 
 
-        if (overScore >= 0.95f)
+        if (overScore >= GameConstant.GRADE_S)
         {
             levelOldGrade = 4;
         }
-        else if (overScore >= 0.8f)
+        else if (overScore >= GameConstant.GRADE_A)
         {
             levelOldGrade = 3;
         }
-        else if (overScore >= 0.6f)
+        else if (overScore >= GameConstant.GRADE_B)
         {
             levelOldGrade = 2;
         }
@@ -71,15 +71,15 @@ public class UI_OverPanel : MonoBehaviour
             levelOldGrade = 1;
         }
 
-        if (score >= 0.95f)
+        if (score >= GameConstant.GRADE_S)
         {
             levelNewGrade = 4;
         }
-        else if (score >= 0.8f)
+        else if (score >= GameConstant.GRADE_A)
         {
             levelNewGrade = 3;
         }
-        else if (score >= 0.6f)
+        else if (score >= GameConstant.GRADE_B)
         {
             levelNewGrade = 2;
         }
@@ -139,12 +139,12 @@ public class UI_OverPanel : MonoBehaviour
 
         #endregion
 
-        if (targetScore >= 0.8f)
+        if (targetScore >= GameConstant.GRADE_A)
         {
             showImg.sprite = LevelController.Instance.overShowSprites[0];
             bgmSource.PlayOneShot(bgmClip[0]);
         }
-        else if (targetScore >= 0.6f)
+        else if (targetScore >= GameConstant.GRADE_B)
         {
             showImg.sprite = LevelController.Instance.overShowSprites[1];
             bgmSource.PlayOneShot(bgmClip[1]);
