@@ -32,7 +32,7 @@ public class Level0Rabbit : MonoBehaviour
                 rabbitAnim.Play("Take");
                 // The prefab is chosen by fruit kind alone, so single and double versions share a
                 // prefab.
-                kickFruitObj = Instantiate(fruitPrefabs[(int)currentFrameEvent.type % 3]) as GameObject;
+                kickFruitObj = Instantiate(fruitPrefabs[(int)currentFrameEvent.type % 3]);
                 // Parenting under the controller keeps the fruit grouped under the controller's
                 // object.
                 kickFruitObj.transform.SetParent(Level0Controller.Instance.gameObject.transform); //父类
@@ -55,7 +55,7 @@ public class Level0Rabbit : MonoBehaviour
                 currentFrameEvent.isKick2 = true;
                 // The second fruit reuses kickFruitObj and is not parented; it launches from its
                 // own kick2Frame.
-                kickFruitObj = Instantiate(fruitPrefabs[(int)currentFrameEvent.type % 3]) as GameObject;
+                kickFruitObj = Instantiate(fruitPrefabs[(int)currentFrameEvent.type % 3]);
                 kickFruitObj.GetComponent<Level0Fruits>().StartMove(currentFrameEvent.kick2Frame);
                 Level0Controller.Instance.removeFruitsList.Add(kickFruitObj); //加入到列表中
                 haveFrameEvents.Remove(currentFrameEvent);

@@ -50,9 +50,9 @@ public class Level1Controller : LevelController
             int type = (int)(frameEvents[frameEventIndex].type);
             // The event type indexes both slapObjs and jumpPoints, so each needs at least seven
             // entries in EventType order.
-            GameObject slap = Instantiate(slapObjs[type]) as GameObject;
+            GameObject slap = Instantiate(slapObjs[type]);
             slap.transform.position = jumpPoints[type].position;
-            slap.gameObject.GetComponent<Level1Slap>().StartJump(frameEvents[frameEventIndex]);
+            slap.GetComponent<Level1Slap>().StartJump(frameEvents[frameEventIndex]);
             slap.transform.SetParent(Level1Controller.Instance.gameObject.transform); //父类
             frameEventIndex++;
         }

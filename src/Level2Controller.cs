@@ -34,31 +34,25 @@ public class Level2Controller : LevelController
             // this depends on the two enums keeping those number ranges.
             if (discDatas[i].y <= 5)
             {
-                Level2FrameEventBear tempEventBear = new Level2FrameEventBear(discDatas[i].x, (Level2FrameEventBear.EventType)(int)discDatas[i].y);
-                bear.AddFrameEvent(tempEventBear);
+                bear.AddFrameEvent(new Level2FrameEventBear(discDatas[i].x, (Level2FrameEventBear.EventType)(int)discDatas[i].y));
             }
             else
             {
-                Level2FrameEventRabbit tempEventRabbit = new Level2FrameEventRabbit(discDatas[i].x, (Level2FrameEventRabbit.EventType)(int)discDatas[i].y);
-                rabbit.AddFrameEvent(tempEventRabbit);
+                rabbit.AddFrameEvent(new Level2FrameEventRabbit(discDatas[i].x, (Level2FrameEventRabbit.EventType)(int)discDatas[i].y));
 
                 //火
                 if(discDatas[i].y==(int)Level2FrameEventRabbit.EventType.BlowShort)
                 {
                     // Fire comes up 4 frames before the rabbit event; it goes out on the same
                     // frame for a short blow and 14 frames after for a long one.
-                    Level2FrameEventFire tempFireShowEvent = new Level2FrameEventFire(discDatas[i].x - 4, Level2FrameEventFire.EventType.Show);
-                    frameEvents.Add(tempFireShowEvent);
-                    Level2FrameEventFire tempFireHideEvent = new Level2FrameEventFire(discDatas[i].x, Level2FrameEventFire.EventType.Hide);
-                    frameEvents.Add(tempFireHideEvent);
+                    frameEvents.Add(new Level2FrameEventFire(discDatas[i].x - 4, Level2FrameEventFire.EventType.Show));
+                    frameEvents.Add(new Level2FrameEventFire(discDatas[i].x, Level2FrameEventFire.EventType.Hide));
                 }
 
                 if(discDatas[i].y==(int)Level2FrameEventRabbit.EventType.BlowLongDown)
                 {
-                    Level2FrameEventFire tempFireShowEvent = new Level2FrameEventFire(discDatas[i].x - 4, Level2FrameEventFire.EventType.Show);
-                    frameEvents.Add(tempFireShowEvent);
-                    Level2FrameEventFire tempFireHideEvent = new Level2FrameEventFire(discDatas[i].x + 14, Level2FrameEventFire.EventType.Hide);
-                    frameEvents.Add(tempFireHideEvent);
+                    frameEvents.Add(new Level2FrameEventFire(discDatas[i].x - 4, Level2FrameEventFire.EventType.Show));
+                    frameEvents.Add(new Level2FrameEventFire(discDatas[i].x + 14, Level2FrameEventFire.EventType.Hide));
                 }
             }
         }

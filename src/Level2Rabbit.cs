@@ -36,15 +36,11 @@ public class Level2Rabbit : MonoBehaviour {
             switch (frameEvents[frameEventIndex].type)
             {
                 case Level2FrameEventRabbit.EventType.BlowShort:
-                    GameObject tempBlowShortObj = Instantiate(inputBlowObj);
-                    Level2InputObj tempBlowShortScript = tempBlowShortObj.GetComponent<Level2InputObj>();
-                    tempBlowShortScript.StartFrame(frameEvents[frameEventIndex]);
+                    Instantiate(inputBlowObj).GetComponent<Level2InputObj>().StartFrame(frameEvents[frameEventIndex]);
                     break;
 
                 case Level2FrameEventRabbit.EventType.BlowLongDown:
-                    GameObject tempBlowLongObj = Instantiate(inputBlowObj);
-                    Level2InputObj tempBlowLongScript = tempBlowLongObj.GetComponent<Level2InputObj>();
-                    tempBlowLongScript.StartFrame(frameEvents[frameEventIndex]);
+                    Instantiate(inputBlowObj).GetComponent<Level2InputObj>().StartFrame(frameEvents[frameEventIndex]);
                     break;
                 case Level2FrameEventRabbit.EventType.Nod:
                     // A nod also ends any hold still in progress, so a long press is scored by
@@ -180,7 +176,7 @@ public class Level2Rabbit : MonoBehaviour {
         rabbitAction.StopIdle();
         anim.Play("HitFace");
         Level2Controller.Instance.bear.Hit();
-        SingletonMonoBehaviour<AudioController>.Instance.PlaySoundByNewObj(hitClip, 1);
+        AudioController.Instance.PlaySoundByNewObj(hitClip, 1);
         Invoke("idle", 15 * LevelController.Instance.planDeltaTime);
         Debug.Log("*********** HitFace ***********");
     }
@@ -190,7 +186,7 @@ public class Level2Rabbit : MonoBehaviour {
         isCanBlow = false;
         rabbitAction.StopIdle();
         anim.Play("Happy");
-        SingletonMonoBehaviour<AudioController>.Instance.PlaySoundByNewObj(nodClip, 1);
+        AudioController.Instance.PlaySoundByNewObj(nodClip, 1);
         Invoke("idle", 14 * LevelController.Instance.planDeltaTime);
         Debug.Log("*********** Happy ***********");
     }
@@ -200,7 +196,7 @@ public class Level2Rabbit : MonoBehaviour {
         isCanBlow = false;
         rabbitAction.StopIdle();
         anim.Play("Nod");
-        SingletonMonoBehaviour<AudioController>.Instance.PlaySoundByNewObj(nodClip, 1);
+        AudioController.Instance.PlaySoundByNewObj(nodClip, 1);
         Invoke("idle", 4 * LevelController.Instance.planDeltaTime);
         Debug.Log("*********** Rabbit Nod ***********");
     }

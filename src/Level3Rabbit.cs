@@ -404,10 +404,10 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 
 		if (isMoveBucket) {
 			bucketObject = Instantiate (bucketObj, Vector3.right * (-Level3Controller.Instance.itemDistance + 0.5f), 
-				Quaternion.identity) as GameObject;
+				Quaternion.identity);
 		} else {
 			bucketObject = Instantiate (bucketObj, Vector3.right * 0.5f, 
-				Quaternion.identity) as GameObject;
+				Quaternion.identity);
 		}
 
 		bucketObject.GetComponent<Level3Bucket> ().ThrowBucket (startStateFrame + stateFinalStartValue, Vector3.left * 0.5f);
@@ -417,7 +417,7 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 	private void throwLastOneBucket()
 	{
 		if (Level3Controller.Instance.isReceiveEndBucket) {
-			GameObject bucketObject = Instantiate (lastOneBucketObj) as GameObject;
+			GameObject bucketObject = Instantiate (lastOneBucketObj);
 
 			bucketObject.GetComponent<Level3Bucket> ().ThrowBucket (startStateFrame + stateFinalStartValue, Vector3.zero);
 		}
@@ -427,11 +427,11 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 	public void DropBucket(bool isNormalDrop)
 	{
 		if (isNormalDrop) {
-			GameObject bucketObject = Instantiate (dropBucketObj) as GameObject;
+			GameObject bucketObject = Instantiate (dropBucketObj);
 			
 			bucketObject.GetComponent<Level3Bucket> ().ThrowBucket (startStateFrame + statePastStartValue, Vector3.zero);
 		} else {
-			GameObject bucketObject = Instantiate (dropFlyBucketObj) as GameObject;
+			GameObject bucketObject = Instantiate (dropFlyBucketObj);
 
 			// The fly drop starts from the current animation frame, shifted 6 frames back.
 			bucketObject.GetComponent<Level3BucketFly> ().ThrowBucket (Mathf.Clamp(spriteFrameIndex, 0, useBodyFrameSprites.Length - 1) - 6);
@@ -449,7 +449,7 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 	// get new bucket
 	private void getNewBucket(bool isBigThrow, bool isPlaySoSound = true)
 	{
-		GameObject newBucket = Instantiate (newBucketObj) as GameObject;
+		GameObject newBucket = Instantiate (newBucketObj);
 
 		if (isPlaySoSound) {
 			newBucket.GetComponent<AudioSource> ().Play ();	

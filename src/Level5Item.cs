@@ -176,8 +176,7 @@ public class Level5Item : MonoBehaviour, CheckInputItem {
         // A mushroom item spawns its own animated mushroom, timed from the same frame.
         if (frameEvent.type == Level5FrameEvent.EventType.Mushroom)
         {
-            GameObject obj = GameObject.Instantiate(mushroomObj);
-            mushroom = obj.GetComponent<Level5Mushroom>();
+            mushroom = GameObject.Instantiate(mushroomObj).GetComponent<Level5Mushroom>();
             mushroom.StartFrameEvent(frameEvent.frame);
         }
     }

@@ -70,7 +70,7 @@ public class Level8Change5BGAction : MonoBehaviour
     IEnumerator VAction(float frameCount)
     {
         gun.transform.position = new Vector3(gunLeftVecX, gun.transform.position.y, 0);
-        backgroundV.gameObject.SetActive(true);
+        backgroundV.SetActive(true);
         for (int i = 0; i < frameCount; i++)
         {
             // The loop stops at i/frameCount = 5/6, so the end offset is set after it.
@@ -82,8 +82,8 @@ public class Level8Change5BGAction : MonoBehaviour
 
     IEnumerator HAction(float frameCount)
     {
-        backgroundV.gameObject.SetActive(false);
-        backgroundH.gameObject.SetActive(true);
+        backgroundV.SetActive(false);
+        backgroundH.SetActive(true);
         // The mosquito and gun keep their offset from the background, so they travel with it while
         // it slides.
         Vector3 offVec = Level8Controller.Instance.leftBigMosquito.transform.position - backgroundH.transform.position;

@@ -16,11 +16,11 @@ public class Level8Controller : LevelController
     public Level8Rabbit rabbit;
 
     [Space(20), Header("蚊子")]
-    public UnityEngine.Transform moquitoParent;
-    public UnityEngine.GameObject[] smallMosquitos;
-    public UnityEngine.GameObject middleMosquito;
-    public UnityEngine.GameObject bigMosquito;
-    public UnityEngine.GameObject bigMosquitoLeft;
+    public Transform moquitoParent;
+    public GameObject[] smallMosquitos;
+    public GameObject middleMosquito;
+    public GameObject bigMosquito;
+    public GameObject bigMosquitoLeft;
 
     [Header("背景")]
     public GameObject[] backgroundObjs;
@@ -89,7 +89,7 @@ public class Level8Controller : LevelController
     float inputDownScore;
 
     [Header("教程")]
-    public UnityEngine.GameObject promptObj;
+    public GameObject promptObj;
 
     void Awake()
     {

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Removes the death effect when its animation raises its end event.
 /// </summary>
-public class Level8Dead : UnityEngine.MonoBehaviour
+public class Level8Dead : MonoBehaviour
 {
     public void EventCallbackDeadEnd()
     {

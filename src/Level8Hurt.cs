@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Starts the smoke after the hurt animation ends.
 /// </summary>
-public class Level8Hurt : UnityEngine.MonoBehaviour
+public class Level8Hurt : MonoBehaviour
 {
     public void EventCallbackHurtEnd()
     {

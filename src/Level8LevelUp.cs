@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Shows the mosquito's own sprite again once the level-up animation ends.
 /// </summary>
-public class Level8LevelUp : UnityEngine.MonoBehaviour
+public class Level8LevelUp : MonoBehaviour
 {
     public Level8Mosquito mosquito;
 

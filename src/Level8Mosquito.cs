@@ -5,7 +5,7 @@ using UnityEngine;
 /// One insect. Its timing window runs from startShowFrame, offset by the stage values; a press is
 /// scored by the stage it lands in.
 /// </summary>
-public class Level8Mosquito : UnityEngine.MonoBehaviour, CheckInputItem
+public class Level8Mosquito : MonoBehaviour, CheckInputItem
 {
     State currentState;
     public enum State

@@ -5,7 +5,7 @@ using DRADELIX;
 /// <summary>
 /// A decorative insect that slides in and out at fixed frames and is never scored.
 /// </summary>
-public class Level8MosquitoStart : UnityEngine.MonoBehaviour
+public class Level8MosquitoStart : MonoBehaviour
 {
     Vector3 showVec;
     [Header("移动")]

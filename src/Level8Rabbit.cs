@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Holds the shooter's poses. rabbitType says which pose is answering input.
 /// </summary>
-public class Level8Rabbit : UnityEngine.MonoBehaviour
+public class Level8Rabbit : MonoBehaviour
 {
     public RabbitType rabbitType;
     public enum RabbitType

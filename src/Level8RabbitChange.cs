@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Fires when the crossing rabbit reaches the centre and brings the real rabbit back.
 /// </summary>
-public class Level8RabbitChange : UnityEngine.MonoBehaviour
+public class Level8RabbitChange : MonoBehaviour
 {
     public void EventCallbackRabbitCenter()
     {

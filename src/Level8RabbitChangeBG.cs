@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Reveals scene 4 by moving a mask as the rabbit crosses from x 692 to -663.
 /// </summary>
-public class Level8RabbitChangeBG : UnityEngine.MonoBehaviour
+public class Level8RabbitChangeBG : MonoBehaviour
 {
     public GameObject rabbit;
     public SpriteRenderer changeBackgroundSR;

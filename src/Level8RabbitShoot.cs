@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Level8RabbitShoot : UnityEngine.MonoBehaviour
+public class Level8RabbitShoot : MonoBehaviour
 {
     public Level8Rabbit rabbit;
 

@@ -25,7 +25,7 @@ public class Level9Scale : MonoBehaviour {
         // aspect.
         float scaleHeight = devWidth / devHeight;
 
-        float scaleWidth = (float)Screen.width / (float)Screen.height;
+        float scaleWidth = (float)Screen.width / Screen.height;
 
         //设置缩放
         float scale = (newDevWidth / (newDevHeight / (devHeight * 100)) - devWidth * 100) / (devWidth * 100);

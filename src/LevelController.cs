@@ -311,10 +311,10 @@ public class LevelController : MonoBehaviour
     /// </summary>
     public bool IsPointerOverUIObject(Vector2 screenPosition)
     {
-        PointerEventData eventDataCurrentPosition = new PointerEventData(UnityEngine.EventSystems.EventSystem.current);
+        PointerEventData eventDataCurrentPosition = new PointerEventData(EventSystem.current);
         eventDataCurrentPosition.position = new Vector2(screenPosition.x, screenPosition.y);
         List<RaycastResult> results = new List<RaycastResult>();
-        UnityEngine.EventSystems.EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
+        EventSystem.current.RaycastAll(eventDataCurrentPosition, results);
         return results.Count > 0;
     }
 

@@ -212,7 +212,7 @@ public class UI_MapItem : MonoBehaviour {
                 {
                     showObj.SetActive(true);
                 }
-            ); ;
+            );
     }
     IEnumerator IE_hideLevelLock()
     {

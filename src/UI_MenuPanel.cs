@@ -40,7 +40,7 @@ public class UI_MenuPanel : MonoBehaviour
         {
             rabbitObjs[i].SetActive(false);
         }
-        bearOpenEye.gameObject.SetActive(false);
+        bearOpenEye.SetActive(false);
         CancelInvoke();
         gameObject.SetActive(false);
     }

@@ -16,7 +16,7 @@ namespace DRADELIX
 
             // A missing key defaults to 1, so music starts on. Any other stored value reads as
             // off.
-            _musicState = (PlayerPrefs.GetInt("AUDIO_MUSIC_STATE", 1) == 1) ? true : false;
+            _musicState = PlayerPrefs.GetInt("AUDIO_MUSIC_STATE", 1) == 1;
             // 混音器参数的单位是分贝：0为原音量，-80为静音
             if (_musicState)
             {
@@ -27,7 +27,7 @@ namespace DRADELIX
                 audioMixer.SetFloat(BGName, -80f);
             }
 
-            _soundState = (PlayerPrefs.GetInt("AUDIO_SOUND_STATE", 1) == 1) ? true : false;
+            _soundState = PlayerPrefs.GetInt("AUDIO_SOUND_STATE", 1) == 1;
             if (_soundState)
             {
                 audioMixer.SetFloat(FXName, 0f);

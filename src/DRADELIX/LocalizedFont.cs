@@ -16,7 +16,7 @@ namespace DRADELIX
             }
             // Passing true includes inactive children. Texts added after Start keep their old
             // font.
-            Text[] labels = base.gameObject.GetComponentsInChildren<Text>(true);
+            Text[] labels = gameObject.GetComponentsInChildren<Text>(true);
             for (int i = 0; i < labels.Length; i++)
             {
                 labels[i].font = font;

@@ -16,8 +16,7 @@ namespace DRADELIX
             while (Input.GetMouseButton(0))
             {
                 Vector3 curScreenSpace = new Vector3(Input.mousePosition.x, Input.mousePosition.y, ScreenSpace.z);
-                Vector3 CurPosition = Camera.main.ScreenToWorldPoint(curScreenSpace) + offset;
-                transform.position = CurPosition;
+                transform.position = Camera.main.ScreenToWorldPoint(curScreenSpace) + offset;
                 yield return new WaitForFixedUpdate();
             }
         }
