@@ -118,13 +118,13 @@ public class Level0Controller : LevelController
             if(processIndex < processes.Length){
                 // Iterates a copy because elements are removed from removeFruitsList inside the
                 // loop; fruits from the previous process are hidden rather than destroyed.
-                GameObject[] array = removeFruitsList.ToArray();
-                for (int i = 0; i < array.Length; i++)
+                GameObject[] fruits = removeFruitsList.ToArray();
+                for (int i = 0; i < fruits.Length; i++)
                 {
-                    if(array[i])
+                    if(fruits[i])
                     {
-                        removeFruitsList.Remove(array[i]);
-                        array[i].GetComponent<Level0Fruits>().SetHideByAlpha();
+                        removeFruitsList.Remove(fruits[i]);
+                        fruits[i].GetComponent<Level0Fruits>().SetHideByAlpha();
                     }
                 }
                 currentProcess = processes[processIndex];

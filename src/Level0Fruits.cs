@@ -36,8 +36,8 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
     public int statePastStartValue;
     public int stateFinalStartValue;
     float startGoFrame = 0;
-    float startGoTimeTimeSamples = 0;
-    float startFinalTimeTimeSamples = 0;
+    float startGoTimeSamples = 0;
+    float startFinalTimeSamples = 0;
     [Header("位置")]
     public Vector3 offset = new Vector3();
     Vector3 createPoint, finalPoint, targetPoint;
@@ -49,7 +49,7 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
     
     bool isMove = false;
     bool isBump = false;
-    bool isLast = false;
+    bool isLate = false;
     bool isEffectiveInput = false;
 
     SpriteRenderer spriteRenderer;
@@ -84,9 +84,9 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
             else if(LevelController.Instance.IsArriveFrame(startGoFrame + stateLateStartValue))
             {
                 currentState = State.Late;
-                if(isLast == false)
+                if(isLate == false)
                 {
-                    isLast = true;
+                    isLate = true;
                     // Once the Late window is reached, the fruit can no longer be tapped; a fruit
                     // never tapped counts as missed once.
                     LevelController.Instance.RemoveCheckObjs(gameObject);
@@ -128,16 +128,16 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
                 if(isEffectiveInput == false && LevelController.Instance.GetCurrentTimeSamples() > 0){ //播放动画
                     // Progress from 0 at launch to 1 at the Final frame, measured in audio samples
                     // so it follows the song position.
-                    float percylate = (LevelController.Instance.GetCurrentTimeSamples() - startGoTimeTimeSamples)/(startFinalTimeTimeSamples - startGoTimeTimeSamples );
+                    float progress = (LevelController.Instance.GetCurrentTimeSamples() - startGoTimeSamples)/(startFinalTimeSamples - startGoTimeSamples );
                     if(isCalculatedMode){ //代码计算
-                        transform.position = Vector3.Lerp(createPoint, finalPoint, percylate);
+                        transform.position = Vector3.Lerp(createPoint, finalPoint, progress);
                         // Two full turns over the flight, in a direction that follows the
                         // movement.
-                        transform.rotation = Quaternion.AngleAxis(-Mathf.Lerp(0, 720, percylate) * moveDirection, Vector3.forward);
+                        transform.rotation = Quaternion.AngleAxis(-Mathf.Lerp(0, 720, progress) * moveDirection, Vector3.forward);
                     }else{ //方法动画
                         // The index covers twice the sequence length: the first half plays the
                         // frames forward, and the second half holds the fruit at the target.
-                        spriteFrameIndex = Mathf.FloorToInt(sequenceFrames.Length*2 * percylate);
+                        spriteFrameIndex = Mathf.FloorToInt(sequenceFrames.Length*2 * progress);
                         //播放正常的
                         if(spriteFrameIndex < sequenceFrames.Length){
                             int currentFrameIndex = Mathf.Clamp(spriteFrameIndex, 0, sequenceFrames.Length-1);
@@ -174,8 +174,8 @@ public class Level0Fruits : MonoBehaviour, CheckInputItem
         isMove = true;
         currentState = State.Go;
         startGoFrame = frame;
-        startGoTimeTimeSamples = LevelController.Instance.GetTimeSamples4Frame(startGoFrame);
-        startFinalTimeTimeSamples = LevelController.Instance.GetTimeSamples4Frame(startGoFrame + stateFinalStartValue);
+        startGoTimeSamples = LevelController.Instance.GetTimeSamples4Frame(startGoFrame);
+        startFinalTimeSamples = LevelController.Instance.GetTimeSamples4Frame(startGoFrame + stateFinalStartValue);
         // The fade starts 6 frames before Final and lasts 6 frames, so the fruit is invisible when
         // it is destroyed.
         spriteRenderer.DOColor(new Color(1,1,1,0), 6 * LevelController.Instance.planDeltaTime).SetDelay((stateFinalStartValue-6) * LevelController.Instance.planDeltaTime);

@@ -18,8 +18,8 @@ public class Level0Rabbit : MonoBehaviour
         newPoint = Level0Controller.Instance.currentProcess.newFruitPoint.position;
     }
 
-    public void AddFrameEvent(Level0FrameEvent frame){
-        haveFrameEvents.Add(frame);
+    public void AddFrameEvent(Level0FrameEvent frameEvent){
+        haveFrameEvents.Add(frameEvent);
     }
 
     void Update(){

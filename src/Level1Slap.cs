@@ -156,9 +156,9 @@ public class Level1Slap : MonoBehaviour,CheckInputItem {
                 if (LevelController.Instance.GetCurrentTimeSamples() > 0)
                 {
                     //当前经过的时间比上总的时间，得到经历的百分比
-                    float prossTempValue = (LevelController.Instance.GetCurrentTimeSamples() - startJumpTimeSamples) / allSequenceTimeSamples;
+                    float progress = (LevelController.Instance.GetCurrentTimeSamples() - startJumpTimeSamples) / allSequenceTimeSamples;
                     //转换成经历的帧数
-                    int frameIndex = Mathf.FloorToInt(prossTempValue * frameSprites.Length);
+                    int frameIndex = Mathf.FloorToInt(progress * frameSprites.Length);
                     // When the index passes the end the last sprite stays on until the Final
                     // window destroys the object.
                     if (frameIndex < frameSprites.Length)

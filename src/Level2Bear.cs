@@ -52,9 +52,9 @@ public class Level2Bear : MonoBehaviour {
         frameEventIndex = 0;
     }
 
-    public void AddFrameEvent(Level2FrameEventBear frame)
+    public void AddFrameEvent(Level2FrameEventBear frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
     #region 帧事件

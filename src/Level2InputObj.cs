@@ -97,10 +97,10 @@ public class Level2InputObj : MonoBehaviour,CheckInputItem
         }
     }
 
-    public void StartFrame(Level2FrameEventRabbit frame)
+    public void StartFrame(Level2FrameEventRabbit frameEvent)
     {
-        startStateFrame = frame.preludeFrame;
-        frameType = frame.type;
+        startStateFrame = frameEvent.preludeFrame;
+        frameType = frameEvent.type;
         isCheckState = true;
         // Slides to x 5.29 over one second, whatever the tempo.
         transform.DOMoveX(5.29f, 1);

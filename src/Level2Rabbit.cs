@@ -73,9 +73,9 @@ public class Level2Rabbit : MonoBehaviour {
         frameEventIndex = 0;
     }
 
-    public void AddFrameEvent(Level2FrameEventRabbit frame)
+    public void AddFrameEvent(Level2FrameEventRabbit frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
     public bool isCanBlowDown()

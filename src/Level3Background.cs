@@ -14,7 +14,7 @@ public class Level3Background : MonoBehaviour
     private float initFirstPosX;
     private float initSecondPosX;
     private float initThirdPosX;
-    private float imgWeight;
+    private float imgWidth;
     [Header("移动参数")]
     public float moveLengthForRabbit;
     private int frameEventIndex;
@@ -43,7 +43,7 @@ public class Level3Background : MonoBehaviour
         thirdSpriteRenderer.sprite = backgroundSprites[Random.Range(0, backgroundSprites.Length)];
         // Tile width is taken from the second tile only, so all tiles are assumed to share that
         // width.
-        imgWeight = secondSpriteRenderer.bounds.size.x;
+        imgWidth = secondSpriteRenderer.bounds.size.x;
         startMoveVec = transform.position;
         endMoveVec = transform.position;
     }
@@ -74,17 +74,17 @@ public class Level3Background : MonoBehaviour
         // after three. After first wraps it sits right of the third tile.
         if (initFirstPosX - firstTF.position.x >= firstSpriteRenderer.bounds.size.x)
         {
-            firstTF.position = thirdTF.position + Vector3.right * imgWeight;
+            firstTF.position = thirdTF.position + Vector3.right * imgWidth;
             firstSpriteRenderer.sprite = backgroundSprites[Random.Range(0, backgroundSprites.Length)];
         }
-        if (initSecondPosX - secondTF.position.x >= imgWeight * 2)
+        if (initSecondPosX - secondTF.position.x >= imgWidth * 2)
         {
             secondTF.position = firstTF.position + Vector3.right * firstSpriteRenderer.bounds.size.x;
             secondSpriteRenderer.sprite = backgroundSprites[Random.Range(0, backgroundSprites.Length)];
         }
-        if (initThirdPosX - thirdTF.position.x >= imgWeight * 3)
+        if (initThirdPosX - thirdTF.position.x >= imgWidth * 3)
         {
-            thirdTF.position = secondTF.position + Vector3.right * imgWeight;
+            thirdTF.position = secondTF.position + Vector3.right * imgWidth;
             thirdSpriteRenderer.sprite = backgroundSprites[Random.Range(0, backgroundSprites.Length)];
         }
     }

@@ -185,14 +185,14 @@ public class Level3Controller : LevelController
                 // Release time is measured from 27 frames after the state start in 3-frame bins:
                 // bin 2 scores full, bins 1 and 3 score 0.85, any other bin fails. E.g. a release
                 // 7 frames later is bin 2.
-                int score = Mathf.FloorToInt((GetCurrentTimeSamples() - GetTimeSamples4Frame(currentCheckInputItem.startStateFrame + 27)) / GetTimeSamples4Frame(3));
-                if (score == 2)
+                int releaseBin = Mathf.FloorToInt((GetCurrentTimeSamples() - GetTimeSamples4Frame(currentCheckInputItem.startStateFrame + 27)) / GetTimeSamples4Frame(3));
+                if (releaseBin == 2)
                 {
                     gameScore += GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     currentCheckInputItem.SetInputUpState(true);
                 }
-                else if (score == 1 || score == 3)
+                else if (releaseBin == 1 || releaseBin == 3)
                 {
                     gameScore += GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
@@ -298,22 +298,22 @@ public class Level3Controller : LevelController
     }
     public override int GetTotalScore()
     {
-        int totalIndex = 0;
+        int total = 0;
         for (int i = 0; i < frameEvents.Count; i++)
         {
             if (frameEvents[i].type == Level3FrameEvent.EventType.OldRabbitThrowSmall)
             {
-                totalIndex += 2;
+                total += 2;
             }
             else if (frameEvents[i].type == Level3FrameEvent.EventType.RabbitThrowBig ||
                 frameEvents[i].type == Level3FrameEvent.EventType.RabbitThrowSmall ||
                 frameEvents[i].type == Level3FrameEvent.EventType.RabbitWaitThrowBig ||
                 frameEvents[i].type == Level3FrameEvent.EventType.RabbitWaitThrowSamll)
             {
-                totalIndex += 1;
+                total += 1;
             }
         }
         // OldRabbitThrowSmall counts twice for its tap and its release; one is taken off the sum.
-        return totalIndex - 1;
+        return total - 1;
     }
 }

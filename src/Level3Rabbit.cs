@@ -281,13 +281,13 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 	}
 
 	// start a frame
-	public void StartFrame(Level3FrameEvent frame)
+	public void StartFrame(Level3FrameEvent frameEvent)
 	{
-		frameType = frame.type;
-		startStateFrame = frame.frame;
-		waitFrameCount = frame.waitFramesCount;
+		frameType = frameEvent.type;
+		startStateFrame = frameEvent.frame;
+		waitFrameCount = frameEvent.waitFramesCount;
 
-		stateFinalStartValue += frame.waitFramesCount;
+		stateFinalStartValue += frameEvent.waitFramesCount;
 
 		startThrowTimeSamples = LevelController.Instance.GetTimeSamples4Frame (startStateFrame);
 		// allSequenceTimeSamples converts a frame count, not an absolute frame, into samples. It
@@ -447,11 +447,11 @@ public class Level3Rabbit : MonoBehaviour, CheckInputItem {
 	}
 
 	// get new bucket
-	private void getNewBucket(bool isBigThrow, bool isPlaySoSound = true)
+	private void getNewBucket(bool isBigThrow, bool isPlaySound = true)
 	{
 		GameObject newBucket = Instantiate (newBucketObj);
 
-		if (isPlaySoSound) {
+		if (isPlaySound) {
 			newBucket.GetComponent<AudioSource> ().Play ();	
 		}
 

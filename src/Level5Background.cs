@@ -13,7 +13,7 @@ public class Level5Background : MonoBehaviour {
 	private float initFirstPosX;
 	private float initSecondPosX;
 	private float initThirdPosX;
-	private float imgWeight;
+	private float imgWidth;
 
 	[Header("替换图片")]
 	public Sprite[] backgroundSprites;//要换的图片候选
@@ -57,7 +57,7 @@ public class Level5Background : MonoBehaviour {
 		secondSpriteRenderer.sprite = backgroundSprites[Random.Range (0, backgroundSprites.Length)];
 		// The first tile's width is the wrap distance for every tile, so all tiles must be the
 		// same width.
-		imgWeight = firstSpriteRenderer.bounds.size.x;
+		imgWidth = firstSpriteRenderer.bounds.size.x;
 		allMoveTimeSamples = LevelController.Instance.GetTimeSamples4Frame (LevelController.Instance.fps);
 		startMoveVec = this.transform.position;
 		endMoveVec = this.transform.position;
@@ -79,41 +79,41 @@ public class Level5Background : MonoBehaviour {
 		if (thirdTF != null) {
 			// Tile n wraps once it has travelled n tile widths from its start, which means the
 			// tiles must start in that order from left to right.
-			if (initFirstPosX - firstTF.position.x >= imgWeight) {
-				firstTF.position = thirdTF.position + Vector3.right * imgWeight;
+			if (initFirstPosX - firstTF.position.x >= imgWidth) {
+				firstTF.position = thirdTF.position + Vector3.right * imgWidth;
 				firstSpriteRenderer.sprite = backgroundSprites [Random.Range (0, backgroundSprites.Length)];
 			}
-			if (initSecondPosX - secondTF.position.x >= imgWeight * 2) {
-				secondTF.position = firstTF.position + Vector3.right * imgWeight;
+			if (initSecondPosX - secondTF.position.x >= imgWidth * 2) {
+				secondTF.position = firstTF.position + Vector3.right * imgWidth;
 				secondSpriteRenderer.sprite = backgroundSprites [Random.Range (0, backgroundSprites.Length)];
 			}
-			if (initThirdPosX - thirdTF.position.x >= imgWeight * 3) {
-				thirdTF.position = secondTF.position + Vector3.right * imgWeight;
+			if (initThirdPosX - thirdTF.position.x >= imgWidth * 3) {
+				thirdTF.position = secondTF.position + Vector3.right * imgWidth;
 				thirdSpriteRenderer.sprite = backgroundSprites [Random.Range (0, backgroundSprites.Length)];
 			}
 		} else {
-			if (initFirstPosX - firstTF.position.x >= imgWeight) {
-				firstTF.position = secondTF.position + Vector3.right * imgWeight;
+			if (initFirstPosX - firstTF.position.x >= imgWidth) {
+				firstTF.position = secondTF.position + Vector3.right * imgWidth;
 				firstSpriteRenderer.sprite = backgroundSprites [Random.Range (0, backgroundSprites.Length)];
 				if (isTree) {
 					//如果是tree判断，如果超过城堡，就隐藏。
 					if (LevelController.Instance.IsArriveFrame (checkCastleFrame)) {
 						// After checkCastleFrame, a wrapped tree tile whose centre lies right of
 						// the castle is hidden and all wrapping stops.
-						if (firstTF.position.x + imgWeight*0.5f > castle.transform.position.x) {
+						if (firstTF.position.x + imgWidth*0.5f > castle.transform.position.x) {
 							isResetPosition = false;
 							firstSpriteRenderer.enabled = false;
 						}
 					}
 				}
 			}
-			if (initSecondPosX - secondTF.position.x >= imgWeight * 2) {
-				secondTF.position = firstTF.position + Vector3.right * imgWeight;
+			if (initSecondPosX - secondTF.position.x >= imgWidth * 2) {
+				secondTF.position = firstTF.position + Vector3.right * imgWidth;
 				secondSpriteRenderer.sprite = backgroundSprites [Random.Range (0, backgroundSprites.Length)];
 				if (isTree) {
 					//如果是tree判断，如果超过城堡，就隐藏。
 					if (LevelController.Instance.IsArriveFrame (checkCastleFrame)) {
-						if (secondTF.position.x+imgWeight*0.5f > castle.transform.position.x) {
+						if (secondTF.position.x+imgWidth*0.5f > castle.transform.position.x) {
 							isResetPosition = false;
 							secondSpriteRenderer.enabled = false;
 						}
@@ -140,15 +140,15 @@ public class Level5Background : MonoBehaviour {
 		float xValue = 0;
 		if (firstTF.position.x < secondTF.position.x) {
 			secondSpriteRenderer.enabled = false;
-			xValue = secondTF.position.x-imgWeight*0.5f;
+			xValue = secondTF.position.x-imgWidth*0.5f;
 		} else {
 			firstSpriteRenderer.enabled = false;
-			xValue = firstTF.position.x - imgWeight * 0.5f;
+			xValue = firstTF.position.x - imgWidth * 0.5f;
 		}
-		float sampleImgWeight = smallGround.GetComponent<SpriteRenderer> ().sprite.bounds.size.x;
-		int imgCount = Mathf.CeilToInt ((6.67f - xValue) / sampleImgWeight) +1;
+		float smallGroundWidth = smallGround.GetComponent<SpriteRenderer> ().sprite.bounds.size.x;
+		int imgCount = Mathf.CeilToInt ((6.67f - xValue) / smallGroundWidth) +1;
 		for (int i = 0; i < imgCount; i++) {
-			GameObject obj = Instantiate (smallGround, new Vector3(xValue+sampleImgWeight*i, smallGround.transform.position.y, 0), Quaternion.identity);
+			GameObject obj = Instantiate (smallGround, new Vector3(xValue+smallGroundWidth*i, smallGround.transform.position.y, 0), Quaternion.identity);
 			obj.transform.SetParent (this.gameObject.transform);
 		}
 	}

@@ -27,11 +27,11 @@ public class Level5Controller : LevelController {
 
 	private void Awake () {
 		Instance = this;
-		Vector2[] vecs = GetDiscDatas ();
-		for (int i = 0; i < vecs.Length; i++) {
+		Vector2[] datas = GetDiscDatas ();
+		for (int i = 0; i < datas.Length; i++) {
 			// The y of each disc entry is cast to the item type and indexes itemObjs, so the
 			// prefab order must match the enum.
-			frameEvents.Add (new Level5FrameEvent(vecs[i].x,(Level5FrameEvent.EventType)vecs[i].y));
+			frameEvents.Add (new Level5FrameEvent(datas[i].x,(Level5FrameEvent.EventType)datas[i].y));
 		}
 		// Distance the world moves in one frame; the background and item spacing use it too.
 		moveLengthFrame = 0.14822222f;

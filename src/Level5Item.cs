@@ -185,7 +185,7 @@ public class Level5Item : MonoBehaviour, CheckInputItem {
     //小熊输入
     public float GetInputScore()
     {
-        float s = 0;
+        float score = 0;
 
         // Marked before the switch, so even a wrong tap stops the late-miss handling.
         isEffectiveInput = true;
@@ -209,19 +209,19 @@ public class Level5Item : MonoBehaviour, CheckInputItem {
             case State.LPai:
             case State.RPai:
                 LevelController.Instance.mouse.MouseDownNormal();
-                s = GameConstant.SCORE_NORMAL;
+                score = GameConstant.SCORE_NORMAL;
                 hideItem();
                 bearJump(true);
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                s = GameConstant.SCORE_BEST;
+                score = GameConstant.SCORE_BEST;
                 hideItem();
                 bearJump(true);
                 break;
         }
 
-        return s;
+        return score;
 
     }
 

@@ -91,10 +91,10 @@ public class Level6InputObj : MonoBehaviour, CheckInputItem {
         }
     }
 
-    public void StartFrame(Level6FrameEvent frame)
+    public void StartFrame(Level6FrameEvent frameEvent)
     {
-        startStateFrame = frame.frame;
-        frameType = frame.type;
+        startStateFrame = frameEvent.frame;
+        frameType = frameEvent.type;
 
         isCheckState = true;
 
@@ -104,7 +104,7 @@ public class Level6InputObj : MonoBehaviour, CheckInputItem {
 
     public float GetInputScore()
     {
-        float s = 0;
+        float score = 0;
 
         LevelController.Instance.RemoveCheckObjs(gameObject);
 
@@ -126,17 +126,17 @@ public class Level6InputObj : MonoBehaviour, CheckInputItem {
                 LevelController.Instance.mouse.MouseDownNormal();
                 // A good but not Best hit also loses the happy face.
                 Level6Controller.Instance.rabbit.SetNoHappy();
-                s = GameConstant.SCORE_NORMAL;
+                score = GameConstant.SCORE_NORMAL;
                 jump(false);
                 break;
             case State.Best:
                 LevelController.Instance.mouse.MouseDownBest();
-                s = GameConstant.SCORE_BEST;
+                score = GameConstant.SCORE_BEST;
                 jump(true);
                 break;
         }
 
-        return s;
+        return score;
     }
 
     /// <summary>

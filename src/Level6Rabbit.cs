@@ -59,9 +59,9 @@ public class Level6Rabbit : MonoBehaviour {
         frameEventIndex = 0;
     }
 
-    public void AddFrameEvent(Level6FrameEvent frame)
+    public void AddFrameEvent(Level6FrameEvent frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
     public int GetFrameEventCount()

@@ -52,9 +52,9 @@ public class Level6TeachRabbit : MonoBehaviour {
         wrongIdleObj.SetActive(false);
     }
 
-    public void AddFrameEvent(Level6FrameEventTeachRabbit frame)
+    public void AddFrameEvent(Level6FrameEventTeachRabbit frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
     public void Wrong()

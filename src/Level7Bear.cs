@@ -72,9 +72,9 @@ public class Level7Bear : MonoBehaviour {
         }
     }
 
-    public void AddFrameEvent(Level7FrameEvent frame)
+    public void AddFrameEvent(Level7FrameEvent frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
     public void StartRoar()

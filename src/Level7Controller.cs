@@ -25,35 +25,35 @@ public class Level7Controller : LevelController
         Instance = this;
         // Each vector is (frame, target, event type): y 0 is the moon, 1 the rabbit, 2 and 3 the
         // two wolves, 4 and 5 the bear. Rows with any other y are ignored.
-        Vector3[] vecs = GetDiscDatasVec3();
-        for (int i = 0; i < vecs.Length; i++)
+        Vector3[] discDatas = GetDiscDatasVec3();
+        for (int i = 0; i < discDatas.Length; i++)
         {
-            if (vecs[i].y == 0)
+            if (discDatas[i].y == 0)
             {
-                moon.AddFrameEvent(new Level7FrameEventOther(vecs[i].x, (Level7FrameEventOther.EventType)vecs[i].z));
+                moon.AddFrameEvent(new Level7FrameEventOther(discDatas[i].x, (Level7FrameEventOther.EventType)discDatas[i].z));
             }
-            else if (vecs[i].y == 1)
+            else if (discDatas[i].y == 1)
             {
-                rabbit.AddFrameEvent(new Level7FrameEventOther(vecs[i].x, (Level7FrameEventOther.EventType)vecs[i].z));
+                rabbit.AddFrameEvent(new Level7FrameEventOther(discDatas[i].x, (Level7FrameEventOther.EventType)discDatas[i].z));
             }
-            else if (vecs[i].y == 2)
+            else if (discDatas[i].y == 2)
             {
-                wolfLeft.AddFrameEvent(new Level7FrameEvent(vecs[i].x, (Level7FrameEvent.EventType)vecs[i].z));
+                wolfLeft.AddFrameEvent(new Level7FrameEvent(discDatas[i].x, (Level7FrameEvent.EventType)discDatas[i].z));
             }
-            else if (vecs[i].y == 3)
+            else if (discDatas[i].y == 3)
             {
-                wolfCenter.AddFrameEvent(new Level7FrameEvent(vecs[i].x, (Level7FrameEvent.EventType)vecs[i].z));
+                wolfCenter.AddFrameEvent(new Level7FrameEvent(discDatas[i].x, (Level7FrameEvent.EventType)discDatas[i].z));
             }
-            else if (vecs[i].y == 4)
+            else if (discDatas[i].y == 4)
             {
                 // Bear cues fire 7.5 frames before the data frame, e.g. a row at frame 100
                 // schedules the bear at 92.5.
-                bear.AddFrameEvent(new Level7FrameEvent(vecs[i].x - 7.5f, (Level7FrameEvent.EventType)vecs[i].z));
+                bear.AddFrameEvent(new Level7FrameEvent(discDatas[i].x - 7.5f, (Level7FrameEvent.EventType)discDatas[i].z));
             }
-            else if (vecs[i].y == 5)
+            else if (discDatas[i].y == 5)
             {
                 // Target 5 is a bear cue whose hold also carries the moon bonus.
-                bear.AddFrameEvent(new Level7FrameEvent(vecs[i].x - 7.5f, (Level7FrameEvent.EventType)vecs[i].z, true));
+                bear.AddFrameEvent(new Level7FrameEvent(discDatas[i].x - 7.5f, (Level7FrameEvent.EventType)discDatas[i].z, true));
             }
         }
     }

@@ -123,11 +123,11 @@ public class Level7InputObj : MonoBehaviour, CheckInputItem
     }
 
 
-    public void StartFrame(Level7FrameEvent frame)
+    public void StartFrame(Level7FrameEvent frameEvent)
     {
-        this.startStateFrame = frame.frame;
-        this.frameType = frame.type;
-        this.isMoonFrame = frame.isMoon;
+        this.startStateFrame = frameEvent.frame;
+        this.frameType = frameEvent.type;
+        this.isMoonFrame = frameEvent.isMoon;
         isMoon = isMoonFrame;
         if (isMoonFrame)
         {

@@ -34,9 +34,9 @@ public class Level7Moon : MonoBehaviour
         frameEventIndex = 0;
     }
 
-    public void AddFrameEvent(Level7FrameEventOther frame)
+    public void AddFrameEvent(Level7FrameEventOther frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 
 }

@@ -34,8 +34,8 @@ public class Level7Rabbit : MonoBehaviour
         frameEventIndex = 0;
     }
 
-    public void AddFrameEvent(Level7FrameEventOther frame)
+    public void AddFrameEvent(Level7FrameEventOther frameEvent)
     {
-        frameEvents.Add(frame);
+        frameEvents.Add(frameEvent);
     }
 }

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Wolf, and also the bear per its use in the controller: roars on each cue, then goes idle unless
-/// a reaction interrupted it.
+/// Wolf: roars on each cue, then goes idle unless a reaction interrupted it.
 /// </summary>
 public class Level7Wolf : MonoBehaviour
 {
@@ -51,38 +50,38 @@ public class Level7Wolf : MonoBehaviour
         }
     }
 
-    public void AddFrameEvent(Level7FrameEvent frame)
+    public void AddFrameEvent(Level7FrameEvent frameEvent)
     {
         // An X1 cue is a double howl, so a second event is queued 3 frames later.
-        if (frame.type == Level7FrameEvent.EventType.X1)
+        if (frameEvent.type == Level7FrameEvent.EventType.X1)
         {
-            frameEvents.Add(frame);
-            frameEvents.Add(new Level7FrameEvent(frame.frame + 3, frame.type));
+            frameEvents.Add(frameEvent);
+            frameEvents.Add(new Level7FrameEvent(frameEvent.frame + 3, frameEvent.type));
         }
         else
         {
-            frameEvents.Add(frame);
+            frameEvents.Add(frameEvent);
         }
     }
 
-    private void roar(Level7FrameEvent frame)
+    private void roar(Level7FrameEvent frameEvent)
     {
-        switch (frame.type)
+        switch (frameEvent.type)
         {
             case Level7FrameEvent.EventType.X1:
-                endFrame = frame.frame + 2f;
+                endFrame = frameEvent.frame + 2f;
                 break;
             case Level7FrameEvent.EventType.X2:
-                endFrame = frame.frame + 8f;
+                endFrame = frameEvent.frame + 8f;
                 break;
             case Level7FrameEvent.EventType.X4:
-                endFrame = frame.frame + 18f;
+                endFrame = frameEvent.frame + 18f;
                 break;
             case Level7FrameEvent.EventType.X8:
-                endFrame = frame.frame + 36f;
+                endFrame = frameEvent.frame + 36f;
                 break;
             case Level7FrameEvent.EventType.X16:
-                endFrame = frame.frame + 72f;
+                endFrame = frameEvent.frame + 72f;
                 break;
         }
         // Idle comes one frame before the hold ends, e.g. an X4 at frame 40 goes idle at 57.

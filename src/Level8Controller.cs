@@ -334,16 +334,16 @@ public class Level8Controller : LevelController
             {
                 // Bucket 2 is a perfect release and buckets 1 or 3 are good. For example,
                 // releasing 6 frames after the early mark gives 6 / 3 = 2, which adds 1 point.
-                int inputEarly = Mathf.RoundToInt((GetCurrentTimeSamples() - currentCheckInputItem.inputUpEarlyTimeSameple) / GetTimeSamples4Frame(3));
-                Debug.Log("up score index:" + inputEarly);
-                if (inputEarly == 2)
+                int upScoreIndex = Mathf.RoundToInt((GetCurrentTimeSamples() - currentCheckInputItem.inputUpEarlyTimeSameple) / GetTimeSamples4Frame(3));
+                Debug.Log("up score index:" + upScoreIndex);
+                if (upScoreIndex == 2)
                 {
                     gameScore += GameConstant.SCORE_BEST;
                     mouse.MouseDownBest();
                     currentCheckInputItem.Dead();
                     isUpCorrect = true;
                 }
-                else if (inputEarly == 1 || inputEarly == 3)
+                else if (upScoreIndex == 1 || upScoreIndex == 3)
                 {
                     gameScore += GameConstant.SCORE_NORMAL;
                     mouse.MouseDownNormal();
@@ -481,17 +481,17 @@ public class Level8Controller : LevelController
     /// </summary>
     public override int GetTotalScore()
     {
-        int num = 0;
+        int count = 0;
         for (int i = 0; i < frameEvents.Count; i++)
         {
             if (frameEvents[i].type == Level8FrameEvent.EventType.Small
                 || frameEvents[i].type == Level8FrameEvent.EventType.Middle
                 || frameEvents[i].type == Level8FrameEvent.EventType.Big)
             {
-                num++;
+                count++;
             }
         }
-        return num;
+        return count;
     }
     public void ShowDecorateRabbit()
     {

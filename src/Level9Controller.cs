@@ -58,15 +58,15 @@ public class Level9Controller : LevelController
     /// </summary>
     public float GetGameScore()
     {
-        float num = 0;
+        float score = 0;
         for (int i = 0; i < frameEvents.Length; i++) 
         {
             if(frameEvents[i].levelObj.GetComponent<LevelController>() != null)
             {
-                num += frameEvents[i].levelObj.GetComponent<LevelController>().gameScore ;               
+                score += frameEvents[i].levelObj.GetComponent<LevelController>().gameScore ;               
             }
         }
-        return num;
+        return score;
     }
 
     /// <summary>

@@ -21,16 +21,14 @@ public class Level9Scale : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
     {
-        // Despite their names, scaleHeight holds the design aspect and scaleWidth holds the screen
-        // aspect.
-        float scaleHeight = devWidth / devHeight;
+        float designAspect = devWidth / devHeight;
 
-        float scaleWidth = (float)Screen.width / Screen.height;
+        float screenAspect = (float)Screen.width / Screen.height;
 
         //设置缩放
         float scale = (newDevWidth / (newDevHeight / (devHeight * 100)) - devWidth * 100) / (devWidth * 100);
 
-        if (scaleHeight < scaleWidth)
+        if (designAspect < screenAspect)
         {
             //更长的屏幕
             float scaleRate = (Screen.width / (Screen.height / (devHeight * 100)) - devWidth * 100) / (devWidth * 100);

@@ -276,30 +276,30 @@ public class LevelController : MonoBehaviour
     public Vector2[] GetDiscDatas()
     {
         string[] txtStr = discTxt.text.Split('\n');
-        Vector2[] arr = new Vector2[txtStr.Length];
+        Vector2[] datas = new Vector2[txtStr.Length];
         for (int i = 0; i < txtStr.Length; i++)
         {
-            arr[i].x = float.Parse(txtStr[i].Split(',')[0]);
-            arr[i].y = int.Parse(txtStr[i].Split(',')[1]);
+            datas[i].x = float.Parse(txtStr[i].Split(',')[0]);
+            datas[i].y = int.Parse(txtStr[i].Split(',')[1]);
         }
-        return arr;
+        return datas;
     }
 
     public Vector3[] GetDiscDatasVec3()
     {
         string[] txtStr = discTxt.text.Split('\n');
-        Vector3[] arr = new Vector3[txtStr.Length];
+        Vector3[] datas = new Vector3[txtStr.Length];
         for (int i = 0; i < txtStr.Length; i++)
         {
-            arr[i].x = float.Parse(txtStr[i].Split(',')[0]);
-            arr[i].y = int.Parse(txtStr[i].Split(',')[1]);
+            datas[i].x = float.Parse(txtStr[i].Split(',')[0]);
+            datas[i].y = int.Parse(txtStr[i].Split(',')[1]);
             // The third column is optional and stays 0 when absent.
             if(txtStr[i].Split(',').Length > 2)
             {
-                 arr[i].z = int.Parse(txtStr[i].Split(',')[2]);
+                 datas[i].z = int.Parse(txtStr[i].Split(',')[2]);
             }
         }
-        return arr;
+        return datas;
     }
 
     #endregion

@@ -25,27 +25,27 @@ public class MouseClick : MonoBehaviour
         {
             Debug.Log("camera is null");
         }
-        Vector3 _screenPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 worldPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
         GameObject obj = Instantiate(mouseClickObj,
-                                new Vector3(_screenPos.x, _screenPos.y, 0), Quaternion.identity);
+                                new Vector3(worldPos.x, worldPos.y, 0), Quaternion.identity);
         obj.GetComponent<Animator>().Play("Best");
         Destroy(obj, 1f);
     }
 
     public void MouseDownNormal()
     {
-        Vector3 _screenPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 worldPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
         GameObject obj = Instantiate(mouseClickObj,
-                                new Vector3(_screenPos.x, _screenPos.y, 0), Quaternion.identity);
+                                new Vector3(worldPos.x, worldPos.y, 0), Quaternion.identity);
         obj.GetComponent<Animator>().Play("Normal");
         Destroy(obj, 1f);
     }
 
     public void MouseDownWrong()
     {
-        Vector3 _screenPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 worldPos = useCamera.ScreenToWorldPoint(Input.mousePosition);
         GameObject obj = Instantiate(mouseClickObj,
-                                new Vector3(_screenPos.x, _screenPos.y, 0), Quaternion.identity);
+                                new Vector3(worldPos.x, worldPos.y, 0), Quaternion.identity);
         obj.GetComponent<Animator>().Play("Wrong");
         Destroy(obj, 1f);
     }

@@ -19,7 +19,7 @@ public class TeachingDot : MonoBehaviour {
 
     private void Start()
     {
-		// Loop length in samples, measured from the end of the prelude, so scale in Update runs
+		// Loop length in samples, measured from the end of the prelude, so progress in Update runs
 		// from 0 at the loop start to 1 at its end.
 		loopFrameTimeSampleLength = LevelController.Instance.GetTimeSamples4Frame(allFrameCount) - LevelController.Instance.preludeFramesTimeSample;
 	}
@@ -28,16 +28,16 @@ public class TeachingDot : MonoBehaviour {
 	{
 		if (isStartMovePrompt)
 		{
-			// Scale is not clamped; past the loop end Lerp clamps the position to discDotEndX.
-			float scale = ((LevelController.Instance.GetCurrentTimeSamples() - LevelController.Instance.preludeFramesTimeSample) / loopFrameTimeSampleLength);
+			// Progress is not clamped; past the loop end Lerp clamps the position to discDotEndX.
+			float progress = ((LevelController.Instance.GetCurrentTimeSamples() - LevelController.Instance.preludeFramesTimeSample) / loopFrameTimeSampleLength);
 			if (discDotsShow.gameObject.activeSelf)
 			{
-				discDotsShow.localPosition = new Vector3(Mathf.Lerp(discDotStartX, discDotEndX, scale), 0, 0);
+				discDotsShow.localPosition = new Vector3(Mathf.Lerp(discDotStartX, discDotEndX, progress), 0, 0);
 			}
-			discDotsMove.localPosition = new Vector3(Mathf.Lerp(discDotStartX, discDotEndX, scale), 0, 0);
+			discDotsMove.localPosition = new Vector3(Mathf.Lerp(discDotStartX, discDotEndX, progress), 0, 0);
             // At 80% of the loop the shown dots are swapped for the moving set, and this happens
             // only once because discDotsShow is then inactive.
-            if ((discDotsShow.gameObject.activeSelf) && (scale > 0.8f)) {
+            if ((discDotsShow.gameObject.activeSelf) && (progress > 0.8f)) {
                 discDotsShow.gameObject.SetActive(false);
                 discDotsMove.gameObject.SetActive(true);
             }

@@ -32,8 +32,8 @@ public class UI_OverPanel : MonoBehaviour
 
         #region save score
 
-        float overScore = DataManager.Instance.GetLeveScore(SceneController.Instance.GetCurrentSceneName());
-        if (overScore < score)
+        float oldScore = DataManager.Instance.GetLeveScore(SceneController.Instance.GetCurrentSceneName());
+        if (oldScore < score)
         {
             DataManager.Instance.SaveLeveScore(SceneController.Instance.GetCurrentSceneName(), score);
         }
@@ -54,15 +54,15 @@ public class UI_OverPanel : MonoBehaviour
         int levelNewGrade = 0;      //新的奖状等级
 
 
-        if (overScore >= GameConstant.GRADE_S)
+        if (oldScore >= GameConstant.GRADE_S)
         {
             levelOldGrade = 4;
         }
-        else if (overScore >= GameConstant.GRADE_A)
+        else if (oldScore >= GameConstant.GRADE_A)
         {
             levelOldGrade = 3;
         }
-        else if (overScore >= GameConstant.GRADE_B)
+        else if (oldScore >= GameConstant.GRADE_B)
         {
             levelOldGrade = 2;
         }
@@ -88,7 +88,7 @@ public class UI_OverPanel : MonoBehaviour
             levelNewGrade = 1;
         }
 
-        if ((levelNewGrade > levelOldGrade) || (levelNewGrade == 1 && overScore == -1))  //出现新成绩
+        if ((levelNewGrade > levelOldGrade) || (levelNewGrade == 1 && oldScore == -1))  //出现新成绩
         {
             DataManager.Instance.isBackDiscNewScore = true;
             if (levelOldGrade > 1)

@@ -30,7 +30,7 @@ namespace DRADELIX
             // Resets to a fixed baseline so the offsets below are absolute.
             Camera.main.transform.position = new Vector3(0, 0, -10);
 
-            float screenRatio = devWidth / devHeight;
+            float designRatio = devWidth / devHeight;
             float cameraOrtraitSize = Camera.main.orthographicSize;
             float ratio = Screen.width * 1.0f / Screen.height;
             float cameraWidth = cameraOrtraitSize * 2 * ratio;
@@ -46,7 +46,7 @@ namespace DRADELIX
             {
                 // On screens wider than the design, the width stays at devWidth. For a 2436×1125
                 // screen, ortho size is 13.34/(2×2.165) ≈ 3.08.
-                if (screenRatio < ratio)
+                if (designRatio < ratio)
                 {
                     cameraOrtraitSize = devWidth / (2 * ratio);//手机高度的一半
                     Debug.Log("更长 new orthographicSize = " + cameraOrtraitSize);
@@ -63,7 +63,7 @@ namespace DRADELIX
             }
 
             float cameraPos = 0;
-            if (screenRatio < ratio)
+            if (designRatio < ratio)
             {
                 if ((cameraOrtraitSize - halfScreenH) < Mathf.Abs(offsetLongY))
                 {
@@ -89,7 +89,7 @@ namespace DRADELIX
 
             if (scaleObjs != null)
             {
-                if (screenRatio < ratio)
+                if (designRatio < ratio)
                 {
                     // Same formula as cameraOffsetX, using the real screen. 2436×1125 gives about
                     // 0.217 and scale 1.217.
