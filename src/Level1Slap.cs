@@ -144,7 +144,7 @@ public class Level1Slap : MonoBehaviour,CheckInputItem {
             if (isCanSlap && !isEarly && currentState >= State.Early && currentState < State.Past)
             {
                 // isEarly keeps the object from being registered for input more than once
-                // while Early holds over several frames.
+                // while these windows hold over several frames.
                 isEarly = true;
                 LevelController.Instance.AddCheckObjs(this.gameObject);
             }

@@ -6,7 +6,6 @@ using Xunit;
 
 public class DradelixTests
 {
-    static bool Here(string name) => GameObject.Find(name) != null;
     static Vector3 At(string name) => GameObject.Find(name).transform.position;
     static void Near(float x, float y, Vector3 p) { Assert.Equal(x, p.x, 2); Assert.Equal(y, p.y, 2); }
     static (int, int, int) Rgb(Color c) => (Mathf.RoundToInt(c.r * 255), Mathf.RoundToInt(c.g * 255), Mathf.RoundToInt(c.b * 255));
@@ -17,12 +16,12 @@ public class DradelixTests
         var log = Play.Run("wait 0.9", "Dradelix");
         Assert.True(log.Has("Debug.Log 更短 new orthographicSize = 3.75"));
         Assert.Equal(640 / 1136f, Play.Find<Camera>("UICamera").aspect, 4);
-        Assert.True(Here("Spark") && Here("TimedBox") && Here("Smoke") && Here("Stone"));
+        Assert.True(Play.Active("Spark") && Play.Active("TimedBox") && Play.Active("Smoke") && Play.Active("Stone"));
         Player.Script(new[] { "wait 0.2" });
-        Assert.False(Here("Spark"));                       // its particles ended at 1 s
-        Assert.True(Here("TimedBox"));
+        Assert.False(Play.Active("Spark"));                       // its particles ended at 1 s
+        Assert.True(Play.Active("TimedBox"));
         Player.Script(new[] { "wait 1" });
-        Assert.False(Here("TimedBox"));                    // 2 s
+        Assert.False(Play.Active("TimedBox"));                    // 2 s
 
         Player.Script(new[] { "press 967 525", "move 1067 425", "release" });
         Near(4, 0.5f, At("DragBox"));                      // grabbed at (3, 1.5), moved 1 unit right and down
@@ -47,10 +46,10 @@ public class DradelixTests
         var handle = (Vector2)GameObject.Find("JoystickHandle").transform.localPosition;
         Assert.Equal(75, Mathf.Sqrt(handle.sqrMagnitude), 2);
         Assert.Equal(handle.x, handle.y, 3);
-        Play.Until(() => !Here("Stone"), 2);               // left the view: the camera passed x 0.67
+        Play.Until(() => !Play.Active("Stone"), 2);               // left the view: the camera passed x 0.67
         Assert.InRange(Camera.main.transform.position.x, 0.67f, 0.73f);
         Near(At("Player").x, At("Player").y, At("Main Camera"));
-        Play.Until(() => !Here("Smoke"), 2);               // its sprite left the view at camera x 1.67
+        Play.Until(() => !Play.Active("Smoke"), 2);               // its sprite left the view at camera x 1.67
         Assert.InRange(Camera.main.transform.position.x, 1.67f, 1.73f);
         Player.Script(new[] { "wait 6" });
         Assert.Equal(315, GameObject.Find("PlayerSprite").transform.eulerAngles.z, 1);
@@ -59,6 +58,6 @@ public class DradelixTests
 
         Player.Script(new[] { "release", "wait 0.5" });
         Assert.Equal(Vector3.zero, GameObject.Find("JoystickHandle").transform.localPosition);
-        Assert.False(Engine.log.ToArray().Has("Exception"));
+        Assert.False(Engine.log.Has("Exception"));
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 public class Level0Tests
 {
     // Frames after the kick: bump from 8, early 12, best 15, late eat 18, late 20 (the set-up's offsets).
-    static float[] TapFrames(string scene) =>
+    internal static float[] TapFrames(string scene) =>
         Play.Disc(scene).SelectMany(e => e.type / 3 > 0 ? new[] { e.frame + 16, e.frame + 22 } : new[] { e.frame + 16 }).ToArray();
 
     [Theory]
@@ -19,9 +19,9 @@ public class Level0Tests
         Assert.Equal(1f, Play.Result(scene), 3);
         Assert.Equal(TapFrames(scene).Length, Engine.log.Count(l => l.Contains("Animator.Play Bear") && l.EndsWith(": Eat")));
 
-        var log = Play.Run("wait 40", scene);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
-        Assert.Equal(Play.Disc(scene).Length, log.Count(": Kick_") + 0);
+        Play.Run("", scene);
+        Assert.Equal(0f, Play.Result(scene));
+        Assert.Equal(Play.Disc(scene).Length, Engine.log.Count(": Kick_"));
     }
 
     [Fact]

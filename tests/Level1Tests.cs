@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using DRADELIX;
 using Xunit;
 
 public class Level1Tests
@@ -35,12 +34,12 @@ public class Level1Tests
         foreach (var s in steps)
         {
             if (s.jump == null) { Play.TapAt(s.frame); continue; }
-            Play.Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(s.frame), 30);
+            Play.ToFrame(s.frame);
             s.jump();
         }
         Assert.Equal(1f, Play.Result(scene), 3);
         int total = disc.Count(e => e.type >= 5 || e.type == 3), slapped = disc.Count(e => Slapped(e.type));
-        Assert.True(Engine.log.ToArray().Has($"Total Score : {total}, Your Score : {total}"));
+        Assert.True(Engine.log.Has($"Total Score : {total}, Your Score : {total}"));
         Assert.Equal(slapped, Engine.log.Count(l => l.EndsWith("MouseClickEffect(Clone): Best")));
 
         var log = Play.Run("", scene);
@@ -68,9 +67,7 @@ public class Level1Tests
     [Fact]
     public void ASlowFrameOverTheEarlyWindowStillLetsTheSlapBeJudged()
     {
-        Play.Run("", "Level_1_E");
-        Play.Hitch(90 + 8, 5);                // Fish4's early window (98–100) passes in one step
-        Play.TapAt(90 + 15);
+        Play.ScoreAfterHitch("Level_1_E", 90 + 8, 90 + 15);   // Fish4's early window (98–100) passes in one step
         Assert.Equal(1, Engine.log.Count(l => l.EndsWith("MouseClickEffect(Clone): Best")));
     }
 

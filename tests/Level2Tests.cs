@@ -24,8 +24,9 @@ public class Level2Tests
         Assert.Equal(1f, Play.Result(scene), 3);
         Assert.Equal(disc.Count(e => e.type == 8), Engine.log.Count(l => l.EndsWith("Rabbit: Happy")));
 
-        var log = Play.Run("wait 16", scene);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
+        Play.Run("", scene);
+        Assert.Equal(0f, Play.Result(scene));
+        var log = Engine.log.ToArray();
         Assert.Equal(disc.Count(e => e.type == 8), log.Count("Rabbit: HitFace"));
         Assert.Equal(disc.Where(e => e.type <= 5).Select(e => (int)e.frame + 1),
             log.Where(l => l.Contains("Animator.Play Bear: ") && !l.EndsWith("Hit")).Select(Clock));
@@ -41,7 +42,7 @@ public class Level2Tests
         Blow(120, 12);           // long blow released one step early: 1 + 0.85
         Blow(200, 8);            // short blow held 8 frames: wrong, nothing
         Blow(250, 3);            // long blow let go within 6 frames: wrong, nothing
-        Play.Until(() => LevelController.Instance.IsArriveFrame(300), 20);
+        Play.ToFrame(300);
         var log = Engine.log.ToArray();
         Assert.Equal(2.7f, LevelController.Instance.gameScore, 3);
         Assert.Equal(2, log.Count("Debug.Log Input Wrong!"));
@@ -54,7 +55,7 @@ public class Level2Tests
         Play.Run("", "Level_2_E");
         Play.Hitch(60 - 6, 5);   // the short blow's early window (54–56) passes in one step
         Blow(60);
-        Play.Until(() => LevelController.Instance.IsArriveFrame(70), 5);
+        Play.ToFrame(70);
         Assert.Equal(1f, LevelController.Instance.gameScore, 3);
     }
 
@@ -64,7 +65,7 @@ public class Level2Tests
         Play.StartTutorial("Level_2_ET");
         Play.Loop(40);
         for (int loop = 0; loop < 2; loop++) Play.Loop(40, () => { Blow(45); Blow(60, 15); });
-        Assert.True(Engine.log.ToArray().Has("Error:1,Correct:0"));
+        Assert.True(Engine.log.Has("Error:1,Correct:0"));
         Play.FinishTutorial("Level_2_ET", "Error:1,Correct:2");
     }
 }

@@ -8,8 +8,8 @@ using Xunit;
 public class Level3Tests
 {
     // The rabbits' (frame, type, wait) lines; the first one only throws.
-    static int[][] Rabbits(string scene) => Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n')
-        .Select(l => l.Split(',').Select(int.Parse).ToArray()).Where(e => e[1] >= 2 && e[1] <= 6).ToArray();
+    static int[][] Rabbits(string scene) =>
+        Play.Rows(scene).Where(e => e[1] >= 2 && e[1] <= 6).Select(e => e.Select(v => (int)v).ToArray()).ToArray();
     // A catch is Best from a frame before the beat to one after; the old rabbit's release 25–27 frames after it.
     static void Catch(int x, int type, int release = 26) { Play.At(x, true); Play.At(type == 6 ? x + release : x + 1, false); }
     static float X(string name) => GameObject.Find(name).transform.position.x;
@@ -35,7 +35,7 @@ public class Level3Tests
         {
             Play.Run("", scene);
             foreach (var e in rabbits.Skip(1)) Catch(e[0], e[1]);
-            Play.Until(() => LevelController.Instance.IsArriveFrame(240), 5);
+            Play.ToFrame(240);
             Assert.Equal(-20f, X("Items"), 3);
             Assert.Equal(-20f, X("BackgroundNear"), 3);
             Assert.Equal(-10f, X("BackgroundFar"), 3);
@@ -44,10 +44,11 @@ public class Level3Tests
         }
         finally { Engine.lateFrame -= watch; }
         Assert.Equal(throws, seen);
-        Assert.True(Engine.log.ToArray().Has("SetActive EndMissed false"));
+        Assert.True(Engine.log.Has("SetActive EndMissed false"));
 
-        var log = Play.Run("wait 13", scene);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
+        Play.Run("", scene);
+        Assert.Equal(0f, Play.Result(scene));
+        var log = Engine.log.ToArray();
         Assert.True(log.Has("SetActive EndCaught false"));
         Assert.Equal(rabbits.Length - 2, log.Count("Play newBucket"));
     }
@@ -61,7 +62,7 @@ public class Level3Tests
         Play.TapAt(89);          // 0.85
         Play.TapAt(128);         // 1
         Catch(170, 6, 5);        // old rabbit: 1, let go too soon, so the bucket flies off
-        Play.Until(() => LevelController.Instance.IsArriveFrame(210), 10);
+        Play.ToFrame(210);
         var log = Engine.log.ToArray();
         Assert.Equal(3.7f, LevelController.Instance.gameScore, 3);
         Assert.Equal(new[] { "Normal", "Wrong", "Normal", "Best", "Best", "Wrong" }, log.Where(l => l.Contains("MouseClickEffect(Clone): ")).Select(l => l.Split(' ').Last()));
@@ -70,7 +71,7 @@ public class Level3Tests
 
         Play.Run("", "Level_3_H");
         Catch(62, 6, 29);        // old rabbit: 1, released a step late: 0.85
-        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 10);
+        Play.ToFrame(100);
         Assert.Equal(1.85f, LevelController.Instance.gameScore, 3);
     }
 
@@ -79,9 +80,9 @@ public class Level3Tests
     {
         Play.Run("", "Level_3_E");
         GameObject.Find("Items").transform.position = new Vector3(2, 0, 0);
-        Play.Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(30), 5);   // the first move is at 35
+        Play.ToFrame(30);   // the first move is at 35
         Assert.Equal(2f, X("Items"), 3);
-        Play.Until(() => LevelController.Instance.IsArriveFrame(240), 10);
+        Play.ToFrame(240);
         Assert.Equal(-18f, X("Items"), 3);
     }
 
@@ -100,9 +101,9 @@ public class Level3Tests
         Play.StartTutorial("Level_3_ET");
         Play.Loop(25);
         for (int loop = 0; loop < 2; loop++) Play.Loop(25, () => { Catch(44, 2); Catch(58, 2); });
-        Play.Until(() => LevelController.Instance.IsArriveFrame(90), 10);
+        Play.ToFrame(90);
         Assert.Equal(-12f, X("Items"), 3);
-        Assert.True(Engine.log.ToArray().Has("Error:1,Correct:0"));
+        Assert.True(Engine.log.Has("Error:1,Correct:0"));
         Play.FinishTutorial("Level_3_ET", "Error:1,Correct:2");
     }
 }

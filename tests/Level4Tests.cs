@@ -8,8 +8,7 @@ public class Level4Tests
     const float Best = 50;   // a tap this many frames after the mushroom's frame is judged in its Best window (49..51)
 
     static (float frame, int type, int point)[] Disc(string scene) =>
-        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',').Select(float.Parse).ToArray())
-            .Select(p => (p[0], (int)p[1], (int)p[2])).ToArray();
+        Play.Rows(scene).Select(p => (p[0], (int)p[1], (int)p[2])).ToArray();
 
     // A big mushroom (point ≥ 9) takes a second tap two 3-frame steps after Best - 1, read from the
     // clock's samples (which run a frame ahead of the frames TapAt waits for).
@@ -30,9 +29,9 @@ public class Level4Tests
         Assert.Equal(disc.Count(e => e.type == 2), log.Count("Animator.Play Bear: Jump"));
         Assert.Equal(0, log.Count("Animator.Play BearBody: Tremble"));
 
-        log = Play.Run("wait 20", scene);
-        Assert.Equal(0f, PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1));
-        Assert.Equal(0, log.Count("Animator.Play Hand: Pai"));
+        Play.Run("", scene);
+        Assert.Equal(0f, Play.Result(scene));
+        Assert.Equal(0, Engine.log.Count("Animator.Play Hand: Pai"));
     }
 
     [Fact]
@@ -45,9 +44,9 @@ public class Level4Tests
         Play.TapAt(14 + Best - 2);     // normal: 0.85, the mushroom flies to the basket
         Play.TapAt(26 + Best);         // wood in its window: wrong, the bear trembles
         Play.TapAt(38 + Best);         // ignored while the bear trembles
-        Play.Until(() => LevelController.Instance.IsArriveFrame(97), 5);
+        Play.ToFrame(97);
         Assert.Equal(4f, bear.transform.position.x, 3);                   // walked 49 frames to the right jump point
-        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 5);
+        Play.ToFrame(100);
         var log = Engine.log.ToArray();
         Assert.Equal(0.85f, LevelController.Instance.gameScore, 3);
         Assert.Equal(2, log.Count("MouseClickEffect(Clone): Wrong"));

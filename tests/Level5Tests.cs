@@ -61,7 +61,7 @@ public class Level5Tests
     public void TutorialDeathPromptsThenLoopsEndInTheGame()
     {
         Play.StartTutorial("Level_5_ET");
-        Play.Until(() => Engine.log.Any(l => l.Contains("Supplementary Prompt")), 20);   // no taps: the mouse kills the bear
+        Play.Until(() => Engine.log.Has("Supplementary Prompt"), 20);   // no taps: the mouse kills the bear
         Player.Script(new[] { "wait 0.5", "tap" });
         for (int loop = 0; loop < 2; loop++) Play.Loop(60, () => { foreach (var e in Play.Disc("Level_5_ET")) Play.TapAt(e.frame + Best); });
         Play.FinishTutorial("Level_5_ET", "Error:1,Correct:2");
@@ -72,7 +72,7 @@ public class Level5Tests
     {
         Play.Run("", "Level_5_E");
         Play.Hitch(29, 1.5f);   // one step passes the items' step at frame 30 before their first step has ended
-        Play.Until(() => LevelController.Instance.IsArriveFrame(100), 10);
+        Play.ToFrame(100);
         var c = Level5Controller.Instance;
         // A steady moveLengthFrame a frame of the music, from 0 at frame 0, step after step.
         Assert.Equal(-c.moveLengthFrame * c.GetCurrentTimeSamples() / c.GetTimeSamples4Frame(1), GameObject.Find("Items").transform.position.x, 3);

@@ -1,6 +1,5 @@
 // Job 10: level 6, the teaching rabbit shows the steps and the player's taps copy them.
 using System.Linq;
-using DRADELIX;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +25,7 @@ public class Level6Tests
         Assert.Equal(disc.Count(e => e.type is 4 or 6 or 8 or 12), log.Count("Animator.Play Mushroom: Mushroom"));
         Assert.Equal("RabbitHappy", Play.Find<SpriteRenderer>("RabbitHead").sprite.name);
 
-        log = Play.Run("", scene);
+        Play.Run("", scene);
         Assert.Equal(0f, Play.Result(scene));
         Assert.Equal(Beats(scene).Length, Engine.log.Count(l => l.EndsWith("No input")));
     }
@@ -34,9 +33,7 @@ public class Level6Tests
     [Fact]
     public void ASlowFrameOverTheEarlyWindowStillLetsTheStepBeJudged()
     {
-        Play.Run("", "Level_6_E");
-        Play.Hitch(54, 5);       // the step on 60 starts at 52.5: its early window (54.5–56.5) passes in one step
-        Play.TapAt(60 + 1);
+        Play.ScoreAfterHitch("Level_6_E", 54, 60 + 1);   // the step on 60 starts at 52.5: its early window (54.5–56.5) passes in one step
         Assert.Equal(1, Engine.log.Count(l => l.EndsWith("MouseClickEffect(Clone): Best")));
     }
 

@@ -1,29 +1,26 @@
 // Job 11: level 7, the wolves howl a call and the player's bear answers with presses and holds.
 using System.Linq;
-using DRADELIX;
 using UnityEngine;
 using Xunit;
 
 public class Level7Tests
 {
     // Disc rows (frame, target, type); targets 4 and 5 are the bear's cues.
-    static float[][] Rows(string scene) =>
-        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',').Select(float.Parse).ToArray()).ToArray();
-    static float[][] Cues(string scene) => Rows(scene).Where(r => r[1] >= 4).ToArray();
+    static float[][] Cues(string scene) => Play.Rows(scene).Where(r => r[1] >= 4).ToArray();
 
     // Best press one frame after the cue; best release one frame before the hold ends (X2 8, X4 18,
     // X8 36, X16 72 frames); the X1 double howl is answered with two presses.
     static void Answer(float[] cue)
     {
         float x = cue[0];
-        if (cue[2] == 0) { Play.At(x + 1, true); Play.At(x + 2, false); Play.At(x + 4, true); Play.At(x + 5, false); }
+        if (cue[2] == 0) { Play.TapAt(x + 1); Play.TapAt(x + 4); }
         else { Play.At(x + 1, true); Play.At(x + new[] { 0, 8, 18, 36, 72 }[(int)cue[2]] - 1, false); }
     }
 
     static float MaskRadiusAt(float frame)
     {
-        Play.Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame), 30);
-        return Object.FindObjectsOfType<BlackMask>()[0].maskRadius;
+        Play.ToFrame(frame);
+        return Play.Find<BlackMask>("NightMask").maskRadius;
     }
 
     [Theory]
@@ -31,7 +28,7 @@ public class Level7Tests
     [InlineData("Level_7_H", 5, 435)]
     public void WolvesCallTheBearAnswersPressesAndReleasesAreScored(string scene, float maskShow, float maskHide)
     {
-        var rows = Rows(scene);
+        var rows = Play.Rows(scene);
         Play.Run("", scene);
         // The black mask opens around the moon from its show frame and closes from its hide frame.
         Assert.Equal(1, MaskRadiusAt(maskShow - 1));
@@ -63,7 +60,7 @@ public class Level7Tests
         Play.Run("", "Level_7_E");
         Play.Hitch(130 - 6, 5);   // the X2 cue on 130 starts at 122.5: its early window (124.5–126.5) passes in one step
         Answer(new float[] { 130, 4, 1 });
-        Assert.True(Engine.log.ToArray().Has("down score:1"));
+        Assert.True(Engine.log.Has("down score:1"));
     }
 
     [Fact]

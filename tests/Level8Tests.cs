@@ -45,7 +45,7 @@ public class Level8Tests
     {
         Play.Run("", "Level_8_E");
         Play.TapAt(30 + 9);                              // early on the first small insect: wrong, no score
-        Play.Until(() => LevelController.Instance.IsArriveFrame(30 + 15), 5);
+        Play.ToFrame(30 + 15);
         Assert.True(GameObject.Find("MosquitoSmall1(Clone)").transform.position.x < -2);   // it leaves 4 frames after the press
         Play.At(216, true); Play.At(220, false);         // gun released early on the window background
         Play.At(476, true); Play.At(478, false);         // on the bear's hip
@@ -80,7 +80,7 @@ public class Level8Tests
 
         cloud.rightTF.position = new Vector3(-0.3f, 2, 0);    // the right cloud left of the origin
         Play.Until(() => Moves() == 1, 5);
-        Assert.False(Engine.log.ToArray().Has("Exception"));
+        Assert.False(Engine.log.Has("Exception"));
         Assert.Equal(0, Alpha(75));                           // with the left cloud at -2, columns 30–79 lie under it
         cloud.rightTF.position = new Vector3(0, 2, 0);
         cloud.leftTF.position = new Vector3(0.2f, 2, 0);      // now columns 20–69 lie under it
@@ -103,7 +103,7 @@ public class Level8Tests
         {
             Play.Run("", "Level_8_E", keepPrefs: next == "Home");
             Perfect("Level_8_E");
-            Play.Until(() => Engine.log.ToArray().Has("OverBottom: Show"), 60);
+            Play.Until(() => Engine.log.Has("OverBottom: Show"), 60);
             Player.Script(new[] { "click OverHome", "wait 2" });
             Assert.Equal(next, SceneController.Instance.GetCurrentSceneName());
         }
@@ -114,7 +114,7 @@ public class Level8Tests
     {
         Play.StartTutorial("Level_8_ET");
         for (int loop = 0; loop < 2; loop++) Play.Loop(50, () => { foreach (var e in Insects("Level_8_ET")) Play.TapAt(e.frame + 16); });
-        Assert.True(Engine.log.ToArray().Has("SetActive TeachPrompt false"));
+        Assert.True(Engine.log.Has("SetActive TeachPrompt false"));
         Play.FinishTutorial("Level_8_ET", "Error:0,Correct:2");
     }
 }

@@ -1,7 +1,6 @@
 // Job 13: level 9 mixes levels 0 and 8 on one song, each part scored by its own controller
 // (the level 0 part is worth 5 and the level 8 part 3 in both scenes).
 using System.Linq;
-using DRADELIX;
 using UnityEngine;
 using Xunit;
 
@@ -12,11 +11,7 @@ public class Level9Tests
     {
         foreach (var (_, level) in Play.Disc(scene))
             if (level == 0)
-                foreach (var (frame, type) in Play.Disc(scene + "_0"))
-                {
-                    Play.TapAt(frame + 16);
-                    if (type / 3 > 0) Play.TapAt(frame + 22);
-                }
+                foreach (var f in Level0Tests.TapFrames(scene + "_0")) Play.TapAt(f);
             else if (level == 8) Level8Tests.Perfect(scene + "_8");
     }
 

@@ -8,7 +8,6 @@ using Xunit;
 
 public class MapTests
 {
-    static bool Active(string name) => GameObject.Find(name) != null;
     static Image Img(string name) => Play.Find<Image>(name);
 
     /// <summary>Starts at Logo with these saved scores, opens the map and plays the script.</summary>
@@ -24,8 +23,8 @@ public class MapTests
     public void ItemsShowLocksNewFlagsAndGradesFromSavedScores()
     {
         Map("", ("Level_0_E", 0.9f), ("Level_0_H", 0.5f), ("Level_1_E", 0.6f));
-        Assert.True(new[] { "Easy0", "Hard0", "Easy1", "NewHard1", "Easy2", "NewEasy2", "LevelLock3" }.All(Active));
-        Assert.False(new[] { "LevelLock0", "NewEasy0", "NewHard0", "Hard1", "LevelLock2", "Easy3" }.Any(Active));
+        Assert.True(new[] { "Easy0", "Hard0", "Easy1", "NewHard1", "Easy2", "NewEasy2", "LevelLock3" }.All(Play.Active));
+        Assert.False(new[] { "LevelLock0", "NewEasy0", "NewHard0", "Hard1", "LevelLock2", "Easy3" }.Any(Play.Active));
         Assert.Equal(new[] { "GradeA", "GradeC", "GradeB" }, new[] { "GradeEasy0", "GradeHard0", "GradeEasy1" }.Select(g => Img(g).sprite.name));
         Assert.True(Img("GradeEasy1").enabled);
         Assert.False(Img("GradeEasy2").enabled);
@@ -35,15 +34,14 @@ public class MapTests
     public void BackFromANewBestThePanelFlipsTheGradeUnlocksAndScrollsToTheNextLevel()
     {
         Play.Run("", "Level_0_E");
-        foreach (var e in Play.Disc("Level_0_E"))
-            foreach (var f in e.type / 3 > 0 ? new[] { e.frame + 16, e.frame + 22 } : new[] { e.frame + 16 }) Play.TapAt(f);
+        foreach (var f in Level0Tests.TapFrames("Level_0_E")) Play.TapAt(f);
         Play.Result("Level_0_E");
         Player.Script(new[] { "click OverHome", "wait 4" });
         var log = Engine.log.ToArray();
         var order = new[] { "PlayOneShot grade", "SetActive NewHard0 true", "SetActive Hard0 true", "SetActive NoInput1 false",
                             "PlayOneShot unlock", "SetActive NewEasy1 true", "SetActive Easy1 true" }.Select(log.Index).ToArray();
         Assert.True(order[0] > log.Index("LoadScene Home") && order.SequenceEqual(order.OrderBy(i => i)), string.Join(",", order));
-        Assert.True(log.Has("SetActive LevelLock1 false") && Active("NoInput0"));
+        Assert.True(log.Has("SetActive LevelLock1 false") && Play.Active("NoInput0"));
         Assert.Equal("GradeS", Img("GradeEasy0").sprite.name);
         Assert.Equal(Screen.width / 2, GameObject.Find("MapItem1").transform.position.x, 1);
     }
@@ -62,9 +60,9 @@ public class MapTests
     public void ALockedButtonShowsItsPromptThatHidesItself()
     {
         var log = Map("click LockHard0\nwait 0.5");
-        Assert.True(log.Has("PlayOneShot disable") && Active("LockHardPrompt") && !Active("LockEasyPrompt"));
+        Assert.True(log.Has("PlayOneShot disable") && Play.Active("LockHardPrompt") && !Play.Active("LockEasyPrompt"));
         Player.Wait(1.2f);
-        Assert.False(Active("LockPrompt"));
+        Assert.False(Play.Active("LockPrompt"));
         var map = UI_HomeCanvas.Instance.mapPanel;
         Assert.Equal(1f, map.lockPromptImg.color.a);
         Assert.Equal(1f, map.lockHardPromptObj.transform.localScale.y);

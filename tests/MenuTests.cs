@@ -25,7 +25,7 @@ public class MenuTests
         Assert.True(log.Index("SetActive MenuPanel true") > log.Index("SetActive MapPanel false"));
         Assert.True(log.Has("SetActive AboutPanel false"));
         Assert.True(GameObject.Find("ShopPanel").activeSelf);
-        Assert.False(GameObject.Find("MenuPanel") != null);
+        Assert.False(Play.Active("MenuPanel"));
         Assert.True(log.Count("Animator.Play BlackMask: Show") >= 5);
     }
 
@@ -51,13 +51,13 @@ public class MenuTests
         Assert.All(new[] { 0, 1, 2 }, i => Assert.Null(GameObject.Find("MenuRabbit" + i)));
         // The music's second loop (from 8 s) plays again and turns the bear again.
         Player.Wait(2f);
-        Assert.Equal(2, Engine.log.ToArray().Count("Play home (HomeMusicFX)"));
+        Assert.Equal(2, Engine.log.Count("Play home (HomeMusicFX)"));
         Assert.Equal(5f, bear.localEulerAngles.z, 2);
         Player.Wait(2f);
         Assert.Equal(355f, bear.localEulerAngles.z, 2);
         // The next rabbit shown plays its clip from the start again, and hides again.
         Player.Wait(4f);
-        Assert.Equal(2, Engine.log.ToArray().Count("Animator.Play MenuRabbit"));
+        Assert.Equal(2, Engine.log.Count("Animator.Play MenuRabbit"));
         Assert.All(new[] { 0, 1, 2 }, i => Assert.Null(GameObject.Find("MenuRabbit" + i)));
     }
 
@@ -82,14 +82,14 @@ public class MenuTests
         {
             Environment.SetEnvironmentVariable("LANG", "zh_CN.UTF-8");
             Play.Run("wait 3");
-            Assert.True(GameObject.Find("TitleCN") != null);
-            Assert.True(GameObject.Find("TitleEN") == null);
+            Assert.True(Play.Active("TitleCN"));
+            Assert.False(Play.Active("TitleEN"));
             Assert.Equal("CnFont", Play.Find<Text>("TitleCN").font.name);
             Assert.Equal("现在来玩真正的歌曲吧。", LocalizationManager.instance.GetLocalizedValue("Teach_Finish"));
             OneOfEachPair("CN", "EN", "CnFont");
             Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
             Play.Run("wait 3");
-            Assert.True(GameObject.Find("TitleEN") != null);
+            Assert.True(Play.Active("TitleEN"));
             Assert.Equal("EnFont", Play.Find<Text>("TitleEN").font.name);
             Assert.Equal("Now let's play the real song.", LocalizationManager.instance.GetLocalizedValue("Teach_Finish"));
             OneOfEachPair("EN", "CN", "EnFont");
@@ -101,10 +101,10 @@ public class MenuTests
     static void OneOfEachPair(string on, string off, string font)
     {
         Player.Script(new[] { "click MapButton", "wait 1" });
-        Assert.True(GameObject.Find("LockEasy" + on + "1") != null && GameObject.Find("LockHard" + on + "1") != null);
-        Assert.True(GameObject.Find("LockEasy" + off + "1") == null && GameObject.Find("LockHard" + off + "1") == null);
+        Assert.True(Play.Active("LockEasy" + on + "1") && Play.Active("LockHard" + on + "1"));
+        Assert.True(!Play.Active("LockEasy" + off + "1") && !Play.Active("LockHard" + off + "1"));
         Play.Run("wait 2\nclick PauseButton", "Level_0_E");
-        Assert.True(GameObject.Find("PauseTutorial" + on) != null && GameObject.Find("PauseTutorial" + off) == null);
+        Assert.True(Play.Active("PauseTutorial" + on) && !Play.Active("PauseTutorial" + off));
         var teach = UI_GameCanvas.Instance.teachingPanel;
         Assert.All(new[] { teach.timeToGoTxt, teach.dialogs[1].dialogTxt }, t => Assert.Equal(font, t.font?.name));
     }
@@ -138,7 +138,7 @@ public class MenuTests
             Assert.False(log.Has("LoadScene Home"));
             File.WriteAllText(Path.Combine(folder, "main.1.com.game.obb"), "obb");
             Player.Wait(1);
-            Assert.True(Engine.log.ToArray().Has("LoadScene Home"));
+            Assert.True(Engine.log.Has("LoadScene Home"));
         }
         finally { Environment.SetEnvironmentVariable("OBB_FOLDER", null); }
     }

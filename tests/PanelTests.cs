@@ -7,7 +7,6 @@ using Xunit;
 
 public class PanelTests
 {
-    static bool Active(string name) => GameObject.Find(name) != null;
     static string Text(string name) => Play.Find<Text>(name).text;
 
     // One tutorial loop of Level_0_ET: the music restarts past the prelude; taps eat both fruits.
@@ -17,35 +16,33 @@ public class PanelTests
     public void TutorialCountsLoopsPromptsAfterErrorsAndEndsInTheGame()
     {
         Play.Run("", "Level_0_ET");
-        Play.Until(() => Active("Dialog0"), 5);
+        Play.Until(() => Play.Active("Dialog0"), 5);
         Assert.Equal("2 successful moves to go", Text("TimeToGo"));
         Assert.Equal("Listen to the music and watch the rabbit.", Text("DialogText0"));
         Player.Script(new[] { "tap", "wait 0.5", "tap" });
-        Assert.False(Active("Dialog1"));
+        Assert.False(Play.Active("Dialog1"));
         TutorialLoop(false);
         TutorialLoop(false);
-        Play.Until(() => Active("TeachDots"), 5);
+        Play.Until(() => Play.Active("TeachDots"), 5);
         Assert.Equal("Not quite. Watch the dots move with the beat.", Text("DialogText0"));
         Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap" });
         TutorialLoop(true);
         Play.Until(() => Text("TimeToGo") == "1 successful moves to go", 10);
         TutorialLoop(true);
-        Play.Until(() => Active("Dialog1"), 10);
+        Play.Until(() => Play.Active("Dialog1"), 10);
         Assert.Equal("Well done!", Text("DialogText1"));
-        Assert.True(Engine.log.ToArray().Has("PlayOneShot teachingPass"));
-        Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has("LoadScene Loading"));
-        Assert.Equal("Level_0_E", SceneController.Instance.GetCurrentSceneName());
+        Assert.True(Engine.log.Has("PlayOneShot teachingPass"));
+        Play.FinishTutorial("Level_0_ET", "LoadScene Loading");
     }
 
     [Fact]
     public void TutorialSkipGoesToTheGameAndBackToTheMap()
     {
-        var log = Play.Run("wait 2\nclick TeachSkip\nwait 2", "Level_0_ET");
+        Play.Run("wait 2\nclick TeachSkip\nwait 2", "Level_0_ET");
         Assert.Equal("Level_0_E", SceneController.Instance.GetCurrentSceneName());
-        log = Play.Run("wait 2\nclick TeachBack\nwait 2", "Level_0_ET");
+        Play.Run("wait 2\nclick TeachBack\nwait 2", "Level_0_ET");
         Assert.Equal("Home", SceneController.Instance.GetCurrentSceneName());
-        Assert.True(Active("MapPanel"));
+        Assert.True(Play.Active("MapPanel"));
         Assert.False(DataManager.Instance.isBackDiscMapByAction);
     }
 
@@ -60,9 +57,9 @@ public class PanelTests
         Player.Wait(3);
         Assert.Equal(score, Play.Find<Image>("OverScore").fillAmount, 3);
         Assert.Equal("OverNormal", Play.Find<Image>("OverGrade").sprite.name);
-        Assert.True(Engine.log.ToArray().Has("PlayOneShot overNormal"));
+        Assert.True(Engine.log.Has("PlayOneShot overNormal"));
         Player.Script(new[] { "click OverHome", "wait 2" });
-        Assert.True(Active("MapPanel"));
+        Assert.True(Play.Active("MapPanel"));
         Assert.Equal("Level_0_E", DataManager.Instance.backDiscMapFromLevelName);
 
         // A worse run keeps the saved score and clears the flags; replay reloads the scene.
@@ -72,13 +69,13 @@ public class PanelTests
         Assert.Equal("OverBad", Play.Find<Image>("OverGrade").sprite.name);
         var log = Engine.log.ToArray();
         Player.Script(new[] { "click OverReplay", "wait 2" });
-        Assert.Equal(2, Engine.log.Count(l => l.Contains("LoadScene Level_0_E")) - log.Count("LoadScene Level_0_E") + 1);
+        Assert.Equal(1, Engine.log.Count("LoadScene Level_0_E") - log.Count("LoadScene Level_0_E"));
     }
 
     [Fact]
     public void PausePanelContinuesReplaysTeachesAndQuitsToTheMap()
     {
-        var log = Play.Run("wait 2\nclick PauseButton\nwait 1", "Level_0_E");
+        Play.Run("wait 2\nclick PauseButton\nwait 1", "Level_0_E");
         Assert.Equal(0, Time.timeScale);
         Assert.False(LevelController.Instance.discBGMSound.isPlaying);
         int samples = LevelController.Instance.discEffectSound.timeSamples;
@@ -87,13 +84,13 @@ public class PanelTests
         Assert.Equal(1, Time.timeScale);
 
         Play.Run("wait 2\nclick PauseButton\nclick PauseReplay\nwait 2", "Level_0_E");
-        Assert.Equal(2, Engine.log.Count(l => l.Contains("LoadScene Level_0_E")));
+        Assert.Equal(2, Engine.log.Count("LoadScene Level_0_E"));
         Play.Run("wait 2\nclick PauseButton\nclick PauseTutorialEN\nwait 2", "Level_0_E");
         Assert.Equal("Level_0_ET", SceneController.Instance.GetCurrentSceneName());
         Play.Run("wait 2\nclick PauseButton\nclick PauseTutorialEN\nwait 2", "Level_0_H");
         Assert.Equal("Level_0_H", SceneController.Instance.GetCurrentSceneName());
         Play.Run("wait 2\nclick PauseButton\nclick PauseQuit\nwait 2", "Level_0_H");
-        Assert.True(Active("MapPanel"));
+        Assert.True(Play.Active("MapPanel"));
         Assert.Equal("Level_0_H", DataManager.Instance.backDiscMapFromLevelName);
     }
 
@@ -101,7 +98,7 @@ public class PanelTests
     public void BackKeyInALevelPausesUntilCancelled()
     {
         Play.Run("wait 2\nback", "Level_0_E");
-        Assert.True(Active("QuitPanel"));
+        Assert.True(Play.Active("QuitPanel"));
         Assert.False(LevelController.Instance.discBGMSound.isPlaying);
         Player.Script(new[] { "click QuitCancel", "wait 0.5" });
         Assert.True(LevelController.Instance.discBGMSound.isPlaying);

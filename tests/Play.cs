@@ -1,5 +1,6 @@
 // Runs the player on a script in a fresh engine, with its own PlayerPrefs file, and reads the log.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -28,10 +29,10 @@ public static class Play
 
     /// <summary>Runs frames until the level's music reaches the frame, then presses, or releases,
     /// so that the level's Update of that frame sees it. Taps go to the screen centre.</summary>
-    public static void At(float frame, bool down, float x = 667, float y = 375)
+    public static void At(float frame, bool down)
     {
-        Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame - 1), 300);
-        Engine.Pointer(new Vector2(x, y), down);
+        ToFrame(frame - 1);
+        Engine.Pointer(new Vector2(667, 375), down);
         Engine.Step();
     }
     public static void TapAt(float frame) { At(frame, true); At(frame + 1, false); }
@@ -39,7 +40,7 @@ public static class Play
     /// <summary>Runs to the frame before `frame`, then one slow step of that many 30 fps frames (1.5, 2, 3, 5 or 6), as a hitch on a phone.</summary>
     public static void Hitch(float frame, float frames)
     {
-        Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame - 1), 300);
+        ToFrame(frame - 1);
         Application.targetFrameRate = (int)(30 / frames);
         Engine.Step();
         Application.targetFrameRate = 30;
@@ -53,6 +54,10 @@ public static class Play
         TapAt(tap);
         return LevelController.Instance.gameScore;
     }
+
+    /// <summary>Steps until the level's music reaches the frame.</summary>
+    public static void ToFrame(float frame) =>
+        Until(() => LevelController.Instance != null && LevelController.Instance.IsArriveFrame(frame), 300);
 
     /// <summary>Steps until the condition holds; fails after that many seconds of game time.</summary>
     public static void Until(Func<bool> condition, float seconds)
@@ -69,7 +74,7 @@ public static class Play
     public static void StartTutorial(string scene)
     {
         Run("", scene);
-        Until(() => GameObject.Find("Dialog0") != null, 5);
+        Until(() => Active("Dialog0"), 5);
         Player.Script(new[] { "tap", "wait 0.5", "tap" });
     }
 
@@ -84,9 +89,9 @@ public static class Play
     /// <summary>Taps through the pass and finish dialogs; the log holds the last loop count and the game scene is loaded.</summary>
     public static void FinishTutorial(string scene, string counts)
     {
-        Until(() => GameObject.Find("Dialog1") != null, 10);
+        Until(() => Active("Dialog1"), 10);
         Player.Script(new[] { "wait 0.5", "tap", "wait 0.5", "tap", "wait 2" });
-        Assert.True(Engine.log.ToArray().Has(counts));
+        Assert.True(Engine.log.Has(counts));
         Assert.Equal(scene.TrimEnd('T'), SceneManager.GetActiveScene().name);
     }
 
@@ -97,12 +102,16 @@ public static class Play
         return PlayerPrefs.GetFloat("KEY_SCORE_" + scene, -1);
     }
 
-    /// <summary>The disc data lines of a scene: (frame, type).</summary>
-    public static (float frame, int type)[] Disc(string scene) =>
-        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',')).Select(p => (float.Parse(p[0]), int.Parse(p[1]))).ToArray();
+    /// <summary>The disc data lines of a scene, each split into its numbers.</summary>
+    public static float[][] Rows(string scene) =>
+        Resources.Load<TextAsset>("Discs/" + scene).text.Split('\n').Select(l => l.Split(',').Select(float.Parse).ToArray()).ToArray();
 
-    public static bool Has(this string[] log, string text) => log.Any(l => l.Contains(text));
-    public static int Count(this string[] log, string text) => log.Count(l => l.Contains(text));
-    public static int Index(this string[] log, string text) => Array.FindIndex(log, l => l.Contains(text));
+    /// <summary>The disc data lines of a scene: (frame, type).</summary>
+    public static (float frame, int type)[] Disc(string scene) => Rows(scene).Select(p => (p[0], (int)p[1])).ToArray();
+
+    public static bool Has(this IEnumerable<string> log, string text) => log.Any(l => l.Contains(text));
+    public static int Count(this IEnumerable<string> log, string text) => log.Count(l => l.Contains(text));
+    public static int Index(this IEnumerable<string> log, string text) => log.ToList().FindIndex(l => l.Contains(text));
+    public static bool Active(string name) => GameObject.Find(name) != null;
     public static T Find<T>(string name) where T : Component => GameObject.Find(name)?.GetComponent<T>();
 }

@@ -7,7 +7,6 @@ using Xunit;
 public class ShopTests
 {
     const string Product = "unlock_level4to9";
-    static bool Active(string name) => GameObject.Find(name) != null;
     // Level 4 is open by its score; a fast drag goes four items on, to it.
     const string ToLevel4 = "press 1000 375\nwait 0.02\nrelease 460 375\nwait 3\nclick Easy4\nwait 2";
 
@@ -22,7 +21,7 @@ public class ShopTests
         Assert.True(log.Has("AppStore restore: nothing paid") && log.Has("AppStore review page opens"));
         Assert.False(log.Has("PlayOneShot buySuccess"));
         Assert.Equal(-1, PlayerPrefs.GetInt("KEY_UNLOCK_ALL_LEVEL", -1));
-        Assert.True(new[] { "ShopBuyPrompt", "ShopBuy" }.All(Active) && !Active("ShopBuyFinish"));
+        Assert.True(new[] { "ShopBuyPrompt", "ShopBuy" }.All(Play.Active) && !Play.Active("ShopBuyFinish"));
     }
 
     [Fact]
@@ -35,12 +34,12 @@ public class ShopTests
         Assert.True(log.Has("PlayOneShot buySuccess") && log.Has("SetActive ShopBuyFinish true") && log.Has("SetActive ShopBuy false"));
         Assert.Equal(1, PlayerPrefs.GetInt("KEY_UNLOCK_ALL_LEVEL", -1));
         // The map's prompt is hidden only when Home starts again.
-        Assert.True(Active("MapBuyPrompt") && Active("MapShop"));
+        Assert.True(Play.Active("MapBuyPrompt") && Play.Active("MapShop"));
         PlayerPrefs.SetFloat("KEY_SCORE_Level_3_E", 0.9f);
         log = Play.Run("wait 3\nclick MapButton\nwait 1\n" + ToLevel4, keepPrefs: true);
-        Assert.False(Active("MapBuyPrompt") || Active("MapShop"));
+        Assert.False(Play.Active("MapBuyPrompt") || Play.Active("MapShop"));
         Assert.True(log.Has("Click Easy4") && log.Has("Level_4_ET"));
         Play.Run("wait 3\nclick ShopButton\nwait 1", keepPrefs: true);
-        Assert.True(Active("ShopBuyFinish") && !Active("ShopBuy"));
+        Assert.True(Play.Active("ShopBuyFinish") && !Play.Active("ShopBuy"));
     }
 }

@@ -60,8 +60,8 @@ public static class Kit
         return b;
     }
 
-    public static Text Txt(string name, UnityEngine.Object parent, float x = 0, float y = 0, float w = 300, float h = 50, bool active = true) =>
-        UI(name, parent, x, y, w, h, active).Add<Text>(t => t.raycastTarget = false);
+    public static Text Txt(string name, UnityEngine.Object parent, float x = 0, float y = 0) =>
+        UI(name, parent, x, y, 300, 50).Add<Text>(t => t.raycastTarget = false);
 
     public static SpriteRenderer Sr(string name, UnityEngine.Object parent, float x = 0, float y = 0, bool active = true) =>
         Obj(name, parent, x, y, active).Add<SpriteRenderer>(r => r.sprite = Sprite(name));
@@ -76,8 +76,15 @@ public static class Kit
     }
     public static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => Sprite(name + i)).ToArray();
 
+    /// <summary>An IdleAction that shows r's two idle sprites in turn, every `interval` frames from `from` to `to`.</summary>
+    public static IdleAction Idle(this SpriteRenderer r, float to, float from = 0, float interval = 15) => r.gameObject.Add<IdleAction>(a =>
+    {
+        a.startFrame = from; a.endFrame = to; a.loopIntervalFrame = interval;
+        a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
+    });
+
     /// <summary>A silent clip of that length.</summary>
-    public static AudioClip Clip(string name, float seconds = 1, int hz = Hz) => AudioClip.Create(name, (int)Math.Round(seconds * hz), 1, hz, false);
+    public static AudioClip Clip(string name, float seconds = 1) => AudioClip.Create(name, (int)Math.Round(seconds * Hz), 1, Hz, false);
 
     public static AudioSource Audio(this GameObject go, AudioClip clip = null, bool loop = false, bool playOnAwake = false) =>
         go.Add<AudioSource>(a => { a.clip = clip; a.loop = loop; a.playOnAwake = playOnAwake; });
@@ -138,19 +145,19 @@ public static class Kit
     }
 
     /// <summary>The full-screen fade; its Show and Hide clips call back when they end. The scene starts covered.</summary>
-    public static UI_BlackMaskPanel Mask(GameObject canvas, float length = 0.3f)
+    public static UI_BlackMaskPanel Mask(GameObject canvas)
     {
         var go = Img("BlackMask", canvas, 0, 0, Screen.width, Screen.height, raycast: false).gameObject;
-        var anim = go.Anim(State("Show", length, (length, "ShowEventCall")), State("Hide", length, (length, "HideEventCall")));
+        var anim = go.Anim(State("Show", 0.3f, (0.3f, "ShowEventCall")), State("Hide", 0.3f, (0.3f, "HideEventCall")));
         return go.Add<UI_BlackMaskPanel>(m => m.anim = anim);
     }
 
-    public static Camera MainCamera(float size = 3.75f)
+    public static Camera MainCamera()
     {
         var go = Obj("Main Camera", null, 0, 0);
         go.transform.localPosition = new Vector3(0, 0, -10);
         go.tag = "MainCamera";
-        return go.Add<Camera>(c => c.orthographicSize = size);
+        return go.Add<Camera>(c => c.orthographicSize = 3.75f);
     }
 
     /// <summary>The quit panel that the back key opens.</summary>

@@ -40,11 +40,6 @@ public static partial class Scenes
         var process = Obj("Process" + p, parent, p * 3, 0, p == 0);
         var rabbit = Sr("Rabbit" + p, process, -3, 0);
         var bear = Sr("Bear" + p, process, 2, 0);
-        IdleAction Idle(SpriteRenderer r) => r.gameObject.Add<IdleAction>(a =>
-        {
-            a.startFrame = from; a.endFrame = to; a.loopIntervalFrame = 15;
-            a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
-        });
         return process.Add<Level0Process>(pr =>
         {
             pr.rabbit = rabbit.gameObject.Add<Level0Rabbit>(r =>
@@ -52,13 +47,13 @@ public static partial class Scenes
                 r.rabbitAnim = rabbit.gameObject.Anim(State("Take", 0.3f), State("Kick_0", 0.3f), State("Kick_1", 0.5f));
                 r.fruitPrefabs = fruits;
             });
-            pr.rabbitAction = Idle(rabbit);
+            pr.rabbitAction = rabbit.Idle(to, from);
             pr.bear = bear.gameObject.Add<Level0Bear>(b =>
             {
                 b.bearAnim = bear.gameObject.Anim(State("Eat", 0.3f), State("EatWrong", 0.3f), State("Late", 0.5f), State("Bump", 0.5f));
                 b.eatClip = Clip("eat"); b.wrongClip = Clip("eatWrong"); b.lateClip = Clip("late"); b.bumpClip = Clip("bump");
             });
-            pr.bearAction = Idle(bear);
+            pr.bearAction = bear.Idle(to, from);
             pr.newFruitPoint = Obj("NewFruitPoint" + p, process, -3, 1).transform;
             pr.targetFruitPoint = Obj("TargetFruitPoint" + p, process, 1.5f, 0.5f).transform;
             pr.fruitsOrderInLayer = 1;

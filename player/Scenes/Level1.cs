@@ -38,11 +38,6 @@ public static partial class Scenes
         {
             Transform[] Points(string name, float y) =>
                 Enumerable.Range(0, slappable.Length).Select(i => Obj(name + i, c, -1 + i * 2, y).transform).ToArray();
-            IdleAction Idle(SpriteRenderer r) => r.gameObject.Add<IdleAction>(a =>
-            {
-                a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
-                a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
-            });
             c.jumpPoints = slaps.Select((s, i) => Obj("JumpPoint" + i, c, -4 + i * 1.2f, -2).transform).ToArray();
             c.slapObjs = slaps;
             c.flyPoints = Points("FlyPoint", 3); c.earlyPoints = Points("EarlyPoint", 1); c.latePoints = Points("LatePoint", 1.5f);
@@ -56,8 +51,8 @@ public static partial class Scenes
                 b.paiClip = Clip("pai"); b.paiNormalClip = Clip("paiNormal"); b.wrongClip = Clip("paiWrong"); b.paiRabbitClip = Clip("paiRabbit");
             });
             bear.gameObject.Audio();
-            c.bearIdleAction = Idle(Sr("BearIdle", bear));
-            c.bearHappyAction = Idle(Sr("BearHappy", bear));
+            c.bearIdleAction = Sr("BearIdle", bear).Idle(spec.lengthFrames);
+            c.bearHappyAction = Sr("BearHappy", bear).Idle(spec.lengthFrames);
 
             var rabbit = Sr("Rabbit", null, -5, 1);
             c.rabbit = rabbit.gameObject.Add<Level1Rabbit>(r =>
@@ -65,7 +60,7 @@ public static partial class Scenes
                 r.head = Obj("RabbitHead", rabbit, 0, 0.5f).transform;
                 r.eyeObj = Sr("RabbitEye", r.head, 0, 0, false).gameObject;
             });
-            c.rabbitAction = Idle(rabbit);
+            c.rabbitAction = rabbit.Idle(spec.lengthFrames);
 
             if (spec.Teaching)
                 c.teachRabbit = Sr("TeachRabbit", c, 0, -2).gameObject.Add<Level1Slap>(s => s.frameSprites = Sprites("TeachRabbit", 1));

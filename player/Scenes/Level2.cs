@@ -36,11 +36,7 @@ public static partial class Scenes
             {
                 r.anim = rabbitR.gameObject.Anim(States("Idle", "Blow", "HitFace", "Happy", "Nod"));
                 var idle = Sr("RabbitIdle", rabbitR);
-                r.rabbitAction = idle.gameObject.Add<IdleAction>(a =>
-                {
-                    a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
-                    a.actionRenderer = idle; a.idleSprites = Sprites("RabbitIdle", 2);
-                });
+                r.rabbitAction = idle.Idle(spec.lengthFrames);
                 r.audioSource = rabbitR.gameObject.Audio();
                 r.blowShortClip = Clip("blowShort", 0.3f); r.blowLongClip = Clip("blowLong", 0.8f);
                 r.hitClip = Clip("hit"); r.nodClip = Clip("nod");

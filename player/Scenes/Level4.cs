@@ -56,11 +56,7 @@ public static partial class Scenes
             {
                 b.bearAnim = bear.Anim(State("JumpLeft", 0.5f), State("JumpRight", 0.5f));
                 b.handAnim = hand.gameObject.Anim(State("Pai", 0.2f, (0.2f, "EventCallbackPaiFinish")));
-                b.handAction = hand.gameObject.Add<IdleAction>(a =>
-                {
-                    a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 25;
-                    a.actionRenderer = hand; a.idleSprites = Sprites("HandIdle", 2);
-                });
+                b.handAction = hand.Idle(spec.lengthFrames, interval: 25);
                 b.bearOpenEyeBodySprite = Sprite("BearBodyOpenEye");
                 b.bearEyeObj = Sr("BearEye", body, 0, 0.3f, false).gameObject;
                 b.leftToRightEyeVecs = Enumerable.Range(0, 6).Select(i => new Vector3(0.05f * i, 0.3f, 0)).ToArray();

@@ -9,11 +9,6 @@ public static partial class Scenes
 {
     static void Level6(LevelSpec spec)
     {
-        IdleAction Idle(SpriteRenderer r) => r.gameObject.Add<IdleAction>(a =>
-        {
-            a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
-            a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
-        });
 
         var inputs = Enum.GetNames(typeof(Level6FrameEvent.EventType)).Select(type =>
         {
@@ -34,7 +29,7 @@ public static partial class Scenes
             c.teachRabbit = teacher.gameObject.Add<Level6TeachRabbit>(t =>
             {
                 t.anim = teacher.gameObject.Anim(States("StepOn", "OneTwoQuick", "OneTwoSlow", "OneTwoThreeFour", "Idle"));
-                t.idleAction = Idle(teacherIdle);
+                t.idleAction = teacherIdle.Idle(spec.lengthFrames);
                 t.idleObj = teacherIdle.gameObject;
                 t.wrongIdleObj = Sr("TeachRabbitWrongIdle", teacher, 0, 0, false).gameObject;
             });
@@ -58,7 +53,7 @@ public static partial class Scenes
                 r.anim = rabbitR.gameObject.Anim(States("StepOn", "OneTwoQuick", "OneTwoSlow", "One", "Two", "Three", "Four", "Jump", "Wrong"));
                 r.bear = bear;
                 r.inputObjs = inputs;
-                r.idleAction = Idle(rabbitR);
+                r.idleAction = rabbitR.Idle(spec.lengthFrames);
                 r.headSpriteRenderer = Sr("RabbitHead", rabbitR, 0, 0.5f);
                 r.happySprite = Sprite("RabbitHappy"); r.normalSprite = Sprite("RabbitHead");
                 r.audioSource = rabbitR.gameObject.Audio();

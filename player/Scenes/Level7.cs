@@ -9,11 +9,7 @@ public static partial class Scenes
 {
     static void Level7(LevelSpec spec, float lastBearFrame, float maskShowFrame, float maskHideFrame)
     {
-        IdleAction[] Idle(SpriteRenderer r) => new[] { r.gameObject.Add<IdleAction>(a =>
-        {
-            a.startFrame = 0; a.endFrame = spec.lengthFrames; a.loopIntervalFrame = 15;
-            a.actionRenderer = r; a.idleSprites = Sprites(r.name + "Idle", 2);
-        }) };
+        IdleAction[] Idle(SpriteRenderer r) => new[] { r.Idle(spec.lengthFrames) };
 
         // One prefab per hold length X1 … X16; the X1 double howl is answered with two presses.
         var inputs = new[] { "X1", "X2", "X4", "X8", "X16" }.Select(type =>

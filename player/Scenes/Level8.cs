@@ -13,10 +13,10 @@ public static partial class Scenes
     public class Level8Frames { public float start, stretchV, unlockGun, stretchH, lastOne; }
 
     static void Level8(LevelSpec spec, bool rightRabbit, Level8Frames f) =>
-        LevelKit.Level<Level8Controller>(spec, c => Level8Objects(c, null, spec.lengthFrames, rightRabbit, f));
+        LevelKit.Level<Level8Controller>(spec, c => Level8Objects(c, null, rightRabbit, f));
 
     /// <summary>The level's own objects under root (null: the scene's root), set into the controller; level 9 reuses it.</summary>
-    static void Level8Objects(Level8Controller c, GameObject root, float lengthFrames, bool rightRabbit, Level8Frames f)
+    static void Level8Objects(Level8Controller c, GameObject root, bool rightRabbit, Level8Frames f)
     {
         var dead = Engine.Asset(Sr("MosquitoDead", null)).gameObject;
         dead.tag = "Clear";
@@ -71,11 +71,7 @@ public static partial class Scenes
         var rabbit = c.rabbit = rabbitObj.Add<Level8Rabbit>();
         var idle = Sr("RabbitIdle", rabbitObj);
         rabbit.idleRabbit = idle.gameObject;
-        rabbit.idleAction = idle.gameObject.Add<IdleAction>(a =>
-        {
-            a.startFrame = 0; a.endFrame = lengthFrames; a.loopIntervalFrame = 15;
-            a.actionRenderer = idle; a.idleSprites = Sprites("RabbitIdle", 2);
-        });
+        rabbit.idleAction = idle.Idle(c.discLengthFrames);
         var right = Sr("RabbitRight", rabbitObj, 0, 0, false).gameObject;
         rabbit.rightRabbit = right;
         rabbit.rightRabbitAnim = right.Anim(State("Shoot", 0.3f, (0.3f, "EventCallbackShootEnd")));

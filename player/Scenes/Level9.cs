@@ -14,7 +14,7 @@ public static partial class Scenes
         LevelKit.Level<Level9Controller>(spec, c =>
         {
             c.totalScore = totalScore;
-            var parts = c.discTxt.text.Split('\n').Select(l => l.Split(',')).Select(p => (frame: float.Parse(p[0]), level: int.Parse(p[1]))).ToArray();
+            var parts = c.GetDiscDatas().Select(p => (frame: p.x, level: (int)p.y)).ToArray();
             c.frameEvents = parts.Select((p, i) => new Level9Controller.FrameEvent
             {
                 frame = p.frame,
@@ -46,11 +46,10 @@ public static partial class Scenes
         });
         switch (level)
         {
-            case 0: Level9Part0(Controller<Level0Controller>(), part, from, to); break;
+            case 0: Level9Part0(Controller<Level0Controller>(), from, to); break;
             case 8:
                 var c8 = Controller<Level8Controller>();
-                float last = float.Parse(c8.discTxt.text.Split('\n').Last().Split(',')[0]);
-                Level8Objects(c8, part, main.discLengthFrames, true, new Level8Frames { start = from, lastOne = last });
+                Level8Objects(c8, part, true, new Level8Frames { start = from, lastOne = c8.GetDiscDatas().Last().x });
                 break;
             default: Level9Opening(part, from); break;
         }
@@ -58,12 +57,12 @@ public static partial class Scenes
     }
 
     /// <summary>Level 0 with one rabbit and bear: fruits kicked to the bear.</summary>
-    static void Level9Part0(Level0Controller c, GameObject part, float from, float to)
+    static void Level9Part0(Level0Controller c, float from, float to)
     {
-        c.processes = new[] { Level0Process(part, 0, Level0Fruits(), from, to) };
+        c.processes = new[] { Level0Process(c, 0, Level0Fruits(), from, to) };
         c.changeProcessFrames = new[] { from, to };
         c.cameraActions = new Level0Controller.CameraAction[0];
-        c.useCamera = Object.FindObjectsOfType<Camera>()[0];
+        c.useCamera = Camera.main;
     }
 
     /// <summary>The opening: the left hand presses 1, 3, 4 and 7, the right hand 3 and 9, and the keys go down with them.</summary>

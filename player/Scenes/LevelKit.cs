@@ -6,7 +6,6 @@ using System.Linq;
 using DRADELIX;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using static Kit;
 
 /// <summary>What a level scene says about itself; the rest of the shared part follows from it.</summary>
@@ -14,20 +13,17 @@ public class LevelSpec
 {
     public string scene;               // "Level_0_E", tutorial "Level_0_ET"
     public float lengthFrames;         // the music's length in frames (the clip loops)
-    public int fps = 30;
     public float stopInputFrame;
     public bool haveTeach = true;      // isHaveTeachLevel: the pause panel's tutorial button
     public float preludeFrames;        // tutorials: the loop starts after the prelude
-    public int teachLoops = 2, promptErrors = 2;
     public string[] teachTexts = { "Teach_Info_1", "Teach_Info_2" };
-    public string supplementaryText = "Teach_Supplementary";
     public bool Teaching => scene.EndsWith("T");
 }
 
 public static class LevelKit
 {
     /// <summary>Builds the shared part and the controller T on "LevelController"; set fills the level's own fields.</summary>
-    public static T Level<T>(LevelSpec spec, Action<T> set = null) where T : LevelController
+    public static void Level<T>(LevelSpec spec, Action<T> set) where T : LevelController
     {
         var camera = MainCamera();
         var clickEffect = Engine.Asset(Obj("MouseClickEffect"));
@@ -35,26 +31,25 @@ public static class LevelKit
         var mouse = camera.gameObject.Add<MouseClick>(m => m.mouseClickObj = clickEffect);
 
         var controllerObj = Obj("LevelController");
-        var music = Clip(spec.scene.TrimEnd('T'), spec.lengthFrames / spec.fps);
+        var music = Clip(spec.scene.TrimEnd('T'), spec.lengthFrames / 30);
         var bgm = controllerObj.Audio(music, true);
         var effect = Obj("DiscEffect", controllerObj).Audio(music, true);
         var controller = controllerObj.Add<T>(c =>
         {
             c.discBGMSound = bgm; c.discEffectSound = effect;
-            c.discHz = Hz; c.discLengthFrames = spec.lengthFrames; c.fps = spec.fps;
+            c.discHz = Hz; c.discLengthFrames = spec.lengthFrames; c.fps = 30;
             c.discTxt = Data("Discs/" + spec.scene);
             c.stopInputFrame = spec.stopInputFrame > 0 ? spec.stopInputFrame : spec.lengthFrames;
             c.isTeachingScene = spec.Teaching;
             c.skipSceneName = spec.Teaching ? spec.scene.TrimEnd('T') : "";
-            c.teachCurrentLoopCount = spec.teachLoops; c.showPromptErrorCount = spec.promptErrors;
+            c.teachCurrentLoopCount = 2; c.showPromptErrorCount = 2;
             c.preludeFramesCount = spec.preludeFrames;
             c.isHaveTeachLevel = spec.haveTeach;
             c.overShowSprites = new[] { "Good", "Normal", "Bad" }.Select(s => Sprite("Over" + s)).ToArray();
             c.mouse = mouse;
         });
-        set?.Invoke(controller);
+        set(controller);
         Canvas(spec);
-        return controller;
     }
 
     static void Canvas(LevelSpec spec)
@@ -116,7 +111,7 @@ public static class LevelKit
         panel.levelUseDialogIndexs = spec.teachTexts.Select((_, i) => i % 2).ToArray();
         panel.textFail = "Teach_Fail"; panel.textPrompt = "Teach_Prompt"; panel.failPromptUseDialogIndex = 0;
         panel.textPass = "Teach_Pass"; panel.textFinish = "Teach_Finish"; panel.passFinishUseDialogIndex = 1;
-        panel.textSupplementaryPrompt = spec.supplementaryText; panel.supplementaryPromptDialogIndex = 0;
+        panel.textSupplementaryPrompt = "Teach_Supplementary"; panel.supplementaryPromptDialogIndex = 0;
         panel.timeToGoTxt = Txt("TimeToGo", panelObj, 0, 320);
         panel.bgmSource = panelObj.Audio(); panel.soundSource = Obj("TeachSound", panelObj).Audio();
         panel.teachingPassClip = Clip("teachingPass");

@@ -1,6 +1,5 @@
 // Scene set-ups of the scenes around the levels: Logo, Loading, Home (menu, map, about, shop, quit),
 // Final and the Android build's first scene, DownLoadObb. Each builds what the scene file would hold.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using DRADELIX;
@@ -156,7 +155,6 @@ public static partial class Scenes
         var items = new UI_MapItem[10];
         for (int i = 0; i < 10; i++)
         {
-            int index = i;
             var itemObj = UI("MapItem" + i, content, i * MapItemSpacing - MapScrollRange / 2, 0, 600, 500);
             var item = itemObj.Add<UI_MapItem>();
             Img("MapItemBG" + i, itemObj, 0, 0, 600, 500, raycast: false);
