@@ -50,7 +50,6 @@ public static partial class Scenes
                 b.paiSequenceFrames = Sprites("BearPai", 4);
                 b.paiClip = Clip("pai"); b.paiNormalClip = Clip("paiNormal"); b.wrongClip = Clip("paiWrong"); b.paiRabbitClip = Clip("paiRabbit");
             });
-            bear.gameObject.Audio();
             c.bearIdleAction = Sr("BearIdle", bear).Idle(spec.lengthFrames);
             c.bearHappyAction = Sr("BearHappy", bear).Idle(spec.lengthFrames);
 

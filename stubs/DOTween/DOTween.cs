@@ -23,12 +23,11 @@ namespace DG.Tweening
         internal TweenCallback onComplete;
         internal bool started, killed;
 
-        public void Kill(bool complete = false)
+        public void Kill()
         {
             if (killed) return;
             killed = true;
             DOTween.tweens.Remove(this);
-            if (complete) { apply(1); onComplete?.Invoke(); }
         }
 
         internal void Update(float dt)
@@ -39,7 +38,7 @@ namespace DG.Tweening
             if (!started) { started = true; capture(); }
             float t = duration <= 0 ? 1 : Mathf.Clamp01((elapsed - delay) / duration);
             apply(Eased(t));
-            if (t >= 1) { killed = true; DOTween.tweens.Remove(this); onComplete?.Invoke(); }
+            if (t >= 1) { Kill(); onComplete?.Invoke(); }
         }
 
         float Eased(float t)
@@ -63,11 +62,9 @@ namespace DG.Tweening
         internal static List<Tween> tweens = new List<Tween>();
         static DOTween() => Engine.lateFrame += () => { foreach (var t in tweens.ToList()) if (!t.killed) t.Update(Time.deltaTime); };
 
-        public static int KillAll(bool complete = false)
+        internal static void KillAll()
         {
-            int n = tweens.Count;
-            foreach (var t in tweens.ToList()) t.Kill(complete);
-            return n;
+            foreach (var t in tweens.ToList()) t.Kill();
         }
 
         internal static Tweener To<T>(UnityEngine.Object target, Func<T> get, Action<T> set, T end, float duration, Func<T, T, float, T> lerp)
@@ -99,17 +96,17 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform t, float end, float duration) => t.DOScale(new Vector3(end, end, end), duration);
         public static Tweener DOScaleY(this Transform t, float end, float duration) =>
             DOTween.To(t, () => t.localScale.y, v => t.localScale = new Vector3(t.localScale.x, v, t.localScale.z), end, duration, F);
-        public static Tweener DOMoveX(this Transform t, float end, float duration, bool snapping = false) =>
+        public static Tweener DOMoveX(this Transform t, float end, float duration) =>
             DOTween.To(t, () => t.position.x, v => t.position = new Vector3(v, t.position.y, t.position.z), end, duration, F);
-        public static Tweener DOMoveY(this Transform t, float end, float duration, bool snapping = false) =>
+        public static Tweener DOMoveY(this Transform t, float end, float duration) =>
             DOTween.To(t, () => t.position.y, v => t.position = new Vector3(t.position.x, v, t.position.z), end, duration, F);
-        public static Tweener DOLocalMoveX(this Transform t, float end, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveX(this Transform t, float end, float duration) =>
             DOTween.To(t, () => t.localPosition.x, v => t.localPosition = new Vector3(v, t.localPosition.y, t.localPosition.z), end, duration, F);
         public static Tweener DORotateQuaternion(this Transform t, Quaternion end, float duration) =>
             DOTween.To(t, () => t.rotation, v => t.rotation = v, end, duration, (a, b, e) => Quaternion.Slerp(a, b, e));
         public static Tweener DOColor(this SpriteRenderer r, Color end, float duration) => DOTween.To(r, () => r.color, v => r.color = v, end, duration, C);
         public static Tweener DOColor(this Graphic g, Color end, float duration) => DOTween.To(g, () => g.color, v => g.color = v, end, duration, C);
-        public static Tweener DOHorizontalNormalizedPos(this ScrollRect s, float end, float duration, bool snapping = false) =>
+        public static Tweener DOHorizontalNormalizedPos(this ScrollRect s, float end, float duration) =>
             DOTween.To(s, () => s.horizontalNormalizedPosition, v => s.horizontalNormalizedPosition = v, end, duration, F);
     }
 }

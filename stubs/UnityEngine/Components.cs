@@ -28,7 +28,7 @@ namespace UnityEngine
         [NonSerialized] bool seeked;
 
         public bool isPlaying => playing;
-        public int timeSamples { get => (int)position; set { position = value; seeked = true; } }
+        public int timeSamples => (int)position;
         public float time
         {
             get => clip == null ? 0 : (float)(position / clip.frequency);
@@ -45,7 +45,7 @@ namespace UnityEngine
         }
         public void Pause() => playing = false;
         public void Stop() { playing = false; position = 0; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1) => Engine.Log("PlayOneShot " + oneShot?.name + " (" + name + ")");
+        public void PlayOneShot(AudioClip oneShot) => Engine.Log("PlayOneShot " + oneShot?.name + " (" + name + ")");
 
         internal void Advance(double seconds)
         {
@@ -86,8 +86,7 @@ namespace UnityEngine
             Engine.Log("Animator.Play " + name + ": " + stateName);
             if (stateName == state && float.IsNegativeInfinity(normalizedTime)) return;
             state = stateName;
-            clips.TryGetValue(stateName, out var clip);
-            stateTime = float.IsNegativeInfinity(normalizedTime) || clip == null ? 0 : normalizedTime * clip.length;
+            stateTime = 0;
             fresh = true;
         }
 
@@ -214,10 +213,8 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        Dictionary<string, float> values = new Dictionary<string, float>();
         public bool SetFloat(string name, float value)
         {
-            values[name] = value;
             Engine.Log("AudioMixer " + name + " = " + value);
             return true;
         }

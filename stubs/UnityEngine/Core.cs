@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
+    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspectorAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -33,14 +33,13 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0) { if (!Dead(obj)) Engine.ScheduleDestroy(obj, t); }
         public static void DontDestroyOnLoad(Object target)
         {
-            var go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroy = true;
+            if (target is GameObject go) go.dontDestroy = true;
         }
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, position, rotation);
         public static T[] FindObjectsOfType<T>() where T : Object =>
-            Engine.AllObjects(false).SelectMany(g => g.components).OfType<T>().ToArray();
+            Engine.AllObjects().SelectMany(g => g.components).OfType<T>().ToArray();
     }
 
     public class GameObject : Object
@@ -58,7 +57,6 @@ namespace UnityEngine
             transform.gameObject = this;
             this.components.Add(transform);
             Engine.roots.Add(this);
-            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         public GameObject gameObject => this;
@@ -94,7 +92,7 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Engine.Walk(this, g => { if (includeInactive || g.activeInHierarchy) list.AddRange(g.components.OfType<T>()); }, includeInactive);
+            Engine.Walk(this, g => list.AddRange(g.components.OfType<T>()), includeInactive);
             return list.ToArray();
         }
 
@@ -112,8 +110,8 @@ namespace UnityEngine
             return found;
         }
 
-        public static GameObject Find(string name) => Engine.AllObjects(false).FirstOrDefault(g => g.name == name);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects(false).Where(g => g.tag == tag).ToArray();
+        public static GameObject Find(string name) => Engine.AllObjects().FirstOrDefault(g => g.name == name);
+        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -121,7 +119,7 @@ namespace UnityEngine
         [NonSerialized] public GameObject gameObject;
         [NonSerialized] internal bool awoken;
         public Transform transform => gameObject.transform;
-        public new string name { get => gameObject.name; set => gameObject.name = value; }
+        public new string name => gameObject.name;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
@@ -185,13 +183,7 @@ namespace UnityEngine
         public Transform root => parentValue == null ? this : parentValue.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (var part in path.Split('/'))
-                if ((t = t.children.FirstOrDefault(c => c.gameObject.name == part)) == null) return null;
-            return t;
-        }
+        public Transform Find(string name) => children.FirstOrDefault(c => c.gameObject.name == name);
 
         public Vector3 position
         {
@@ -204,7 +196,7 @@ namespace UnityEngine
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        public Vector3 localEulerAngles => localRotation.eulerAngles;
         public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);

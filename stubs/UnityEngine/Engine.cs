@@ -49,10 +49,10 @@ namespace UnityEngine
             foreach (var c in go.transform.children.ToArray()) Walk(c.gameObject, visit, includeInactive);
         }
 
-        internal static List<GameObject> AllObjects(bool includeInactive)
+        internal static List<GameObject> AllObjects()
         {
             var list = new List<GameObject>();
-            foreach (var r in roots.ToArray()) if (!r.isAsset) Walk(r, list.Add, includeInactive);
+            foreach (var r in roots.ToArray()) if (!r.isAsset) Walk(r, list.Add, false);
             return list;
         }
 
@@ -123,11 +123,6 @@ namespace UnityEngine
                     foreach (var c in g.components) Kill(c);
                 }, true);
             }
-            else if (obj is Component c && !(c is Transform))
-            {
-                c.gameObject.components.Remove(c);
-                Kill(c);
-            }
         }
 
         static void Kill(Component c)
@@ -182,7 +177,7 @@ namespace UnityEngine
         {
             for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.Name.Contains("k__BackingField")
+                    if (!f.IsNotSerialized
                         && (f.IsPublic || t.Assembly == typeof(Engine).Assembly || f.GetCustomAttribute<SerializeField>() != null))
                         yield return f;
         }
@@ -251,7 +246,6 @@ namespace UnityEngine
             var y = co.routine.Current;
             co.waitFor = y;
             if (y is WaitForSeconds w) co.resumeAt = Time.timeAsDouble + w.seconds;
-            else if (y is IEnumerator nested) co.waitFor = co.owner.StartCoroutine(nested);
         }
 
         static void Finish(Coroutine co) { co.done = true; co.owner.coroutines.Remove(co); }
@@ -261,8 +255,6 @@ namespace UnityEngine
             switch (co.waitFor)
             {
                 case WaitForSeconds _: return Time.timeAsDouble >= co.resumeAt - 1e-6;
-                case Coroutine c: return c.done;
-                case WWW www: return www.isDone;
                 default: return true;
             }
         }
@@ -270,7 +262,7 @@ namespace UnityEngine
 
         #region frame loop
         static IEnumerable<MonoBehaviour> Behaviours() =>
-            AllObjects(false).SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).ToList();
+            AllObjects().SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).ToList();
 
         static void Send(string message)
         {
@@ -296,7 +288,7 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.timeAsDouble += Time.deltaTime;
 
-            foreach (var source in AllObjects(false).SelectMany(g => g.components.OfType<AudioSource>()).ToList())
+            foreach (var source in AllObjects().SelectMany(g => g.components.OfType<AudioSource>()).ToList())
                 source.Advance(frame);
 
             ProcessPointer();
@@ -329,7 +321,7 @@ namespace UnityEngine
                 foreach (var co in mb.coroutines.ToList())
                     if (!co.done && co.lastFrame != Time.frameCount && Ready(co)) Resume(co);
 
-            foreach (var anim in AllObjects(false).SelectMany(g => g.components.OfType<Animator>()).ToList())
+            foreach (var anim in AllObjects().SelectMany(g => g.components.OfType<Animator>()).ToList())
                 anim.Advance(Time.deltaTime);
             lateFrame?.Invoke();
 
@@ -387,7 +379,7 @@ namespace UnityEngine
             var cam = Camera.main;
             if (cam == null) return;
             var p = cam.ScreenToWorldPoint(Input.mousePosition);
-            var hit = AllObjects(false).SelectMany(g => g.components.OfType<BoxCollider2D>()).LastOrDefault(c =>
+            var hit = AllObjects().SelectMany(g => g.components.OfType<BoxCollider2D>()).LastOrDefault(c =>
                 c.enabled && p.x >= c.bounds.min.x && p.x <= c.bounds.max.x && p.y >= c.bounds.min.y && p.y <= c.bounds.max.y);
             hit?.gameObject.Broadcast("OnMouseDown");
         }
@@ -397,7 +389,7 @@ namespace UnityEngine
         {
             var cam = Camera.main;
             if (cam == null) return;
-            foreach (var r in AllObjects(false).SelectMany(g => g.components.OfType<SpriteRenderer>()).ToList())
+            foreach (var r in AllObjects().SelectMany(g => g.components.OfType<SpriteRenderer>()).ToList())
             {
                 bool visible = r.enabled && cam.Sees(r.bounds);
                 if (r.visible && !visible) r.gameObject.Broadcast("OnBecameInvisible");
@@ -554,7 +546,6 @@ namespace UnityEngine
     public class WWW
     {
         public string error;
-        public bool isDone = true;
         public static WWW LoadFromCacheOrDownload(string url, int version)
         {
             var www = new WWW();

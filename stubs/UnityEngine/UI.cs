@@ -112,7 +112,7 @@ namespace UnityEngine.EventSystems
         /// <summary>Active raycast-target graphics whose screen rect holds the point, topmost (last drawn) first.</summary>
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
         {
-            foreach (var go in Engine.AllObjects(false).AsEnumerable().Reverse())
+            foreach (var go in Engine.AllObjects().AsEnumerable().Reverse())
                 if (go.transform is RectTransform rt && go.GetComponent<UI.Graphic>() is UI.Graphic g && g.enabled && g.raycastTarget
                     && rt.ScreenRect().Contains(eventData.position))
                     raycastResults.Add(new RaycastResult { gameObject = go });
